@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No members; attaching it adds no behaviour.
+/// </summary>
+public class CustomTimer : MonoBehaviour
+{
+}

@@ -1,0 +1,1 @@
+using System;public enum EChipColor{any,blue,green,red,black,total,length}

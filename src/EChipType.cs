@@ -1,0 +1,1 @@
+using System;public enum EChipType{any,earn,lose,length}

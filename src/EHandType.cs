@@ -1,0 +1,1 @@
+using System;public enum EHandType{eNone,eHands,eScoring,eGameState}

@@ -1,0 +1,47 @@
+public enum ELocalStorageItemType
+{
+    unidentified,
+    structure,
+    texture,
+    audio,
+    layout,
+    profile_player,
+    profile_customgame,
+    mesh,
+    text,
+    texturepacker,
+    gamedata,
+    notification,
+    purchase_receipt,
+    purchase_validation,
+    chat_history,
+    material,
+    shader,
+    mono_component,
+    prefab,
+    /// <summary>
+    /// Giving a reserved entry a new name keeps every later value, so reserved_0 stays 19 and
+    /// length stays 39.
+    /// </summary>
+    reserved_0,
+    reserved_1,
+    reserved_2,
+    reserved_3,
+    reserved_4,
+    reserved_5,
+    reserved_6,
+    reserved_7,
+    reserved_8,
+    reserved_9,
+    reserved_10,
+    reserved_11,
+    reserved_12,
+    reserved_13,
+    reserved_14,
+    reserved_15,
+    reserved_16,
+    reserved_17,
+    reserved_18,
+    reserved_19,
+    length
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Default is 0, which an unset field holds.
+/// </summary>
+public enum ESkinType{Default,NPL}

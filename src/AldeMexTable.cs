@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Engine.Wrapper;
-using T2D;
+using static T2D;
 using UnityEngine;
 
 public class AldeMexTable : BaseObject

@@ -6,7 +6,6 @@ using Facebook.MiniJSON;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using System.Linq;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Builds and orders the friends list in the side menu. Only one instance is expected; the last one
@@ -87,7 +86,7 @@ public class BuddiesMenuSetup : MonoBehaviour
                     ShowBuddies (NetworkEngine.Instance.SFServer.BuddyManager.BuddyList);
                 }
             } else {
-                Debug.LogError ("ShowBuddies.AddEvevtLostConnectionAfter " + error.ErrorMessage);
+                UnityEngine.Debug.LogError ("ShowBuddies.AddEvevtLostConnectionAfter " + error.ErrorMessage);
             }
         });
 
@@ -103,7 +102,7 @@ public class BuddiesMenuSetup : MonoBehaviour
             return;
         if (error.IsSuccess == false)
         {
-            Debug.LogError("UpdataBuddyOnline " + error.ErrorMessage);
+            UnityEngine.Debug.LogError("UpdataBuddyOnline " + error.ErrorMessage);
             NGUI_CreatePopup.instance.CreatePopup(getString("POP_UP_TITLE_BUDDY_ERR"), error.ErrorMessage, getString("POP_UP_BUTTON_OK"));
             return;
         }
@@ -262,10 +261,10 @@ public class BuddiesMenuSetup : MonoBehaviour
 
         IsInitiatedGames = true;
 
-		Debug.Log("ShowBuddies");
+		UnityEngine.Debug.Log("ShowBuddies");
 
-        List<Engine.Wrapper.GreatProfile> profiles = Engine.Wrapper.Wrapper.Instance.SortProfile();
-        Debug.Log("<color=white>LIST SIZE = " + profiles.Count + "</color>");
+        List<GreatProfile> profiles = Engine.Wrapper.Wrapper.Instance.SortProfile();
+        UnityEngine.Debug.Log("<color=white>LIST SIZE = " + profiles.Count + "</color>");
 
 		// The outer loop runs once; i only tags item names with " temp 0".
 		for (int i = 0; i < 1; ++i) {
@@ -277,7 +276,7 @@ public class BuddiesMenuSetup : MonoBehaviour
 				
 				GameObject bd = NGUITools.AddChild (this.buddiesGrid.gameObject, buddyPrefab);
 				if (bd == null) {
-					Debug.LogError ("GO IS NULL");
+					UnityEngine.Debug.LogError ("GO IS NULL");
 					continue;
 				}
 
@@ -290,7 +289,7 @@ public class BuddiesMenuSetup : MonoBehaviour
 
 				BuddyItem bi = bd.GetComponent<BuddyItem> ();
 				if (bi == null) {
-					Debug.LogError ("BuddyItem IS NULL");
+					UnityEngine.Debug.LogError ("BuddyItem IS NULL");
 					continue;
 				}
                 bi.rightMenuCamera = this.rightMenuCamera;
@@ -346,7 +345,7 @@ public class BuddiesMenuSetup : MonoBehaviour
 
         for (int i = 0; i < buddyItems.Count; i++)
         {
-            Debug.Log("buddy.list." + i + " - " + buddyItems[i].lastTimePlayed);
+            UnityEngine.Debug.Log("buddy.list." + i + " - " + buddyItems[i].lastTimePlayed);
             // Renames to padded positions so the grid places children in the new order.
             var num = string.Format("{0:00000}", i);
             buddyItems[i].gameObject.name = num;
@@ -367,7 +366,7 @@ public class BuddiesMenuSetup : MonoBehaviour
     public void AddNewBuddy(Sfs2X.Entities.Buddy buddy)
     {
         if (buddy == null) {
-            Debug.LogError ("AddNewBuddy: buddy==NULL");
+            UnityEngine.Debug.LogError ("AddNewBuddy: buddy==NULL");
             return;
         }
 

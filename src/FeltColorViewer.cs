@@ -201,7 +201,7 @@ public class HandlerFeltColor : MonoBehaviour
         selected = col;
 
         SettingsVie.color = col;
-        PELNOVIK.Data.BK.ColorBackground = col;
+        T2D.Data.BK.ColorBackground = col;
         BK.ColorBackground = col;
         GameViewManager.Instance.BK.ColorBackground = col;
         HandlerDeckScreenControl.Instnce.BK.ColorBackground = col;
@@ -210,7 +210,7 @@ public class HandlerFeltColor : MonoBehaviour
     public void Show()
     {
         // Snapshot taken so that Cancel can restore it and Save can tell whether anything changed.
-        current = PELNOVIK.Data.BK.ColorBackground;
+        current = T2D.Data.BK.ColorBackground;
         selected = current;
 
         StartBunkingCheck();

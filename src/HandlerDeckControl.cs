@@ -28,7 +28,7 @@ public class CDeckInfo
     {
         get
         {          
-            if (ScinControl.Instance.TypeOfGraphics == DeviceType.iPad)
+            if (ScinControl.Instance.TypeOfGraphics == ETypeOfGraphics.HD)
                 return IconIPAD;
             else 
                 return IconIPhone;

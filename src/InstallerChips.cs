@@ -82,7 +82,7 @@ public class InstallerChips : BaseObject
         // A score of zero or more gets the water type and a negative score gets fire. The same
         // rule is applied again in SetChip below.
         GameObject ob_chip = PlayingChipSetup.intstance.CreateSkinnedChip(PlayingChipSetup.intstance.basePrefab,
-                                                                          score >=0 ? EChipType._water : EChipType._fire, chipColor);
+                                                                          score >=0 ? EChipType.earn : EChipType.lose, chipColor);
                                                                          
         PokerChip chip = ob_chip.GetComponent<PokerChip>();
 
@@ -97,7 +97,7 @@ public class InstallerChips : BaseObject
         // massive graphics at scale.x 1.0 with a green chip gives scaleText 0.8 and x = -(0.8 /
         // 1.0 * 30) = -24. Non-massive graphics at scale.x 1.0 with a green chip gives scaleText
         // 0.35 and x = -7.
-        if (ScinControl.Instance.TypeOfGraphics == GraphicsType.massive)
+        if (ScinControl.Instance.TypeOfGraphics == ETypeOfGraphics.HD)
         {
             scaleText = 0.6f;
             if (scale.x < 1.5f)
@@ -141,7 +141,7 @@ public class InstallerChips : BaseObject
 
         chip.transform.localScale                                          = new Vector3(scaleText,scaleText,scaleText);
 
-        chip.SetChip((score >= 0 ? EChipType._water : EChipType._fire), chipColor);
+        chip.SetChip((score >= 0 ? EChipType.earn : EChipType.lose), chipColor);
         chip.SetScore(score);
 
         // Animated chips are built hidden at once and only switched on later by the queued steps.

@@ -26,6 +26,7 @@ public class ManagerConnection : BaseObject {
     public bool SimulateNoConnect;
 
     public float TimeToNotify = 3;
+    public string PingAddress = "203.0.113.2";
 
 
 
@@ -314,8 +315,7 @@ public class ManagerConnection : BaseObject {
     IEnumerator CheckConnection()
     {
         _startTime = 0;
-        string ip = "203.0.113.2";
-        Ping ping = new Ping(ip);
+        Ping ping = new Ping(PingAddress);
         while (true)
         {
             

@@ -27,3 +27,9 @@ public class MaskSpriteLocalization : MonoBehaviour
 		return null;
 	}
 }
+
+[System.Serializable]
+public class BlockSprite
+{
+	public Sprite[] arraySprites;
+}

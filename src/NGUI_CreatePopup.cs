@@ -183,6 +183,11 @@ public class NGUI_CreatePopup : MonoBehaviour {
 		}
 	}
 	
+	public void CreatePopup( string set_title, string set_text, string[] button_labels )
+	{
+		CreatePopup( set_title, set_text, button_labels, new float[] { }, new System.Action [] { } );
+	}
+	
 	public void CreatePopup( string set_title, string set_text, string button_label )
 	{
 		CreatePopup( set_title, set_text, new string[] { button_label }, new float[] { }, new System.Action [] { } );

@@ -201,6 +201,8 @@ public class NetworkEngine
 			}
 			OnJoinError(b);
 		});
+		m_sfx.AddEventListener(SFSEvent.USER_ENTER_ROOM, OnUserEnterRoom);
+		m_sfx.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserExitRoom);
 		m_sfx.AddEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, delegate(BaseEvent b)
 		{
 			if (StartGame.Instance.SmartFoxDebug)

@@ -7,7 +7,6 @@ using System;
 using Engine.Connections;
 using Engine.Serializations;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 
 /// <summary>
@@ -82,12 +81,12 @@ public class NetworkEngine_MB: MonoBehaviour
         {
             if (e != null)
             {
-                Debug.LogError(e.Message != null ? e.Message : "Message is null");
-                Debug.LogError(e.StackTrace != null ? e.StackTrace : "StackTrace is null");
+                UnityEngine.Debug.LogError(e.Message != null ? e.Message : "Message is null");
+                UnityEngine.Debug.LogError(e.StackTrace != null ? e.StackTrace : "StackTrace is null");
             }
             else
             {
-                Debug.LogError("Engine.Wrapper.Wrapper.Instance.ProcessNonGUIDRequests(); - e is null");
+                UnityEngine.Debug.LogError("Engine.Wrapper.Wrapper.Instance.ProcessNonGUIDRequests(); - e is null");
             }
         }
 
@@ -99,12 +98,12 @@ public class NetworkEngine_MB: MonoBehaviour
         {
             if (e != null)
             {
-                Debug.LogError(e.Message != null ? e.Message : "Message is null");
-                Debug.LogError(e.StackTrace != null ? e.StackTrace : "StackTrace is null");
+                UnityEngine.Debug.LogError(e.Message != null ? e.Message : "Message is null");
+                UnityEngine.Debug.LogError(e.StackTrace != null ? e.StackTrace : "StackTrace is null");
             }
             else
             {
-                Debug.LogError("NetworkEngine.Instance.ProcessGUIDRequest(); - e is null");
+                UnityEngine.Debug.LogError("NetworkEngine.Instance.ProcessGUIDRequest(); - e is null");
             }
         }
 
@@ -116,12 +115,12 @@ public class NetworkEngine_MB: MonoBehaviour
         {
             if (e != null)
             {
-                Debug.LogError(e.Message != null ? e.Message : "Message is null");
-                Debug.LogError(e.StackTrace != null ? e.StackTrace : "StackTrace is null");
+                UnityEngine.Debug.LogError(e.Message != null ? e.Message : "Message is null");
+                UnityEngine.Debug.LogError(e.StackTrace != null ? e.StackTrace : "StackTrace is null");
             }
             else
             {
-                Debug.LogError("Engine.Wrapper.WrapperManager.Instance.FACEBOOK_MANAGER.ProcessGetAvatar(); - e is null");
+                UnityEngine.Debug.LogError("Engine.Wrapper.WrapperManager.Instance.FACEBOOK_MANAGER.ProcessGetAvatar(); - e is null");
             }
         }
        

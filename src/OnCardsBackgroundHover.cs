@@ -18,7 +18,7 @@ public class OnCardsBackgroundHover: BaseObject {
 		{
 			Debug.Log ("CALL ReturnOnStartPlace "+base.gameObject.name);
 			CardsZoneLayout zrt = base.gameObject.GetComponent<CardsZoneLayout> ();
-			if (zrt != null && zrt.Zones [0].TypeZone == CardsZoneLayout.TypeCardsZone.ZDECK)
+			if (zrt != null && zrt.Zones [0].TypeZone == CCardsZone.ZoneType.SetZone)
 					pokerCard.cardDrag.ReturnOnStartPlace ();
 			return;
 		}

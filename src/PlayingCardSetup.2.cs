@@ -293,24 +293,3 @@ public class PlayingCardSetup : BaseObject {
 		}
 	}
 }
-
-public static class PlayingCardExt {
-	public static string Name(this ECardRank rank){
-		return System.Enum.GetName(typeof(ECardRank), rank);
-	}
-	public static string Name(this ECardSuit suit){
-		return System.Enum.GetName(typeof(ECardSuit), suit);
-	}
-	public static string Name(this ECardSkinApplyCondition condition){
-		return System.Enum.GetName(typeof(ECardSkinApplyCondition), condition);
-	}
-	public static ECardRank GetECardRank(this string rank_name){
-		return (ECardRank)System.Enum.Parse(typeof(ECardRank), rank_name);
-	}
-	public static ECardSuit GetECardSuit(this string suit_name){
-		return (ECardSuit)System.Enum.Parse(typeof(ECardSuit), suit_name);
-	}
-	public static ECardSkinApplyCondition GetECardSkinApplyCondition(this string condition_name){
-		return (ECardSkinApplyCondition)System.Enum.Parse(typeof(ECardSkinApplyCondition), condition_name);
-	}
-}

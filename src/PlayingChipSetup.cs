@@ -422,7 +422,7 @@ public class PlayingChipSetup : BaseObject
 			// Random.Range with ints excludes the upper bound, so scores fall in -299..298, and
 			// the sign picks earn or spend.
 			int score = UnityEngine.Random.Range(-299, 299);
-			pc.SetChip(score >= 0 ? EChipType.earn : EChipType.spend, (EChipColor)k);
+			pc.SetChip(score >= 0 ? EChipType.earn : EChipType.lose, (EChipColor)k);
 			pc.SetScore(score);
 			chips.Add(pc);
 			chip.SetActive(false);

@@ -56,7 +56,7 @@ public class PokerChip : BaseObject
 		get{
 			if (Application.isPlaying == true)
 			{
-				if (ScinControl.Instance.TypeOfGraphics == EGraphicsProfile.HDQ)
+				if (ScinControl.Instance.TypeOfGraphics == ETypeOfGraphics.HD)
 				{
 					return SpritesIPAD;
 				}
@@ -109,7 +109,7 @@ public class PokerChip : BaseObject
 	{
 		if (ScinControl.Instance != null)
 		{
-			if (ScinControl.Instance.TypeOfGraphics == EGraphicsProfile.HDQ)
+			if (ScinControl.Instance.TypeOfGraphics == ETypeOfGraphics.HD)
 			{
 				if ( (chipLabel_non_ngui != null) && (signLabel_non_ngui != null) )
 				{

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Editor tool. Ticking addIfEmpty runs one pass and clears the box again.
 /// </summary>
+public enum ASPECT_RATIO { BASE_1024x768, ASPECT_RATIO_16x9, BASE_1280x768 }
+
 [ExecuteInEditMode()]
 public class ScreenCreatorAddAspectAdvanced : MonoBehaviour
 {

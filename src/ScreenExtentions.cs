@@ -16,7 +16,7 @@ public static class ScreenExtentions
     /// <param name="registerInPreloader">Does the action have to be registered in Preloader?</param>
     /// <param name="callback">Callback after finish</param>
     /// <returns>returns UITweener</returns>
-    public static UITweener ShowPanelWithAlphaFadeToOne(this UIPanel panel, float showDelay, float showTime, bool registerInPreloader, Action callback)
+    public static UITweener ShowPanelWithAlphaFadeToOne(this UIPanel panel, float showDelay = 0, float showTime = -1, bool registerInPreloader = false, Action callback = null)
     {
         // Returns null when the panel is missing or already active, so callers must handle a null
         // tweener.
@@ -61,7 +61,7 @@ public static class ScreenExtentions
     /// <param name="hideTime">Animation time</param>
     /// <param name="callback">Callback after finish</param>
     /// <returns>returns UITweener</returns>
-    public static UITweener DisableWithAlphaFadeToZero(this UIPanel panel, float hideDelay, float hideTime, Action callback)
+    public static UITweener DisableWithAlphaFadeToZero(this UIPanel panel, float hideDelay = 0, float hideTime = 0.5f, Action callback = null)
     {
         if (panel == null) return null;
 

@@ -17,7 +17,7 @@ public class SoftUIGrid : UIGrid {
 	/// <summary>
 	/// Ignored before Start, which then applies a pending reposition without easing.
 	/// </summary>
-	public void SoftReposition(bool soft){
+	public void SoftReposition(bool soft = false){
 		if(!alreadyStarted)
 			return;
 

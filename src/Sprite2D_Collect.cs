@@ -122,7 +122,7 @@ public class Sprite2D_Collect : MonoBehaviour {
     /// Returns null and changes nothing if the target is already active. A negative time uses the
     /// default. Alpha is zeroed and Update is called so the first frame is transparent.
     /// </summary>
-    public CTimer ShowWithAlphaFadeToOne(float showTime, System.Action callback )
+    public CTimer ShowWithAlphaFadeToOne(float showTime, System.Action callback = null)
 	{
 		if (rootObjectToSearch != null) 
 		{

@@ -35,7 +35,7 @@ public class StartGame : BaseObject
 
 			GameViewManager.Instance.Show();
 
-			LeftMenuButtons.onLogoutButtonWasPushed = LogoutButtonWasPushed;
+			LeftMenuButtons.onLogoutButtonWasPushed = () => LogoutButtonWasPushed();
 			DelegateManager.AddDelegate<Action>(LeftMenuButtons.onHomeButtonWasPushed, HomeButtonWasPushed);
 			DelegateManager.AddDelegate<Action>(LeftMenuButtons.onGamesListButtonWasPushed, ListButtonWasPushed);
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Engine.Wrapper;
-using Engine.Wrapper.CallbackWrapper;
+using static Engine.Wrapper.CallbackWrapper;
 
 public class UserProfileBuyInfo : MonoBehaviour
 {

@@ -1822,7 +1822,7 @@ namespace Engine.Wrapper
             }
         }
 
-        public void Logout(CallbackWrapper.DelNoParam callback)
+        public void Logout(CallbackWrapper.DelNoParam callback = null)
         {
             if (!m_bIsLoggedIn)
             {

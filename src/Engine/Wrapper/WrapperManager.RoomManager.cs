@@ -6,6 +6,8 @@ using Sfs2X.Entities;
 
 namespace Engine.Wrapper
 {
+	public enum buddy_cmd { INVITE = 1, REJECT = 2 }
+
 	/// <summary>
 	/// A thin layer over Wrapper that turns room names into room objects through the SmartFox
 	/// client before each call.

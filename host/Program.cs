@@ -1,10 +1,15 @@
+using System;
 using UnityEngine;
 
-// The start: does the engine's part for the project's code.
+// `dotnet run --project host`: starts the program and hands the console to the device.
 public static class Program
 {
 	public static void Main(string[] args)
 	{
-		EngineHost.Run(1f);
+		Startup.Open();
+		EngineHost.Run(3f);
+		Console.Write(ConsoleDevice.Screen());
+		ConsoleDevice.Run(Console.In, Console.Out);
+		Startup.Close();
 	}
 }

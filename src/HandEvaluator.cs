@@ -1033,10 +1033,6 @@ public class HandEvaluator
         return 0;
     }
 
-    /// <summary>
-    /// Middle-row royalties use the BOTTOM_LINE table for every category except a single pair,
-    /// which reads MIDDLE_LINE_ROYALTIES.
-    /// </summary>
     private int getMiddleCardRoyaltyForRank (int playerHandRank)
     {
         int newPlayerRank = PokerLib.hand_rank(playerHandRank);
@@ -1044,21 +1040,21 @@ public class HandEvaluator
 
         switch(newPlayerRank) {
             case 0:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_ROYAL_FLUSH;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_ROYAL_FLUSH;
             case 1:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_STRAIGHT_FLUSH;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_STRAIGHT_FLUSH;
             case 2:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_FOUR_OF_A_KIND;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_FOUR_OF_A_KIND;
             case 3:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_FULL_HOUSE;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_FULL_HOUSE;
             case 4:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_FLUSH;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_FLUSH;
             case 5:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_STRAIGHT;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_STRAIGHT;
             case 6:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_THREE_OF_A_KIND;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_THREE_OF_A_KIND;
             case 7:
-                return rules.BOTTOM_LINE_ROYALTIES.ROYALTY_TWO_PAIR;
+                return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_TWO_PAIR;
             case 8:
                 return rules.MIDDLE_LINE_ROYALTIES.ROYALTY_PAIR;
         }

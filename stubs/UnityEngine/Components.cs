@@ -80,6 +80,9 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
+        // Like Unity, a new sprite renderer draws with the default sprite material.
+        public SpriteRenderer() { sharedMaterial = new Material(Shader.Find("Sprites/Default")); }
+
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
 

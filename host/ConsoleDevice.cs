@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+// Stands in for the touch screen and the display: one command a line, frames run after each.
+public static class ConsoleDevice
+{
+	// Frames run after each command, so what it started shows on the next `screen`.
+	public static float SettleSeconds = 0.5f;
+
+	public static void Run(TextReader input, TextWriter output)
+	{
+		string line;
+		while ((line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0)
+				continue;
+			if (line == "quit")
+				break;
+			output.Write(Execute(line));
+		}
+		EngineHost.Quit();
+	}
+
+	public static string Execute(string line)
+	{
+		string[] words = line.Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+		string answer = string.Empty;
+		switch (words[0])
+		{
+			case "screen":
+				return Screen();
+			case "click":
+				answer = Click(rest);
+				break;
+			case "type":
+				answer = Type(rest);
+				break;
+			case "drag":
+				answer = Drag(rest);
+				break;
+			case "key":
+				KeyCode key;
+				if (Enum.TryParse(rest, true, out key))
+					EngineHost.PressKey(key);
+				else
+					answer = "no key " + rest + "\n";
+				break;
+			case "wait":
+				EngineHost.Run(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+				return answer;
+			default:
+				return "commands: screen, click PATH, type PATH TEXT, drag PATH TO-PATH, key NAME, wait SECONDS, quit\n";
+		}
+		EngineHost.Run(SettleSeconds);
+		return answer;
+	}
+
+	// The visible texts and the clickable objects, each by its hierarchy path.
+	public static string Screen()
+	{
+		StringBuilder texts = new StringBuilder();
+		StringBuilder clicks = new StringBuilder();
+		foreach (GameObject go in EngineHost.AllObjects())
+		{
+			if (!go.activeInHierarchy)
+				continue;
+			string path = EngineHost.GetPath(go);
+			string text = Text(go);
+			if (!string.IsNullOrEmpty(text))
+				texts.AppendLine("  " + path + ": " + text.Replace("\n", " | "));
+			Collider collider = go.GetComponent<Collider>();
+			if (collider != null && collider.enabled)
+				clicks.AppendLine("  " + path);
+		}
+		foreach (GUIRecord r in EngineHost.guiRecords)
+		{
+			if (r.kind == "Button")
+				clicks.AppendLine("  gui:" + r.text);
+			else if (!string.IsNullOrEmpty(r.text))
+				texts.AppendLine("  gui: " + r.text);
+		}
+		return "texts:\n" + texts + "clickable:\n" + clicks;
+	}
+
+	static string Text(GameObject go)
+	{
+		UIInput input = go.GetComponent<UIInput>();
+		if (input != null)
+			return "[" + input.value + "]";
+		UILabel label = go.GetComponent<UILabel>();
+		if (label != null && label.enabled && label.alpha > 0f)
+			return label.text;
+		TextMesh mesh = go.GetComponent<TextMesh>();
+		if (mesh != null && (go.renderer == null || go.renderer.enabled))
+			return mesh.text;
+		return null;
+	}
+
+	static GameObject Find(string path)
+	{
+		foreach (GameObject go in EngineHost.AllObjects())
+			if (go.activeInHierarchy && EngineHost.GetPath(go) == path)
+				return go;
+		return null;
+	}
+
+	static string Click(string path)
+	{
+		if (path.StartsWith("gui:"))
+			return EngineHost.ClickGUI(path.Substring(4)) ? string.Empty : "no button " + path + "\n";
+		GameObject go = Find(path);
+		if (go == null)
+			return "nothing at " + path + "\n";
+		go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
+		UICamera.Click(go);
+		go.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+		return string.Empty;
+	}
+
+	static string Type(string rest)
+	{
+		int space = rest.IndexOf(' ');
+		string path = space < 0 ? rest : rest.Substring(0, space);
+		GameObject go = Find(path);
+		if (go == null)
+			return "nothing at " + path + "\n";
+		UICamera.Type(go, space < 0 ? string.Empty : rest.Substring(space + 1));
+		return string.Empty;
+	}
+
+	static string Drag(string rest)
+	{
+		string[] paths = rest.Split(' ');
+		GameObject from = paths.Length == 2 ? Find(paths[0]) : null;
+		GameObject to = paths.Length == 2 ? Find(paths[1]) : null;
+		if (from == null || to == null)
+			return "nothing at " + rest + "\n";
+		UICamera.Drag(from, to);
+		return string.Empty;
+	}
+}

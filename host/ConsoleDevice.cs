@@ -63,28 +63,32 @@ public static class ConsoleDevice
 	// The visible texts and the clickable objects, each by its hierarchy path.
 	public static string Screen()
 	{
-		StringBuilder texts = new StringBuilder();
 		StringBuilder clicks = new StringBuilder();
 		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			if (!go.activeInHierarchy)
-				continue;
-			string path = EngineHost.GetPath(go);
-			string text = Text(go);
-			if (!string.IsNullOrEmpty(text))
-				texts.AppendLine("  " + path + ": " + text.Replace("\n", " | "));
 			Collider collider = go.GetComponent<Collider>();
-			if (collider != null && collider.enabled)
-				clicks.AppendLine("  " + path);
+			if (go.activeInHierarchy && collider != null && collider.enabled)
+				clicks.AppendLine("  " + EngineHost.GetPath(go));
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
-		{
 			if (r.kind == "Button")
 				clicks.AppendLine("  gui:" + r.text);
-			else if (!string.IsNullOrEmpty(r.text))
-				texts.AppendLine("  gui: " + r.text);
+		return "texts:\n  " + string.Join("\n  ", Texts()) + "\nclickable:\n" + clicks;
+	}
+
+	public static List<string> Texts()
+	{
+		List<string> texts = new List<string>();
+		foreach (GameObject go in EngineHost.AllObjects())
+		{
+			string text = go.activeInHierarchy ? Text(go) : null;
+			if (!string.IsNullOrEmpty(text))
+				texts.Add(EngineHost.GetPath(go) + ": " + text.Replace("\n", " | "));
 		}
-		return "texts:\n" + texts + "clickable:\n" + clicks;
+		foreach (GUIRecord r in EngineHost.guiRecords)
+			if (r.kind != "Button" && !string.IsNullOrEmpty(r.text))
+				texts.Add("gui: " + r.text);
+		return texts;
 	}
 
 	static string Text(GameObject go)

@@ -1,13 +1,22 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
-// `dotnet run --project host`: starts the program and hands the console to the device.
+// `dotnet run --project host`: starts the program, shows each text that appears while it loads,
+// then hands the console to the device.
 public static class Program
 {
 	public static void Main(string[] args)
 	{
 		Startup.Open();
-		EngineHost.Run(3f);
+		HashSet<string> shown = new HashSet<string>();
+		for (int frame = 0; frame < 90; frame++)
+		{
+			EngineHost.Step();
+			foreach (string text in ConsoleDevice.Texts())
+				if (shown.Add(text))
+					Console.WriteLine(text);
+		}
 		Console.Write(ConsoleDevice.Screen());
 		ConsoleDevice.Run(Console.In, Console.Out);
 		Startup.Close();

@@ -9,15 +9,22 @@ public static partial class Scenes
 	// hands out the screens' Instance fields, then the rest.
 	static readonly Type[] MainControllers =
 	{
-		typeof(Preloader), typeof(Logic), typeof(Messages), typeof(MsgText), typeof(WindowMaster),
+		typeof(Preloader), typeof(Logic), typeof(Messages), typeof(MsgText), typeof(WindowMaster), typeof(BankPanelManager),
 		typeof(GameViewManager), typeof(CreateGame), typeof(CreateGame_set_controller), typeof(AISelectGameMode),
 		typeof(LoginScreen), typeof(Table2D), typeof(T2D), typeof(FindFriends), typeof(UserProfileController),
 		typeof(PlayingCardSetup), typeof(PreloaderScreen), typeof(StartGame), typeof(NetworkEngine_MB),
 		typeof(ManagerConnection), typeof(HandlerGames), typeof(HandlerJoinGame), typeof(HandlerNextGame),
 		typeof(HandlerCreateGames), typeof(HandlerBuddies), typeof(HandlerAI), typeof(HandlerDeckControl),
 		typeof(HandlerFeltColor), typeof(Table3D), typeof(ScinControl), typeof(TimeElapsedConverter),
-		typeof(NGUI_CreatePopup), typeof(CreateGame_CameraControl), typeof(CreateGame_SelectGameProfile),
-		typeof(CreateGame_MainWindow_c),
+		typeof(NGUI_CreatePopup), typeof(HandlerDeckScreenControl),
+	};
+
+	// Parts of a screen, built under it: (part, screen).
+	static readonly Type[,] Parts =
+	{
+		{ typeof(CreateGame_CameraControl), typeof(CreateGame) },
+		{ typeof(CreateGame_SelectGameProfile), typeof(CreateGame) },
+		{ typeof(CreateGame_MainWindow_c), typeof(CreateGame) },
 	};
 
 	// Screens that wait inactive until the code shows them.
@@ -45,8 +52,18 @@ public static partial class Scenes
 		root.AddComponent<Camera>();
 		foreach (Type type in MainControllers)
 			Add(root, type);
+		for (int i = 0; i < Parts.GetLength(0); i++)
+			Add(root.transform.Find(Parts[i, 1].Name).gameObject, Parts[i, 0]);
 		MainValues(root);
+		MainLinks(root);
+		TableScene(root);
+		AccountScene(root);
+		OnlineScene(root);
+		StoreScene(root);
+		SettingsScene(root);
 		SceneLinker.Link(root);
+		foreach (RegistrationAccount screen in root.GetComponentsInChildren<RegistrationAccount>(true))
+			screen.gameObject.AddComponent<Sprite2D_Collect>();
 		foreach (Type type in HiddenAtStart)
 			root.transform.Find(type.Name).gameObject.SetActive(false);
 	}
@@ -60,7 +77,44 @@ public static partial class Scenes
 
 	static T Get<T>(GameObject root) where T : Component
 	{
-		return root.transform.Find(typeof(T).Name).GetComponent<T>();
+		return root.GetComponentInChildren<T>(true);
+	}
+
+	// Each job's part of the main scene, in its own file; the linker then fills what they leave null.
+	static partial void TableScene(GameObject root);
+	static partial void AccountScene(GameObject root);
+	static partial void OnlineScene(GameObject root);
+	static partial void StoreScene(GameObject root);
+	static partial void SettingsScene(GameObject root);
+
+	// Sets a field the inspector would have set, private ones included.
+	public static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	// A button as the scene wires them: a collider, a label, and a Button Event calling method on target.
+	public static GameObject Button(GameObject parent, string name, string label, MonoBehaviour target, string method)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.AddComponent<BoxCollider>();
+		go.AddComponent<TextMesh>().text = label;
+		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(target, method));
+		return go;
+	}
+
+	// What the scene linked beyond one field, one placeholder (before the linker fills the rest).
+	static void MainLinks(GameObject root)
+	{
+		AISelectGameMode mode = Get<AISelectGameMode>(root);
+		GameObject online = Button(mode.gameObject, "Online", "Play online", mode, "SelectOnlineFromUI");
+		Set(mode, "OnlineButton", online.AddComponent<SpriteRenderer>());
+		Set(mode, "NoConnectItemCollider", online.GetComponent<BoxCollider>());
+		Button(mode.gameObject, "OfflineAI", "Play against the computer", mode, "SelectOfflineAIFromUI");
+		Button(mode.gameObject, "PassAndPlay", "Pass and play", mode, "SelesctOfflinePAPFromUI");
+		Get<CreateGame_set_controller>(root).MovingCamera = Get<CreateGame_CameraControl>(root).gameObject;
+		Get<FindFriends>(root).gameObject.AddComponent<Sprite2D_Collect>();
 	}
 
 	// The inspector values the main scene's code requires.
@@ -76,5 +130,8 @@ public static partial class Scenes
 			logic.DbColor.DebugColors.Add(new Logic.DebugColor.ColorElement { Name = c.ToString(), Color = c });
 		logic.GamePlayerSettings = new Logic.PlayerSettings();
 		logic.GamePlayerSettings.gameProfiles = GameProfiles();
+
+		// A felt colour for each skin.
+		Get<HandlerFeltColor>(root).DefaultColors = new[] { new Color(0.05f, 0.35f, 0.15f), new Color(0.1f, 0.2f, 0.4f) };
 	}
 }

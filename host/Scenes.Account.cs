@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using OFC.Data;
+using OFC.View;
+using UnityEngine;
+
+// The account screens: login, registration and password recovery with their inputs, buttons, error
+// labels and error effects; the left menu with its logout button; the popup windows.
+public static partial class Scenes
+{
+	static partial void AccountScene(GameObject root)
+	{
+		foreach (Type type in new[] { typeof(NGUI_OnHover_Workaround), typeof(LayoutManager), typeof(ManagerVersion), typeof(IADemo) })
+			if (root.GetComponentsInChildren(type, true).Length == 0)
+				Add(root, type);
+		Get<ManagerVersion>(root).CurrentVersion = 1;
+		// The install tracker reports a sign-up at the next login, with one data entry per platform.
+		IADemo tracker = Get<IADemo>(root);
+		tracker.trackingLink = "http://" + Startup.ServerAddress + "/";
+		foreach (string platform in Enum.GetNames(typeof(EIAPlatform)))
+			tracker.IAData.Add(new IADATA { Name = platform, Data = new CIADATA() });
+
+		LoginScreen login = Get<LoginScreen>(root);
+		RegistrationAccount signup = (RegistrationAccount)Add(root, typeof(RegistrationAccount));
+		ForgotPassword password = (ForgotPassword)Add(root, typeof(ForgotPassword));
+		login.signup = signup;
+		login.password = password;
+
+		// Login: name and password, the three ways on, the two field errors.
+		login.userLogin = Input(login.gameObject, "userLogin", "Login name", false);
+		login.userPass = Input(login.gameObject, "userPass", "Password", true);
+		Button(login.gameObject, "Login", "Log in", login, "OnClickLogin");
+		Button(login.gameObject, "SignUp", "Create an account", login, "SignUp");
+		Button(login.gameObject, "ForgotPassword", "Forgot your password?", login, "ForgotPass");
+		Set(login, "errorLabels", Errors(login.gameObject, new TextMessages
+		{
+			USER_ALREDY_LOGGED = "This account is already logged in",
+			USER_NAME_NOT_RECOGNIZED = "No account with this name",
+			USER_NAME_IS_EMPTY = "Enter your login name",
+			WRONG_PASSWORD = "Wrong password",
+			PASSWORD_IS_EMPTY = "Enter your password",
+		}, "UserName", "Password"));
+		Set(login, "errorEffects", Effects(login.gameObject));
+
+		// Registration: login name, display name, e-mail, password and its confirmation.
+		signup.Input1 = Field(signup.gameObject, "Input1", false);
+		signup.Input2 = Field(signup.gameObject, "Input2", false);
+		signup.Input3 = Field(signup.gameObject, "Input3", false);
+		signup.Input4 = Field(signup.gameObject, "Input4", true);
+		signup.Input5 = Field(signup.gameObject, "Input5", true);
+		signup.defName = "Login name";
+		signup.defUsername = "Display name";
+		signup.defEmail = "E-mail";
+		signup.defPassword = "Password";
+		signup.defCPassword = "Confirm password";
+		signup.Create = BaseButton(signup.gameObject, "Create");
+		signup.Cancel = BaseButton(signup.gameObject, "Cancel");
+		signup.FaceBook = BaseButton(signup.gameObject, "FaceBook");
+		signup.textCreate = "Create";
+		signup.textCancel = "Cancel";
+		signup.textFaceBook = "Sign up with Facebook";
+		Set(signup, "errorLabels", Errors(signup.gameObject, new TextMessages
+		{
+			USER_NAME_IS_EMPTY = "Enter a login name",
+			BAD_USER_NAME = "A letter, then 2 to 14 letters, digits or _",
+			DUPLICATE_USER_NAME = "This login name is taken",
+			USER_IS_EMPTY = "Enter a display name",
+			INCORECT_USER = "Letters, digits, spaces and _ only",
+			EMAIL_IS_EMPTY = "Enter your e-mail",
+			BAD_USER_EMAIL = "Not a valid e-mail address",
+			DUPLICATE_USER_EMAIL = "This e-mail already has an account",
+			PASSWORD_IS_EMPTY = "Enter a password",
+			WRONG_PASSWORD = "3 to 20 characters",
+			CONFIRM_PASSWORD_IS_EMPTY = "Repeat the password",
+			WRONG_CONFIRM_PASSWORD = "3 to 20 characters",
+			CONFIRM_PASSWORD_IS_NOT_EQUALS_PASSWORD = "The passwords do not match",
+		}, "UserName", "User", "Email", "Password", "ConfimPassword"));
+		Set(signup, "errorEffects", Effects(signup.gameObject));
+
+		// Password recovery: the e-mail; its errors are written to the UserName label.
+		password.Input1 = Field(password.gameObject, "Input1", false);
+		password.Send = BaseButton(password.gameObject, "Send");
+		password.Cancel = BaseButton(password.gameObject, "Cancel");
+		password.textSend = "Send";
+		password.textCancel = "Cancel";
+		password.defEmail = "E-mail";
+		password.sc = password.gameObject.AddComponent<Sprite2D_Collect>();
+		password.sc.rootObjectToSearch = password.gameObject;
+		ErrorLabels recovery = Errors(password.gameObject, new TextMessages
+		{
+			EMAIL_IS_EMPTY = "Enter your e-mail",
+			BAD_USER_EMAIL = "Not a valid e-mail address",
+		}, "UserName");
+		Set(password, "errorLabels", recovery);
+		Set(password, "errorEffects", Effects(password.gameObject));
+		signup.gameObject.SetActive(false);
+		password.gameObject.SetActive(false);
+
+		// The left menu.
+		LeftMenuButtons menu = (LeftMenuButtons)Add(root, typeof(LeftMenuButtons));
+		Button(menu.gameObject, "Logout", "Log out", menu, "ButtonLogout");
+		// The Facebook button: the menu writes Connect on its label and hides it while logged in.
+		GameObject facebook = new GameObject("Facebook");
+		facebook.transform.parent = menu.transform;
+		facebook.AddComponent<BoxCollider>();
+		facebook.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(menu, "ButtonFacebookLoginOrLogout"));
+		GameObject connect = new GameObject("Label");
+		connect.transform.parent = facebook.transform;
+		menu.loginOrLogoutLabel = connect.AddComponent<TextMesh>();
+
+		// Popup windows with one and two buttons, as the popup queue picks them by button count.
+		NGUI_CreatePopup popups = Get<NGUI_CreatePopup>(root);
+		popups.popupWindows = new List<NGUI_PopupWindow> { PopupWindow(popups.gameObject, "Popup1", 1), PopupWindow(popups.gameObject, "Popup2", 2) };
+
+		// The lobby resets the current deck when it shows; without decks it throws.
+		HandlerDeckControl decks = Get<HandlerDeckControl>(root);
+		if (decks.Decks.Count == 0)
+			foreach (EDeckType type in Enum.GetValues(typeof(EDeckType)))
+				decks.Decks.Add(new CDeckInfo { Name = type.ToString(), TypeOfDeck = type, Deck = Get<PlayingCardSetup>(root) });
+	}
+
+	// An input: a collider to focus it, and a text that shows its value, or the hint while empty.
+	static UIInput Input(GameObject parent, string name, string hint, bool password)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.AddComponent<BoxCollider>();
+		UIInput input = go.AddComponent<UIInput>();
+		GameObject text = new GameObject("Text");
+		text.transform.parent = go.transform;
+		input.meshLabel = text.AddComponent<TextMesh>();
+		input.meshLabel.text = hint;
+		if (password)
+			input.inputType = UIInput.InputType.Password;
+		return input;
+	}
+
+	// A form field: the screen sets its hint text.
+	static FieldInput Field(GameObject parent, string name, bool password)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		FieldInput field = go.AddComponent<FieldInput>();
+		Input(go, "Field", string.Empty, password);
+		return field;
+	}
+
+	// A button the code labels and hands callbacks to; a click runs them.
+	static NGUI_BaseButton BaseButton(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.AddComponent<BoxCollider>();
+		NGUI_BaseButton button = go.AddComponent<NGUI_BaseButton>();
+		button.label = go.AddComponent<UILabel>();
+		button.textMesh = go.AddComponent<TextMesh>();
+		button.background = go.AddComponent<UISprite>();
+		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(button, "Work"));
+		return button;
+	}
+
+	// The field error labels of a screen, empty until an error is set.
+	static ErrorLabels Errors(GameObject screen, TextMessages messages, params string[] labels)
+	{
+		GameObject go = new GameObject("Errors");
+		go.transform.parent = screen.transform;
+		ErrorLabels errors = go.AddComponent<ErrorLabels>();
+		TextLabels texts = new TextLabels();
+		foreach (string name in labels)
+		{
+			GameObject label = new GameObject(name);
+			label.transform.parent = go.transform;
+			typeof(TextLabels).GetField(name).SetValue(texts, label.AddComponent<TextMesh>());
+		}
+		Set(errors, "labels", texts);
+		Set(errors, "messages", messages);
+		return errors;
+	}
+
+	// An error sound, and a shake of the screen's camera through its animator flag.
+	static ErrorEffects Effects(GameObject screen)
+	{
+		GameObject go = new GameObject("Effects");
+		go.transform.parent = screen.transform;
+		GameObject rig = new GameObject("Camera");
+		rig.transform.parent = go.transform;
+		new GameObject("View").transform.parent = rig.transform;
+		ErrorEffects effects = go.AddComponent<ErrorEffects>();
+		Set(effects, "errorSound", AudioClip.Create("error", 22050, 1, 44100, false, false));
+		Set(effects, "cameraAnimator", rig.AddComponent<Animator>());
+		Set(effects, "shakeCameraFlag", "shake");
+		Set(effects, "shakeCameraTime", 0.5f);
+		Set(effects, "delayOnMobile", 0.5f);
+		return effects;
+	}
+
+	static NGUI_PopupWindow PopupWindow(GameObject parent, string name, int buttons)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		NGUI_PopupWindow window = go.AddComponent<NGUI_PopupWindow>();
+		window.title = Label(go, "Title");
+		window.label = Label(go, "Text");
+		window.buttons = new List<NGUI_BaseButton>();
+		for (int i = 1; i <= buttons; i++)
+			window.buttons.Add(BaseButton(go, "Button" + i));
+		go.SetActive(false);
+		return window;
+	}
+
+	static UILabel Label(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go.AddComponent<UILabel>();
+	}
+}

@@ -96,6 +96,18 @@ public static partial class Scenes
 		signup.gameObject.SetActive(false);
 		password.gameObject.SetActive(false);
 
+		// The buddy list that logging out clears; the left menu finds it by this name.
+		if (root.GetComponentsInChildren<BuddiesMenuSetup>(true).Length == 0)
+		{
+			BuddiesMenuSetup buddies = (BuddiesMenuSetup)Add(root, typeof(BuddiesMenuSetup));
+			buddies.gameObject.name = "BuddiesSetup";
+			// Its side menu is not built here.
+			GameObject side = new GameObject("MenuWithBuddy");
+			side.transform.parent = buddies.transform;
+			side.SetActive(false);
+			buddies.MenuWithBuddy = side.AddComponent<OpenSideMenu>();
+		}
+
 		// The left menu.
 		LeftMenuButtons menu = (LeftMenuButtons)Add(root, typeof(LeftMenuButtons));
 		Button(menu.gameObject, "Logout", "Log out", menu, "ButtonLogout");

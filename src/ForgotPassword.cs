@@ -99,7 +99,7 @@ public class ForgotPassword : BaseObject
         if (RegexpMail.IsMatch(userMail))
         {
             Debug.Log("Send Mail On Server");
-            Wrapper.Instance.Login(string.Empty, string.Empty, "OFC", (error) =>
+            Wrapper.Instance.LoginGuest((error) =>
             {
                 WrapperManager.Instance.ResetPassword(userMail, (err) =>
                 {

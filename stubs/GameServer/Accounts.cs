@@ -51,10 +51,19 @@ namespace GameServer
             Reply(p, cmd, q, new SFSObject());
         }
 
-        // user.rpwd {username}: there is no mail here, so a known name is simply acknowledged.
+        // user.rpwd {username}: the recovery form sends the e-mail here. There is no mail here, so a
+        // known e-mail (or name) is simply acknowledged.
         private void ResetPassword(Player p, ISFSObject q)
         {
-            Account acc = FindAccount(q.GetUtfString("username"));
+            string key = q.GetUtfString("username");
+            Account acc = FindAccount(key);
+            foreach (Account a in accounts.Values)
+            {
+                if (acc == null && key != null && string.Equals(a.Email, key, StringComparison.OrdinalIgnoreCase))
+                {
+                    acc = a;
+                }
+            }
             if (acc == null || acc.IsGuest)
             {
                 Fail(p, "user.rpwd", q, Err.WRONG_USER_NAME);

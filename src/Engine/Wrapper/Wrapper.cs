@@ -1588,6 +1588,7 @@ namespace Engine.Wrapper
                 {
                     callback(new ErrorWrapper(ErrorWrapper.ErrCode.GENERIC, "Already connected"));
                 }
+                return;
             }
             NonGUIDRequest connectRequest = new NonGUIDRequest(NonGUIDRequest.ENonGuid.eConnect, callback);
             if (!m_queNonGUID.Contains(connectRequest))

@@ -108,6 +108,22 @@ public static partial class Scenes
 			buddies.MenuWithBuddy = side.AddComponent<OpenSideMenu>();
 		}
 
+		// The mode screen's no-connection item, shown while the client is not connected; the online
+		// button is only dimmed then.
+		AISelectGameMode mode = Get<AISelectGameMode>(root);
+		GameObject noConnect = new GameObject("NoConnect");
+		noConnect.transform.parent = mode.transform;
+		noConnect.AddComponent<TextMesh>().text = "No connection";
+		Set(mode, "NoConnectItem", noConnect);
+		Set(mode, "NoConnectItemCollider", noConnect.AddComponent<BoxCollider>());
+
+		// The lobby's way back to the mode screen (keeping the saved login).
+		GameViewManager lobby = Get<GameViewManager>(root);
+		Button(lobby.gameObject, "GameMode", "Game mode", lobby, "UIGamesModeChange");
+
+		// The console's keys for the game-server stand-in.
+		root.AddComponent<ServerSwitch>();
+
 		// The left menu.
 		LeftMenuButtons menu = (LeftMenuButtons)Add(root, typeof(LeftMenuButtons));
 		Button(menu.gameObject, "Logout", "Log out", menu, "ButtonLogout");
@@ -198,10 +214,10 @@ public static partial class Scenes
 		rig.transform.parent = go.transform;
 		new GameObject("View").transform.parent = rig.transform;
 		ErrorEffects effects = go.AddComponent<ErrorEffects>();
-		Set(effects, "errorSound", AudioClip.Create("error", 22050, 1, 44100, false, false));
+		Set(effects, "errorSound", AudioClip.Create("error", 44100, 1, 44100, false, false));
 		Set(effects, "cameraAnimator", rig.AddComponent<Animator>());
 		Set(effects, "shakeCameraFlag", "shake");
-		Set(effects, "shakeCameraTime", 0.5f);
+		Set(effects, "shakeCameraTime", 1f);
 		Set(effects, "delayOnMobile", 0.5f);
 		return effects;
 	}
@@ -225,5 +241,27 @@ public static partial class Scenes
 		GameObject go = new GameObject(name);
 		go.transform.parent = parent.transform;
 		return go.AddComponent<UILabel>();
+	}
+}
+
+// `key F9` closes the game-server stand-in, so every client loses its connection; `key F10` opens
+// it again with the accounts it had.
+public class ServerSwitch : MonoBehaviour
+{
+	void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.F9))
+			Startup.Server.Close();
+		if (Input.GetKeyDown(KeyCode.F10))
+		{
+			try
+			{
+				Sfs2X.Core.LocalNetwork.Listen(Startup.ServerAddress, Startup.ServerPort, Startup.Server);
+			}
+			catch (InvalidOperationException)
+			{
+				// Already open.
+			}
+		}
 	}
 }

@@ -199,6 +199,9 @@ public class NGUI_CreatePopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ProcessPopupQueue()
 	{
+		// StartCoroutine returns before the first popup shows, so the field is set before the
+		// coroutine can clear it.
+		yield return null;
 		while ( true )
 		{
 			while ( popupsOpened.Count > 0 )

@@ -220,6 +220,8 @@ public class NGUI_PopupWindow : BaseObject
 
 		NGUI_BaseButton btn = buttons[number];
 		SetText (btn, set_label);
+		// The window is reused, so the last popup's callback goes first.
+		btn.ClearCallbacks ();
 		btn.AddCallback (delegate {
 
 			Hide (callback);

@@ -13,13 +13,14 @@ public static class IAP
     {
     }
 
-    // Answers at once with one product per asked id (the Android ids on Android, else the iOS ids).
+    // Answers at once with one product per asked id (the Android ids on Android, else the iOS ids),
+    // priced as a store shows it, with the currency sign.
     public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
     {
         string[] ids = Application.platform == RuntimePlatform.Android ? androidSkus : iosProductIdentifiers;
         List<IAPProduct> products = new List<IAPProduct>();
         foreach (string id in ids)
-            products.Add(new IAPProduct { productId = id, title = id, price = "0.99", currencyCode = "USD" });
+            products.Add(new IAPProduct { productId = id, title = id, price = "$0.99", currencyCode = "USD" });
         completionHandler(products);
     }
 

@@ -2215,10 +2215,13 @@ namespace Engine.Wrapper
                             Login(PlayerPrefs.GetString("userName"), PlayerPrefs.GetString("userPass"), PlayerPrefs.GetString("zone"), callback);
                         }
                     }
+                    else
+                        callback(error);
                 }
                 else
                 {
 					Debug.LogError ("ReconnectQueueBuilding: " + error.ErrorMessage);
+                    callback(error);
                 }
             }	
 			);

@@ -26,7 +26,8 @@ public static partial class Scenes
 		login.signup = signup;
 		login.password = password;
 
-		// Login: name and password, the three ways on, the two field errors.
+		// Login: name and password, the buttons to log in, sign up or recover the password, and the
+		// errors of the two fields.
 		login.userLogin = Input(login.gameObject, "userLogin", "Login name", false);
 		login.userPass = Input(login.gameObject, "userPass", "Password", true);
 		Button(login.gameObject, "Login", "Log in", login, "OnClickLogin");
@@ -86,12 +87,11 @@ public static partial class Scenes
 		password.defEmail = "E-mail";
 		password.sc = password.gameObject.AddComponent<Sprite2D_Collect>();
 		password.sc.rootObjectToSearch = password.gameObject;
-		ErrorLabels recovery = Errors(password.gameObject, new TextMessages
+		Set(password, "errorLabels", Errors(password.gameObject, new TextMessages
 		{
 			EMAIL_IS_EMPTY = "Enter your e-mail",
 			BAD_USER_EMAIL = "Not a valid e-mail address",
-		}, "UserName");
-		Set(password, "errorLabels", recovery);
+		}, "UserName"));
 		Set(password, "errorEffects", Effects(password.gameObject));
 		signup.gameObject.SetActive(false);
 		password.gameObject.SetActive(false);

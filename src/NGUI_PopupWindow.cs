@@ -220,7 +220,7 @@ public class NGUI_PopupWindow : BaseObject
 
 		NGUI_BaseButton btn = buttons[number];
 		SetText (btn, set_label);
-		// The window is reused, so the last popup's callback goes first.
+		// The window is reused: the earlier popup's callback is dropped.
 		btn.ClearCallbacks ();
 		btn.AddCallback (delegate {
 

@@ -1588,6 +1588,7 @@ namespace Engine.Wrapper
                 {
                     callback(new ErrorWrapper(ErrorWrapper.ErrCode.GENERIC, "Already connected"));
                 }
+                return;
             }
             NonGUIDRequest connectRequest = new NonGUIDRequest(NonGUIDRequest.ENonGuid.eConnect, callback);
             if (!m_queNonGUID.Contains(connectRequest))
@@ -2214,10 +2215,13 @@ namespace Engine.Wrapper
                             Login(PlayerPrefs.GetString("userName"), PlayerPrefs.GetString("userPass"), PlayerPrefs.GetString("zone"), callback);
                         }
                     }
+                    else
+                        callback(error);
                 }
                 else
                 {
 					Debug.LogError ("ReconnectQueueBuilding: " + error.ErrorMessage);
+                    callback(error);
                 }
             }	
 			);

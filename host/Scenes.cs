@@ -34,6 +34,7 @@ public static partial class Scenes
 	{
 		EngineHost.RegisterScene(0, "Preloader", BuildPreloader);
 		EngineHost.RegisterScene(1, "Main", BuildMain);
+		RegisterTestScenes();
 	}
 
 	static void BuildPreloader()

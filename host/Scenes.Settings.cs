@@ -61,6 +61,11 @@ public static partial class Scenes
 		sound.gameAudio = new[] { new CSoundItem { name = "lobby", audio = new[] { AudioClip.Create("lobby", 44100, 1, 44100, false, false) }, loopAll = true } };
 		Get<TimeElapsedConverter>(root).Configurate = TimesAgo();
 		BackKey(root, settings, rules, left, right);
+		MobileKeyboard keyboard = (MobileKeyboard)Add(root, typeof(MobileKeyboard));
+		keyboard.disableAutoDeselectIfActive1 = Get<LoginScreen>(root).gameObject;
+		keyboard.disableAutoDeselectIfActive2 = Unset();
+		keyboard.inputTextMesh = Unset<TextMesh>();
+		keyboard.caret = Unset<NGUI_Caret>();
 		ChipSkins(root);
 		CardSkinPreset(root);
 		RulesEditor(root);
@@ -148,9 +153,11 @@ public static partial class Scenes
 		return new AnimationCurve(a, b);
 	}
 
+	// Layouts the scene holds were edited in the inspector: initialised, so that Init does not take
+	// the transform's values over theirs.
 	static CLayoutAdvanced At(Vector3 position)
 	{
-		return new CLayoutAdvanced { overridePosition = true, position = position };
+		return new CLayoutAdvanced { hasBeenInitialized = true, overridePosition = true, position = position };
 	}
 
 	// A side-menu slide: from where the menu is to b, b scaled by the slide distance.
@@ -231,8 +238,8 @@ public static partial class Scenes
 		UIWidget.Pivot pivot = leftSide ? UIWidget.Pivot.Left : UIWidget.Pivot.Right;
 		edge.aspectRatioLayouts = new List<CLayoutAspectRatio>
 		{
-			new CLayoutAspectRatio { aspectRatio = 1, overridePosition = true, pivot = pivot, overrideScale = true, scale = new Vector3(0.9f, 0.9f, 1f) },
-			new CLayoutAspectRatio { aspectRatio = 0, overridePosition = true, pivot = pivot, overrideScale = true, scale = Vector3.one },
+			new CLayoutAspectRatio { hasBeenInitialized = true, aspectRatio = 1, overridePosition = true, pivot = pivot, overrideScale = true, scale = new Vector3(0.9f, 0.9f, 1f) },
+			new CLayoutAspectRatio { hasBeenInitialized = true, aspectRatio = 0, overridePosition = true, pivot = pivot, overrideScale = true, scale = Vector3.one },
 		};
 		return menu;
 	}
@@ -257,9 +264,9 @@ public static partial class Scenes
 		byDiagonal.update = true;
 		byDiagonal.diagonalRangeLayouts = new List<CLayoutDiagonalRange>
 		{
-			new CLayoutDiagonalRange { diagonalRange = 0, dpiRange = 2, overrideScale = true, scale = new Vector3(1.2f, 1.2f, 1f) },
-			new CLayoutDiagonalRange { diagonalRange = 2, dpiRange = 0, overrideScale = true, scale = new Vector3(0.8f, 0.8f, 1f) },
-			new CLayoutDiagonalRange { diagonalRange = 1, dpiRange = 1, overrideScale = true, scale = Vector3.one },
+			new CLayoutDiagonalRange { hasBeenInitialized = true, diagonalRange = 0, dpiRange = 2, overrideScale = true, scale = new Vector3(1.2f, 1.2f, 1f) },
+			new CLayoutDiagonalRange { hasBeenInitialized = true, diagonalRange = 2, dpiRange = 0, overrideScale = true, scale = new Vector3(0.8f, 0.8f, 1f) },
+			new CLayoutDiagonalRange { hasBeenInitialized = true, diagonalRange = 1, dpiRange = 1, overrideScale = true, scale = Vector3.one },
 		};
 		return menu;
 	}
@@ -332,7 +339,7 @@ public static partial class Scenes
 		byResolution.resolutionRangeLayouts = new List<CLayoutResolutionRange>();
 		float[] scales = { 2f, 1f, 0.9f, 0.8f };
 		for (int i = 0; i < scales.Length; i++)
-			byResolution.resolutionRangeLayouts.Add(new CLayoutResolutionRange { resolutionRange = i, overrideScale = true, scale = new Vector3(scales[i], scales[i], 1f) });
+			byResolution.resolutionRangeLayouts.Add(new CLayoutResolutionRange { hasBeenInitialized = true, resolutionRange = i, overrideScale = true, scale = new Vector3(scales[i], scales[i], 1f) });
 		return viewer;
 	}
 
@@ -358,7 +365,7 @@ public static partial class Scenes
 		{
 			LayoutByAspectRatioAdvanced l = text.AddComponent<LayoutByAspectRatioAdvanced>();
 			l.update = true;
-			l.aspectRatioLayouts = new List<CLayoutAspectRatioAdvanced> { new CLayoutAspectRatioAdvanced { aspectRatio = 0, overrideScale = true, scale = new Vector3(sizes[i], sizes[i], 1f) } };
+			l.aspectRatioLayouts = new List<CLayoutAspectRatioAdvanced> { new CLayoutAspectRatioAdvanced { hasBeenInitialized = true, aspectRatio = 0, overrideScale = true, scale = new Vector3(sizes[i], sizes[i], 1f) } };
 			byLanguage.layouts[i] = l;
 		}
 		Localize(Button(panel, "Back", "RULES_CLOSE", call, "Hide"), "RULES_CLOSE");
@@ -406,9 +413,9 @@ public static partial class Scenes
 		byDpi.update = true;
 		byDpi.dpiRangeLayouts = new List<CLayoutDpiRange>
 		{
-			new CLayoutDpiRange { dpiRange = 0, overrideScale = true, scale = new Vector3(2f, 2f, 1f) },
-			new CLayoutDpiRange { dpiRange = 1, overrideScale = true, scale = new Vector3(1.5f, 1.5f, 1f) },
-			new CLayoutDpiRange { dpiRange = 2, overrideScale = true, scale = Vector3.one },
+			new CLayoutDpiRange { hasBeenInitialized = true, dpiRange = 0, overrideScale = true, scale = new Vector3(2f, 2f, 1f) },
+			new CLayoutDpiRange { hasBeenInitialized = true, dpiRange = 1, overrideScale = true, scale = new Vector3(1.5f, 1.5f, 1f) },
+			new CLayoutDpiRange { hasBeenInitialized = true, dpiRange = 2, overrideScale = true, scale = Vector3.one },
 		};
 	}
 
@@ -439,7 +446,12 @@ public static partial class Scenes
 		T widget = Child(parent, name).AddComponent<T>();
 		NGUI_Layout layout = widget.gameObject.AddComponent<NGUI_Layout>();
 		layout.target = widget;
-		layout.layout = new CNGUI_Layout { overridePosition = true, position = widget.transform.localPosition };
+		layout.layout = new CNGUI_Layout { hasBeenInitialized = true, overridePosition = true, position = widget.transform.localPosition };
+		// Its colour, full alpha, is laid on again whenever the part is shown after a fade.
+		LayoutAdvanced shade = widget.gameObject.AddComponent<LayoutAdvanced>();
+		shade.target = shade;
+		shade.update = shade.notifyOnAspectRatioChange = true;
+		shade.layout = new CLayoutAdvanced { hasBeenInitialized = true, overrideColor = true, color = Color.white };
 		return widget;
 	}
 
@@ -612,6 +624,11 @@ public static partial class Scenes
 		profile.GridObject.cellHeight = 100f;
 		profile.GameModeName = Child(profile.gameObject, "Name").AddComponent<UIInput>();
 		profile.GameModeName.label = Label(profile.GameModeName.gameObject, "Label");
+		NGUI_Caret caret = profile.GameModeName.gameObject.AddComponent<NGUI_Caret>();
+		caret.input = profile.GameModeName;
+		caret.textMesh = Unset<TextMesh>();
+		caret.caret = Child(caret.gameObject, "Caret");
+		caret.caret.AddComponent<TextMesh>().text = "|";
 		profile.GridItemPrefab = row;
 		profile.ListItemsWidth = 780;
 		profile.LabelStrings = new List<string>

@@ -257,9 +257,9 @@ public class NGUI_CreatePopup : MonoBehaviour {
 					
 					for ( int i=0; i<q.button_labels.Length; ++i )
 					{
-						// Autoclick is always 0 here. Buttons beyond the callbacks array get a
+						// Buttons beyond the autoclick and callbacks arrays get no countdown and a
 						// null callback.
-						window.SetButton(i, q.button_labels[i], 0, ( q.callbacks.Length > i ? q.callbacks[i] : null ) );
+						window.SetButton(i, q.button_labels[i], ( q.autoclick_time.Length > i ? q.autoclick_time[i] : 0 ), ( q.callbacks.Length > i ? q.callbacks[i] : null ) );
 					}
 
 					popupsOpened.Add(window);

@@ -203,7 +203,7 @@ public class RoyaltyFantasylandController : MonoBehaviour
 		{
 			items[i].showLine = true;
 			items[i].showLeftLabel = true;
-			items[i].showInput = true;
+			items[i].showToggle = true;
 			items[i].leftLabel.text = CombinationToStringConvertor.MiddleBottomCombinations[BMCombinations[i]];
 			items[i].toggle.PositiveState = (int)BMCombinations[i] == fantasyland.REMAIN_FANTASYLAND;
 			items[i].UpdateItem();
@@ -237,7 +237,7 @@ public class RoyaltyFantasylandController : MonoBehaviour
 				{
 					if (items[i].toggle.PositiveState)
 					{
-						TopRoyalties.ENTER_FANTASYLAND = i;
+						TopRoyalties.ENTER_FANTASYLAND = TopCombinations[i];
 					}
 				}
 				break;
@@ -246,7 +246,7 @@ public class RoyaltyFantasylandController : MonoBehaviour
 				{
 					if (items[i].toggle.PositiveState)
 					{
-						TopRoyalties.REMAIN_FANTASYLAND = i;
+						TopRoyalties.REMAIN_FANTASYLAND = TopCombinations[i];
 					}
 				}
 				break;

@@ -138,11 +138,10 @@ public class TimeElapsedConverter: BaseObject
 				}
 
 				// Rounds down to a multiple of step, e.g. 17 minutes with step 5 gives 15; a step
-				// of 0 leaves the value unchanged by dividing by 1 and then multiplying by 0,
-				// which gives 0.
+				// of 0 leaves the value unchanged.
 				int divs = needPair[i].step == 0 ? 1 : needPair[i].step;
 				int decCount = forT / divs;
-				decCount *= needPair[i].step;
+				decCount *= divs;
 				
 				return decCount + " " + EtimeToString (needPair[i].Point.type) + " " + getString ("TIME_AGO");
             }

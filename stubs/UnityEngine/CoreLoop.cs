@@ -541,7 +541,8 @@ namespace UnityEngine
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
-            return co;
+            // As in Unity, a routine that ends before its first yield gives no Coroutine.
+            return co.m_done ? null : co;
         }
 
         internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> match)

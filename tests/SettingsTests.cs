@@ -315,7 +315,7 @@ public class SettingsTests
 		Start();
 		LoginGuest();
 		GameSettings profile = Logic.Instance.GamePlayerSettings.gameProfiles[0];
-		GameProfileController editor = GameObject.Find("Main/CreateGame_set_controller/GameProfile").GetComponent<GameProfileController>();
+		GameProfileController editor = CreateGame_set_controller.instance.GetComponentInChildren<GameProfileController>(true);
 		Func<string, Transform[]> rows = page => GameObject.Find("Main/CreateGame_set_controller/" + page + "/Grid").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
 		editor.gameSettings = profile;
 		Harness.Do("wait 0.1");
@@ -400,7 +400,10 @@ public class SettingsTests
 		Assert.Contains(name + ": [Pineapple rules]", Harness.Screen());
 		string blink = string.Empty;
 		for (int i = 0; i < 4; i++)
-			blink += Harness.Do("wait 0.25") + (Harness.Screen().Contains(name + "/Caret: |") ? "|" : ".");
+		{
+			Harness.Do("wait 0.25");
+			blink += Harness.Screen().Contains(name + "/Caret: |") ? "|" : ".";
+		}
 		Assert.Contains("|.", blink + blink);
 		Assert.Contains(".|", blink + blink);
 

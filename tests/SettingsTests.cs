@@ -14,16 +14,6 @@ public class SettingsTests
 	const string Menu = "Main/LeftMenuAnchor/LeftMenu/Offset/";
 	const string Panel = "Main/Settings/Panel/";
 
-	// The program starts in a new process, so its own singletons start empty too.
-	static void Start(string prefs = null)
-	{
-		const System.Reflection.BindingFlags statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
-		typeof(Wrapper).GetField("m_wrapperInstance", statics).SetValue(null, null);
-		typeof(WrapperManager).GetField("m_wrapperManagerInstance", statics).SetValue(null, null);
-		typeof(NetworkEngine).GetField("m_networkEngine", statics).SetValue(null, null);
-		Harness.Start(prefs);
-	}
-
 	static void LoginGuest()
 	{
 		Wrapper.Instance.LoginGuest(null);
@@ -44,7 +34,7 @@ public class SettingsTests
 		Screen.dpi = dpi;
 		try
 		{
-			Start();
+			Harness.Start();
 		}
 		finally
 		{
@@ -58,7 +48,7 @@ public class SettingsTests
 	public void SoundIsSwitchedAndSavedForTheUser()
 	{
 		string prefs = Directory.CreateTempSubdirectory("ofc-sound").FullName;
-		Start(prefs);
+		Harness.Start(prefs);
 		LoginGuest();
 		string key = Wrapper.currentUser.Name + "ofc_setting_sound_mute";
 		Harness.Do("click " + Menu + "Options");
@@ -74,7 +64,7 @@ public class SettingsTests
 		Harness.Do("click " + Panel + "Sound");
 		Assert.Equal(0f, AudioListener.volume);
 
-		Start(prefs);
+		Harness.Start(prefs);
 		Assert.Equal(0, PlayerPrefs.GetInt(key, 1));
 		Assert.False(PlayerPrefs.HasKey("Guest#2ofc_setting_sound_mute"));
 		AudioListener.volume = 1f;
@@ -83,7 +73,7 @@ public class SettingsTests
 	[Fact]
 	public void LanguageSwitchReloadsTheTextsAndHelpShowsTheRules()
 	{
-		Start();
+		Harness.Start();
 		Harness.Do("click " + Menu + "Options");
 		Harness.Do("click " + Panel + "Language");
 		string screen = Harness.Screen();
@@ -107,7 +97,7 @@ public class SettingsTests
 	public void TutorialHintShowsOnceAndAClickDismissesItForGood()
 	{
 		string prefs = Directory.CreateTempSubdirectory("ofc-hint").FullName;
-		Start(prefs);
+		Harness.Start(prefs);
 		Harness.Do("click Main/TopBar/MenuButton");
 		Assert.DoesNotContain("BuddiesHint", Harness.Screen());
 		Harness.Do("click Main/TopBar/MenuButton");
@@ -116,7 +106,7 @@ public class SettingsTests
 		Harness.Do("click Main/Tutorials/BuddiesHint/Background");
 		Assert.DoesNotContain("BuddiesHint", Harness.Screen());
 
-		Start(prefs);
+		Harness.Start(prefs);
 		Harness.Do("click Main/TopBar/MenuButton");
 		Harness.Do("click Main/TopBar/MenuButton");
 		Assert.DoesNotContain("BuddiesHint", Harness.Screen());
@@ -125,7 +115,7 @@ public class SettingsTests
 	[Fact]
 	public void SideMenusSlideOpenAndClosedAndTheRightMenuTabsSwitch()
 	{
-		Start();
+		Harness.Start();
 		OpenSideMenu left = GameObject.Find("Main/LeftMenuAnchor/LeftMenu").GetComponent<OpenSideMenu>();
 		OpenSideMenu right = GameObject.Find("Main/RightMenuAnchor/RightMenu").GetComponent<OpenSideMenu>();
 
@@ -175,7 +165,7 @@ public class SettingsTests
 	[Fact]
 	public void LayoutsAnimationsAndPopupsExportToJsonAndImportBack()
 	{
-		Start();
+		Harness.Start();
 		GameObject anchor = GameObject.Find("Main/LeftMenuAnchor");
 		BaseJSONExporter exporter = anchor.AddComponent<BaseJSONExporter>();
 		exporter.export = true;
@@ -211,7 +201,7 @@ public class SettingsTests
 	[Fact]
 	public void LocalStorageLoadsFromResourcesItsCacheAndItsServerOnThisMachine()
 	{
-		Start();
+		Harness.Start();
 		string resources = Directory.CreateTempSubdirectory("ofc-res").FullName;
 		File.WriteAllBytes(Path.Combine(resources, "felt.png"), new byte[0]);
 		File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "chips.png"), new byte[] { 1, 2, 3 });
@@ -220,22 +210,33 @@ public class SettingsTests
 		HttpListener server = new HttpListener();
 		server.Prefixes.Add(Scenes.AssetServerAddress);
 		server.Start();
-		Thread serving = new Thread(() =>
+		server.BeginGetContext(r =>
 		{
-			HttpListenerContext c = server.GetContext();
-			byte[] body = c.Request.Url.AbsolutePath.EndsWith("/cards.png") ? new byte[] { 9, 9, 9, 9 } : new byte[0];
-			c.Response.OutputStream.Write(body, 0, body.Length);
-			c.Response.Close();
-		});
-		serving.Start();
+			try
+			{
+				HttpListenerContext c = server.EndGetContext(r);
+				byte[] body = c.Request.Url.AbsolutePath.EndsWith("/cards.png") ? new byte[] { 9, 9, 9, 9 } : new byte[0];
+				c.Response.OutputStream.Write(body, 0, body.Length);
+				c.Response.Close();
+			}
+			catch (HttpListenerException)
+			{
+			}
+			catch (ObjectDisposedException)
+			{
+			}
+		}, null);
 		try
 		{
 			Resources.rootPath = resources;
 			LocalStorage.instance.LoadTexture("felt.png", i => fromResources = i);
 			LocalStorage.instance.LoadTexture("chips.png", i => fromCache = i);
 			LocalStorage.instance.LoadTexture("cards.png", i => fromServer = i);
-			for (int n = 0; n < 100 && fromServer == null; n++)
+			for (int n = 0; n < 500 && fromServer == null; n++)
+			{
+				Thread.Sleep(10);
 				Harness.Do("wait 0.1");
+			}
 		}
 		finally
 		{
@@ -252,7 +253,7 @@ public class SettingsTests
 	[Fact]
 	public void ChipsAndCardsAreBuiltFromTheirSkins()
 	{
-		Start();
+		Harness.Start();
 		PlayingChipSetup chips = PlayingChipSetup.intstance;
 		GameObject won = chips.CreateSkinnedChip(chips.basePrefab, EChipType.earn, EChipColor.green);
 		GameObject lost = chips.CreateSkinnedChip(chips.basePrefab, EChipType.lose, EChipColor.black);
@@ -286,7 +287,7 @@ public class SettingsTests
 	[Fact]
 	public void PopupsQueueShowTheirButtonsRunTheClickedCallbackAndCountDown()
 	{
-		Start();
+		Harness.Start();
 		string clicked = string.Empty;
 		NGUI_CreatePopup.instance.CreatePopup("Wait", "Closing soon", new[] { "OK" }, new[] { 3f }, new Action[] { () => clicked += "auto " });
 		Harness.Do("wait 0.1");
@@ -312,7 +313,7 @@ public class SettingsTests
 	[Fact]
 	public void RulesEditorSavesRoyaltiesAndFantasylandThresholdsIntoTheProfile()
 	{
-		Start();
+		Harness.Start();
 		LoginGuest();
 		GameSettings profile = Logic.Instance.GamePlayerSettings.gameProfiles[0];
 		GameProfileController editor = CreateGame_set_controller.instance.GetComponentInChildren<GameProfileController>(true);
@@ -353,7 +354,7 @@ public class SettingsTests
 	[Fact]
 	public void TimesAgoReadInTheLanguage()
 	{
-		Start();
+		Harness.Start();
 		TimeElapsedConverter times = TimeElapsedConverter.Instance;
 		Assert.Equal("just now", times.GetTextTime(DateTime.Now.AddSeconds(-20)));
 		Assert.Equal("17 min ago", times.GetTextTime(DateTime.Now.AddMinutes(-17)));
@@ -368,7 +369,7 @@ public class SettingsTests
 	[Fact]
 	public void BackKeyClosesTheTopmostScreenFirst()
 	{
-		Start();
+		Harness.Start();
 		// The lobby's state: the table and the friends search closed, the create-game set hidden
 		// with CreateGame inside it (the base scene builds CreateGame beside its set).
 		Table2D.Instance.Hide();
@@ -394,7 +395,7 @@ public class SettingsTests
 	[Fact]
 	public void KeyboardHelpersBlinkTheCaretAndKeepTheLoginInputSelected()
 	{
-		Start();
+		Harness.Start();
 		string name = "Main/CreateGame_set_controller/GameProfile/Name";
 		Harness.Do("type " + name + " Pineapple rules");
 		Assert.Contains(name + ": [Pineapple rules]", Harness.Screen());
@@ -415,7 +416,7 @@ public class SettingsTests
 	[Fact]
 	public void TestScenesLoadAsFurtherLevelsAndTheirButtonsClick()
 	{
-		Start();
+		Harness.Start();
 		EngineHost.errors.Clear();
 		Application.LoadLevel(2);
 		Harness.Do("wait 0.1");

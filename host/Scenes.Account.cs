@@ -10,7 +10,7 @@ public static partial class Scenes
 {
 	static partial void AccountScene(GameObject root)
 	{
-		foreach (Type type in new[] { typeof(NGUI_OnHover_Workaround), typeof(LayoutManager), typeof(ManagerVersion), typeof(IADemo) })
+		foreach (Type type in new[] { typeof(NGUI_OnHover_Workaround), typeof(ManagerVersion), typeof(IADemo) })
 			if (root.GetComponentsInChildren(type, true).Length == 0)
 				Add(root, type);
 		Get<ManagerVersion>(root).CurrentVersion = 1;
@@ -124,22 +124,6 @@ public static partial class Scenes
 		// The console's keys for the game-server stand-in.
 		root.AddComponent<ServerSwitch>();
 
-		// The left menu.
-		LeftMenuButtons menu = (LeftMenuButtons)Add(root, typeof(LeftMenuButtons));
-		Button(menu.gameObject, "Logout", "Log out", menu, "ButtonLogout");
-		// The Facebook button: the menu writes Connect on its label and hides it while logged in.
-		GameObject facebook = new GameObject("Facebook");
-		facebook.transform.parent = menu.transform;
-		facebook.AddComponent<BoxCollider>();
-		facebook.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(menu, "ButtonFacebookLoginOrLogout"));
-		GameObject connect = new GameObject("Label");
-		connect.transform.parent = facebook.transform;
-		menu.loginOrLogoutLabel = connect.AddComponent<TextMesh>();
-
-		// Popup windows with one and two buttons, as the popup queue picks them by button count.
-		NGUI_CreatePopup popups = Get<NGUI_CreatePopup>(root);
-		popups.popupWindows = new List<NGUI_PopupWindow> { PopupWindow(popups.gameObject, "Popup1", 1), PopupWindow(popups.gameObject, "Popup2", 2) };
-
 		// The lobby resets the current deck when it shows; without decks it throws.
 		HandlerDeckControl decks = Get<HandlerDeckControl>(root);
 		if (decks.Decks.Count == 0)
@@ -220,27 +204,6 @@ public static partial class Scenes
 		Set(effects, "shakeCameraTime", 1f);
 		Set(effects, "delayOnMobile", 0.5f);
 		return effects;
-	}
-
-	static NGUI_PopupWindow PopupWindow(GameObject parent, string name, int buttons)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		NGUI_PopupWindow window = go.AddComponent<NGUI_PopupWindow>();
-		window.title = Label(go, "Title");
-		window.label = Label(go, "Text");
-		window.buttons = new List<NGUI_BaseButton>();
-		for (int i = 1; i <= buttons; i++)
-			window.buttons.Add(BaseButton(go, "Button" + i));
-		go.SetActive(false);
-		return window;
-	}
-
-	static UILabel Label(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<UILabel>();
 	}
 }
 

@@ -258,6 +258,7 @@ public static partial class Scenes
 		Localize(rulesButton, "MENU_RULES");
 		Localize(Button(items, "Share", "MENU_SHARE", buttons, "ButtonShare"), "MENU_SHARE");
 		buttons.loginOrLogoutLabel = Button(items, "FacebookConnect", "Connect", buttons, "ButtonFacebookLoginOrLogout").GetComponent<TextMesh>();
+		Button(items, "Logout", "Log out", buttons, "ButtonLogout");
 
 		// The diagonal sets the size of the menu's text: large tablets, small tablets, phones.
 		LayoutByDiagonalRange byDiagonal = items.AddComponent<LayoutByDiagonalRange>();

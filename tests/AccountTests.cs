@@ -29,13 +29,13 @@ public class AccountTests
 	{
 		Run("click Main/AISelectGameMode/Online", "click Main/LoginScreen/SignUp");
 		SignUp(login, "Player " + login, mail, "secret1", "secret1");
-		Run("click Main/NGUI_CreatePopup/Popup1/Button1", "wait 1");
+		Run("click Main/Popups/Popup1/Button0", "wait 1");
 		Assert.Equal(login, Wrapper.currentUser.Name);
 	}
 
 	static string Popup(string title)
 	{
-		return "Main/NGUI_CreatePopup/Popup1/Title: " + Localization.instance.Get(title);
+		return "Main/Popups/Popup1/Title: " + Localization.instance.Get(title);
 	}
 
 	// Runs frames until the condition holds (at most ten seconds of game time).
@@ -117,7 +117,7 @@ public class AccountTests
 		screen = SignUp("carol", "Carol C", "carol@example.com", "secret1", "secret1");
 		Assert.DoesNotContain("Errors/", screen);
 		Assert.Contains(Popup("POP_UP_TITLE_THANKS_REG"), screen);
-		screen = Run("click Main/NGUI_CreatePopup/Popup1/Button1", "wait 1");
+		screen = Run("click Main/Popups/Popup1/Button0", "wait 1");
 		Assert.True(Wrapper.Instance.LOGGED);
 		Assert.Equal("carol", Wrapper.currentUser.Name);
 		Assert.True(WindowMaster.Instance.Screens.SCGameManager);
@@ -129,7 +129,7 @@ public class AccountTests
 	{
 		Harness.Start();
 		Register("dave", "dave@example.com");
-		Run("click Main/LeftMenuButtons/Logout", "wait 1");
+		Run("click Main/LeftMenuAnchor/LeftMenu/Offset/Logout", "wait 1");
 		Assert.False(Wrapper.Instance.LOGGED);
 		Assert.True(WindowMaster.Instance.Screens.SCSelectMode);
 
@@ -165,7 +165,7 @@ public class AccountTests
 	{
 		Harness.Start();
 		Register("fay", "fay@example.com");
-		Run("click Main/LeftMenuButtons/Logout", "wait 1", "click Main/AISelectGameMode/Online", "click Main/LoginScreen/ForgotPassword");
+		Run("click Main/LeftMenuAnchor/LeftMenu/Offset/Logout", "wait 1", "click Main/AISelectGameMode/Online", "click Main/LoginScreen/ForgotPassword");
 		ISFSObject reply = null;
 		NetworkEngine.Instance.SFServer.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>
 		{
@@ -181,7 +181,7 @@ public class AccountTests
 		Assert.NotNull(reply);
 		Assert.False(reply.ContainsKey("error"));
 
-		Run("click Main/NGUI_CreatePopup/Popup1/Button1", "wait 1");
+		Run("click Main/Popups/Popup1/Button0", "wait 1");
 		Assert.True(WindowMaster.Instance.Screens.SCLogin);
 		Assert.False(Wrapper.Instance.LOGGED);
 	}
@@ -200,9 +200,9 @@ public class AccountTests
 
 		screen = Run("key F10", "click Main/AISelectGameMode/Online", "wait 1");
 		Assert.Contains(Popup("POP_UP_TITLE_NO_CONNECT"), screen);
-		Assert.Contains("Main/NGUI_CreatePopup/Popup1/Button1: " + Localization.instance.Get("POP_UP_BUTTON_CONNECT"), screen);
+		Assert.Contains("Main/Popups/Popup1/Button0/Label: " + Localization.instance.Get("POP_UP_BUTTON_CONNECT"), screen);
 
-		Run("click Main/NGUI_CreatePopup/Popup1/Button1", "wait 1");
+		Run("click Main/Popups/Popup1/Button0", "wait 1");
 		Assert.True(Wrapper.Instance.LOGGED);
 		Assert.Equal("gus", Wrapper.currentUser.Name);
 		Assert.True(WindowMaster.Instance.Screens.SCGameManager);
@@ -216,11 +216,11 @@ public class AccountTests
 		Harness.Start();
 		int first = 0, second = 0;
 		NGUI_CreatePopup.instance.CreatePopup("One", "first", new[] { "OK" }, new float[0], new Action[] { () => first++ });
-		Assert.Contains("Main/NGUI_CreatePopup/Popup1/Title: One", Run("wait 1"));
-		Run("click Main/NGUI_CreatePopup/Popup1/Button1");
+		Assert.Contains("Main/Popups/Popup1/Title: One", Run("wait 1"));
+		Run("click Main/Popups/Popup1/Button0");
 		NGUI_CreatePopup.instance.CreatePopup("Two", "second", new[] { "OK" }, new float[0], new Action[] { () => second++ });
-		Assert.Contains("Main/NGUI_CreatePopup/Popup1/Title: Two", Run("wait 1"));
-		Run("click Main/NGUI_CreatePopup/Popup1/Button1");
+		Assert.Contains("Main/Popups/Popup1/Title: Two", Run("wait 1"));
+		Run("click Main/Popups/Popup1/Button0");
 		Assert.Equal(1, first);
 		Assert.Equal(1, second);
 	}

@@ -64,11 +64,18 @@ public static class ConsoleDevice
 	public static string Screen()
 	{
 		StringBuilder clicks = new StringBuilder();
+		Dictionary<string, int> seen = new Dictionary<string, int>();
 		foreach (GameObject go in EngineHost.AllObjects())
 		{
+			if (!go.activeInHierarchy)
+				continue;
+			// Objects cloned from one prefab share a path; the second and later get #2, #3, ...
+			string path = EngineHost.GetPath(go);
+			int n;
+			seen[path] = n = seen.TryGetValue(path, out n) ? n + 1 : 1;
 			Collider collider = go.GetComponent<Collider>();
-			if (go.activeInHierarchy && collider != null && collider.enabled)
-				clicks.AppendLine("  " + EngineHost.GetPath(go));
+			if (collider != null && collider.enabled)
+				clicks.AppendLine("  " + path + (n > 1 ? "#" + n : string.Empty));
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
 			if (r.kind == "Button")
@@ -107,8 +114,13 @@ public static class ConsoleDevice
 
 	static GameObject Find(string path)
 	{
+		int mark = path.LastIndexOf('#'), n;
+		if (mark < 0 || !int.TryParse(path.Substring(mark + 1), out n))
+			n = 1;
+		else
+			path = path.Substring(0, mark);
 		foreach (GameObject go in EngineHost.AllObjects())
-			if (go.activeInHierarchy && EngineHost.GetPath(go) == path)
+			if (go.activeInHierarchy && EngineHost.GetPath(go) == path && --n == 0)
 				return go;
 		return null;
 	}

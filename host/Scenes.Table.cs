@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// The offline table as the main scene held it: the deck with its card and chip prefabs, the two 3D
+// tables with each player's rows, the table buttons and labels, the popups, the lobby tiles and
+// the create-game lists.
+public static partial class Scenes
+{
+	static readonly string[] TableRows = { "bottom", "middle", "top" };
+	static readonly string[] TableScoring = { "b", "b_r", "n", "m", "m_r", "t", "t_r", "total", "s" };
+
+	static partial void TableScene(GameObject root)
+	{
+		// The zones look their animations up in Awake, so the list wakes first.
+		Add(root, typeof(LayoutAnimationList)).transform.SetAsFirstSibling();
+		foreach (Type type in new[] { typeof(AAGP), typeof(InstallerChips), typeof(PlayingChipSetup),
+			typeof(NGUI_OnHover_Workaround), typeof(AldeMexButtonPanel), typeof(CardsSort), typeof(CardsColorBorders) })
+			Add(root, type);
+
+		TableAnimations(Get<LayoutAnimationList>(root));
+		// A placed card's colour: normal, dimmed while not yet sent, highlighted when last dealt.
+		Get<CardsColorBorders>(root).Colors = new List<Color> { Color.white, Color.grey, Color.yellow };
+		TableTimings(Get<AAGP>(root));
+		TableDeck(root);
+		Get<PlayingChipSetup>(root).basePrefab = TableChipPrefab();
+
+		Table3D tables = Get<Table3D>(root);
+		tables.Table1 = TableBuild(tables.gameObject, "Table1", new Vector3(0f, 0f, 1000f));
+		tables.Table2 = TableBuild(tables.gameObject, "Table2", new Vector3(2000f, 0f, 1000f));
+		TableHud(root);
+		// The table screen waits hidden until a game is shown; the tables wake with the scene (their
+		// zones build their rows in Awake) and the lobby hides them.
+		Get<Table2D>(root).gameObject.SetActive(false);
+		TablePopups(root);
+		TableLobby(root);
+		TableCreateGame(root);
+
+		// The AI moves on after each placement by itself, as the inspector had it.
+		Get<HandlerAI>(root).AutoNextAction = true;
+		Get<Messages>(root).masks = new[]
+		{
+			"Placing cards", "Left the room", "Joined the room", "Ready", "I am ready", "Accepted the invitation",
+			"I accepted", "Waiting for an answer", "Wants to play on", "Left the game", "Round over", "YOUR TURN",
+			"Not started yet", "Press next round", "Completed", "Completed", "You left", "Opponent left", "Me",
+			"Player 1", "Player 2",
+		};
+	}
+
+	static GameObject TableNode(GameObject parent, string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = position;
+		return go;
+	}
+
+	static TextMesh TableText(GameObject parent, string name, string text, Vector3 position)
+	{
+		TextMesh mesh = TableNode(parent, name, position).AddComponent<TextMesh>();
+		mesh.text = text;
+		return mesh;
+	}
+
+	static BoxCollider TableBox(GameObject go, Vector3 size)
+	{
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		return box;
+	}
+
+	static AnimationCurve TableLinear()
+	{
+		return new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+	}
+
+	// The placeholder animations the card zones use: a card glides onto its place.
+	static void TableAnimations(LayoutAnimationList list)
+	{
+		list.animations = new List<CLayoutAnimation>();
+		foreach (string name in new[] { "placeholder.recievecard", "placeholder.show", "placeholder.hide" })
+		{
+			CLayoutAnimation anim = new CLayoutAnimation { name = name, time = 0.25f, loop = false, curve = TableLinear() };
+			anim.a = new CLayoutAdvanced { overridePosition = true };
+			anim.b = new CLayoutAdvanced { overridePosition = true };
+			list.animations.Add(anim);
+		}
+	}
+
+	// Deal timings for each deal size: five to start, one or three a step, thirteen or fourteen in
+	// Fantasyland.
+	static void TableTimings(AAGP aagp)
+	{
+		aagp.ChipsAnimation = new ChipsAnim();
+		aagp.CardsAnimation = new CardsAnim { InfoForDifferentCount = new List<CardsAnim.CardsStep>() };
+		foreach (int count in new[] { 1, 3, 5, 13, 14 })
+			aagp.CardsAnimation.InfoForDifferentCount.Add(new CardsAnim.CardsStep { Name = count + " cards", Count = count });
+	}
+
+	// One deck serves every deck style: its cards are built from four skins (face, rank, suit and
+	// back) on the card prefab.
+	static void TableDeck(GameObject root)
+	{
+		PlayingCardSetup deck = Get<PlayingCardSetup>(root);
+		deck.basePrefab = TableCardPrefab();
+		deck.optimize = false;
+		List<CPlayingCardSkin> skins = new List<CPlayingCardSkin>();
+		foreach (string name in new[] { "face", "rank", "suit", "back" })
+			skins.Add(new CPlayingCardSkin { name = name, transformSkin = new CLayoutAdvanced(),
+				rankSkin = new CPlayingCardRankSkin[0], suitSkin = new CPlayingCardSuitSkin[0] });
+		deck.cardSkins = skins.ToArray();
+
+		List<CDeckInfo> decks = new List<CDeckInfo>();
+		decks.Add(new CDeckInfo { Name = "Standard", TypeOfDeck = EDeckType.StandardDeck, Deck = deck });
+		decks.Add(new CDeckInfo { Name = "Four Color", TypeOfDeck = EDeckType.FourColorDeck, Deck = deck, Paid = true });
+		decks.Add(new CDeckInfo { Name = "All-in", TypeOfDeck = EDeckType.AllinDeck, Deck = deck, Paid = true });
+		decks.Add(new CDeckInfo { Name = "AldeMex", TypeOfDeck = EDeckType.AldeMexDeck, Deck = deck });
+		Get<HandlerDeckControl>(root).Decks = decks;
+	}
+
+	static GameObject TableCardPrefab()
+	{
+		GameObject card = new GameObject("Card");
+		TableBox(card, new Vector3(50f, 70f, 1f));
+		card.AddComponent<UIDragObject>().target = card.transform;
+		PokerCard poker = card.AddComponent<PokerCard>();
+		poker.cardRender = card.AddComponent<CardRenderer>();
+		FlipCard flip = card.AddComponent<FlipCard>();
+		flip.flipCurve = TableLinear();
+		flip.loop = false;
+		card.AddComponent<CardDrag>();
+		card.AddComponent<OnCardsBackgroundHover>();
+		return EngineHost.MakePrefab(card);
+	}
+
+	static GameObject TableChipPrefab()
+	{
+		GameObject chip = new GameObject("Chip");
+		PokerChip poker = chip.AddComponent<PokerChip>();
+		poker.backSprite_non_ngui = TableNode(chip, "back", Vector3.zero).AddComponent<SpriteRenderer>();
+		poker.signLabel_non_ngui = TableText(chip, "sign", string.Empty, new Vector3(-10f, 0f, -1f));
+		poker.chipLabel_non_ngui = TableText(chip, "number", string.Empty, new Vector3(5f, 0f, -1f));
+		return EngineHost.MakePrefab(chip);
+	}
+
+	// A card row: a collider to drop on, and its places, each with a border and a background.
+	static GameObject TableRow(GameObject zone, string name, int places, float y, float step)
+	{
+		GameObject row = TableNode(zone, name, new Vector3(0f, y, 0f));
+		TableBox(row, new Vector3(places * step + 20f, 90f, 10f));
+		for (int i = 0; i < places; i++)
+		{
+			GameObject place = TableNode(row, "place" + i, new Vector3((i - (places - 1) / 2f) * step, 0f, 0f));
+			TableNode(place, "place_border", Vector3.zero).AddComponent<SpriteRenderer>();
+			TableNode(place, "place_background", Vector3.zero).AddComponent<SpriteRenderer>();
+		}
+		return row;
+	}
+
+	// A player's zone: three rows (listed bottom, middle, top, so a card's Hand 0 reads Zones[2]),
+	// the scoring box with a holder for each chip, the big label and the foul and Fantasyland marks.
+	static CardsZoneLayout TableZone(GameObject table, int index, Vector3 position)
+	{
+		GameObject go = TableNode(table, "Zone" + index, position);
+		CardsZoneLayout zone = go.AddComponent<CardsZoneLayout>();
+		zone.NumberOfZone = index + 1;
+		zone.ColliderCZone = new List<Collider>();
+		for (int r = 0; r < 3; r++)
+			zone.ColliderCZone.Add(TableRow(go, TableRows[r], r == 2 ? 3 : 5, (r - 1) * 100f, 60f).GetComponent<Collider>());
+		zone.BoxScoring = TableNode(go, "BoxScoring", Vector3.zero);
+		foreach (string name in TableScoring)
+			TableNode(zone.BoxScoring, name, Vector3.zero).AddComponent<BaseObject>();
+		zone.BoxScoring.SetActive(false);
+		zone.LabelInfo = TableText(go, "LabelInfo", string.Empty, new Vector3(0f, 160f, 0f)).gameObject;
+		zone.FoulTexture = TableText(go, "FoulTexture", "Foul", new Vector3(-200f, 0f, 0f)).gameObject;
+		zone.FantTexture = TableText(go, "FantTexture", "Fantasyland", new Vector3(200f, 0f, 0f)).gameObject;
+		Sprite2D_Collect mark = zone.FantTexture.AddComponent<Sprite2D_Collect>();
+		mark.sprites = new[] { zone.FantTexture.AddComponent<SpriteRenderer>() };
+		zone.FoulTexture.SetActive(false);
+		zone.FantTexture.SetActive(false);
+		return zone;
+	}
+
+	// One of the two 3D tables: four players' zones, the dealt cards' zone (a row for the cards to
+	// set and one for the discards) with the box that opens them, and the table's drop collider.
+	static AldeMexTable TableBuild(GameObject parent, string name, Vector3 position)
+	{
+		GameObject go = TableNode(parent, name, position);
+		AldeMexTable table = go.AddComponent<AldeMexTable>();
+		table.Zones = new List<CardsZoneLayout>
+		{
+			TableZone(go, 0, new Vector3(0f, 300f, 0f)), TableZone(go, 1, new Vector3(0f, -150f, 0f)),
+			TableZone(go, 2, new Vector3(-500f, 100f, 0f)), TableZone(go, 3, new Vector3(500f, 100f, 0f)),
+		};
+		GameObject set = TableNode(go, "ZoneSetCards", new Vector3(0f, -420f, 0f));
+		set.AddComponent<CardsZoneLayout>();
+		TableRow(set, "set", 14, 0f, 55f);
+		TableRow(set, "pass", 5, -90f, 55f);
+		table.szas = set.AddComponent<SetZoneAsSet>();
+		table.ZoneSetCards = set;
+		table.SetBoxCollider = TableBox(TableNode(go, "SetBoxCollider", new Vector3(0f, -420f, -5f)), new Vector3(200f, 100f, 1f));
+		table.SetBoxCollider.gameObject.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(table, "ClickOnSettedCards"));
+		table.TableMainColliders = TableBox(TableNode(go, "TableMainColliders", new Vector3(0f, 0f, 20f)), new Vector3(1600f, 1100f, 1f));
+		return table;
+	}
+
+	// The table screen: its buttons, each player's label, the round, game and turn labels, and the
+	// next-game badge.
+	static void TableHud(GameObject root)
+	{
+		Table2D screen = Get<Table2D>(root);
+		AldeMexButtonPanel panel = Get<AldeMexButtonPanel>(root);
+		GameObject go = screen.gameObject;
+		screen.maskRound = "Round";
+		T2D data = Get<T2D>(root);
+		data.BtnCardSet = Button(go, "Done", "Done", panel, "OnClickSet");
+		data.BtnNewRound = Button(go, "NextRound", "Next round", panel, "OnClickNewRound");
+		data.BtnGameOver = Button(go, "GameOver", "Game over", panel, "OnClickGameOver");
+		data.BtnSorting = Button(go, "Sort", "Sort", Get<CardsSort>(root), "SortClick");
+		data.BtnFillRefreshZone = Button(go, "Fill", "Fill / return", panel, "OnClickCardsAction");
+		data.BtnNextTable = Button(go, "NextTable", "Next table", panel, "OnClickNextTable");
+		data.BtnRoundsEnd = Button(go, "RoundsEnd", "Play on?", panel, "OnRoundsEndAction");
+		data.BtnChat = Button(go, "Chat", "Chat", panel, "OnChatClick");
+		data.BtnChatNotification = TableText(go, "ChatNotification", "new", Vector3.zero).gameObject;
+		Button(go, "Leave", "Leave the game", screen, "LeaveFromTheGame");
+		Button(go, "Games", "Games", screen, "OnShowGameList");
+		screen.NotifyGo = TableNode(go, "NextGameBadge", Vector3.zero);
+		screen.NotifyMesh = TableText(screen.NotifyGo, "Count", string.Empty, Vector3.zero);
+		data.RoundsLabel = TableText(go, "Rounds", string.Empty, Vector3.zero);
+		data.LabelId = TableText(go, "Id", string.Empty, Vector3.zero);
+		data.LabelInfo = TableText(go, "Info", string.Empty, Vector3.zero);
+		data.NoneSpriteColor = Color.grey;
+		data.WinSpriteColor = Color.green;
+		data.LoseSpriteColor = Color.red;
+		data.VPlayers = new List<VirtualPlayer>();
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject main = TableNode(go, "Player" + i, new Vector3(0f, 100f * i, 0f));
+			VirtualPlayer vp = new VirtualPlayer { Main = main };
+			vp.LabelUserName = TableText(main, "Name", string.Empty, Vector3.zero);
+			vp.LabelScore = TableText(main, "Score", string.Empty, new Vector3(100f, 0f, 0f));
+			vp.ScoreTexture = TableNode(main, "ScoreBack", Vector3.zero).AddComponent<SpriteRenderer>();
+			vp.Dealer = TableText(main, "Dealer", "Dealer", new Vector3(-100f, 0f, 0f)).gameObject;
+			vp.DealerPos = TableNode(main, "DealerPos", new Vector3(-100f, 0f, 0f));
+			vp.DealerPosNo = TableNode(main, "DealerPosNo", new Vector3(200f, 0f, 0f));
+			main.SetActive(false);
+			data.VPlayers.Add(vp);
+		}
+	}
+
+	// The popup windows, one with one button and one with two; a button click closes the window and
+	// runs its callback.
+	static void TablePopups(GameObject root)
+	{
+		NGUI_CreatePopup popups = Get<NGUI_CreatePopup>(root);
+		popups.popupWindows = new List<NGUI_PopupWindow>();
+		for (int count = 1; count <= 2; count++)
+		{
+			GameObject go = TableNode(popups.gameObject, "Popup" + count, Vector3.zero);
+			NGUI_PopupWindow window = go.AddComponent<NGUI_PopupWindow>();
+			window.title = TableNode(go, "Title", Vector3.zero).AddComponent<UILabel>();
+			window.label = TableNode(go, "Text", Vector3.zero).AddComponent<UILabel>();
+			window.buttons = new List<NGUI_BaseButton>();
+			for (int i = 0; i < count; i++)
+			{
+				GameObject button = TableNode(go, "Button" + i, Vector3.zero);
+				TableBox(button, new Vector3(100f, 40f, 1f));
+				NGUI_BaseButton baseButton = button.AddComponent<NGUI_BaseButton>();
+				baseButton.textMesh = button.AddComponent<TextMesh>();
+				button.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(baseButton, "Work"));
+				window.buttons.Add(baseButton);
+			}
+			go.SetActive(false);
+			popups.popupWindows.Add(window);
+		}
+	}
+
+	// The lobby: two pages of six tile places, the tiles (a click opens the game's table), and the
+	// button back to the mode screen.
+	static void TableLobby(GameObject root)
+	{
+		GameViewManager lobby = Get<GameViewManager>(root);
+		lobby.CPUText = "Games against the computer";
+		lobby.PAPText = "Pass and play";
+		lobby.HeaderText = "Games";
+		lobby.HistoryText = "History";
+		foreach (string name in new[] { "Page1", "Page2" })
+		{
+			GridChangeSize page = TableNode(lobby.gameObject, name, Vector3.zero).AddComponent<GridChangeSize>();
+			page.Items = new List<GameObject>();
+			for (int i = 0; i < 6; i++)
+				page.Items.Add(TableNode(page.gameObject, "Place" + i, new Vector3(0f, -200f * i, 0f)));
+			if (name == "Page1")
+				lobby.Page1 = page;
+			else
+				lobby.Page2 = page;
+		}
+		Button(lobby.gameObject, "Mode", "Change mode", lobby, "UIGamesModeChange");
+
+		GameObject tile = new GameObject("Tile");
+		TableBox(tile, new Vector3(300f, 180f, 1f));
+		GameViewElement element = tile.AddComponent<GameViewElement>();
+		tile.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(element, "TableClick"));
+		element.gameViewEvent = "Even";
+		element.gameViewAhead = "Ahead";
+		element.gameViewBehind = "Behind";
+		element.PlTempAvas = new SpriteRenderer[3];
+		element.PlFBAvas = new SpriteRenderer[3];
+		for (int i = 0; i < 3; i++)
+		{
+			element.PlTempAvas[i] = TableNode(tile, "Avatar" + i, Vector3.zero).AddComponent<SpriteRenderer>();
+			element.PlFBAvas[i] = TableNode(tile, "Photo" + i, Vector3.zero).AddComponent<SpriteRenderer>();
+		}
+		SceneLinker.Link(tile);
+		lobby.PrefabBox = EngineHost.MakePrefab(tile);
+		lobby.BoxOnPage = 6;
+		lobby.GeneratePull();
+	}
+
+	// The create-game rows (tables, rounds, score multiplier, game mode), each opening its list.
+	static void TableCreateGame(GameObject root)
+	{
+		CreateGame create = Get<CreateGame>(root);
+		CreateGame_MainWindow_c window = Get<CreateGame_MainWindow_c>(root);
+		GameObject go = window.gameObject;
+		window.nt_mark = string.Empty;
+		create.settingGame = window;
+		create.setting1_numberOfTables_c = window.setting1 = TableSetting(go, "Tables", "Tables", new Vector3(0f, 100f, 0f));
+		create.setting2_numberOfRound_c = window.setting2 = TableSetting(go, "Rounds", "Rounds", Vector3.zero);
+		create.setting3_scoringMultiplier_c = window.setting3 = TableSetting(go, "Multiplier", "Score multiplier", new Vector3(0f, -100f, 0f));
+		create.setting4_gameMode_c = window.setting4 = TableSetting(go, "Mode", "Game mode", new Vector3(0f, -200f, 0f));
+
+		GameObject item = new GameObject("Item");
+		TableBox(item, new Vector3(155f, 60f, 1f));
+		CreateGameItem_non_ngui_c row = item.AddComponent<CreateGameItem_non_ngui_c>();
+		row.selfButton = item.AddComponent<NGUI_BaseButton>();
+		item.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(row.selfButton, "Work"));
+		row.leftSmallLabel = TableText(item, "Note", string.Empty, Vector3.zero);
+		row.rightLabel = TableText(item, "Value", string.Empty, Vector3.zero);
+		EngineHost.MakePrefab(item);
+
+		window.numberTable = TableList(go, "TablesList", item, window, 1, new[] { "1", "2", "3", "4" });
+		window.numberRound = TableList(go, "RoundsList", item, window, 2, new[] { "1", "3", "5", "10", "15" });
+		window.gameMode = TableList(go, "ModeList", item, window, 4, new[] { "Standard", "Open Face", "Pineapple" });
+		CreateGame_ScoringMultiplier_c multipliers = TableNode(go, "MultiplierList", Vector3.zero).AddComponent<CreateGame_ScoringMultiplier_c>();
+		multipliers.itemPrefab = item;
+		multipliers.mainWindow = window;
+		multipliers.scoringMultipliers = new[] { 1f, 2f, 3f, 5f, 10f };
+		multipliers.grid = TableNode(multipliers.gameObject, "grid", Vector3.zero).AddComponent<UIGrid>();
+		window.scoreMultipliers = multipliers;
+
+		create.Create = TableBaseButton(create.gameObject, "Create", "Create game");
+		create.Cancel = TableBaseButton(create.gameObject, "Cancel", "Cancel");
+	}
+
+	static CreateGameItem_non_ngui_c TableSetting(GameObject parent, string name, string title, Vector3 position)
+	{
+		GameObject go = TableNode(parent, name, position);
+		CreateGameItem_non_ngui_c row = go.AddComponent<CreateGameItem_non_ngui_c>();
+		row.boxCollider = go.AddComponent<BoxCollider>();
+		row.leftLabel = TableText(go, "Title", title, Vector3.zero);
+		row.leftSmallLabel = TableText(go, "Number", string.Empty, Vector3.zero);
+		row.rightLabel = TableText(go, "Value", string.Empty, Vector3.zero);
+		row.arrowButton = TableBaseButton(go, "Open", ">");
+		return row;
+	}
+
+	static CreateGame_ListParams TableList(GameObject parent, string name, GameObject item, CreateGame_MainWindow_c window, int type, string[] values)
+	{
+		CreateGame_ListParams list = TableNode(parent, name, Vector3.zero).AddComponent<CreateGame_ListParams>();
+		list.itemPrefab = item;
+		list.mainWindow = window;
+		list.typeParam = type;
+		list.scoringMultipliers = values;
+		list.multiplierSuffix = string.Empty;
+		list.grid = TableNode(list.gameObject, "grid", Vector3.zero).AddComponent<UIGrid>();
+		return list;
+	}
+
+	static NGUI_BaseButton TableBaseButton(GameObject parent, string name, string label)
+	{
+		GameObject go = TableNode(parent, name, Vector3.zero);
+		TableBox(go, new Vector3(100f, 40f, 1f));
+		NGUI_BaseButton button = go.AddComponent<NGUI_BaseButton>();
+		button.textMesh = go.AddComponent<TextMesh>();
+		button.SetText(label);
+		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(button, "Work"));
+		return button;
+	}
+}

@@ -422,7 +422,7 @@ public class AI_Pineapple
 			}
 			foreach (Card card in cardCopy) {
 				if (card.Suit != -1) {
-					if (card.Suit == CARD_Q) {
+					if (card.Rank == CARD_Q) {
 						hand.add (card, 0);
 					} else {
 						hand.add (card, 1);
@@ -501,7 +501,7 @@ public class AI_Pineapple
 			}
 			foreach (Card card in cardCopy) {
 				if (card.Suit != -1) {
-					if (card.Suit == CARD_Q) {
+					if (card.Rank == CARD_Q) {
 						hand.add (card, 0);
 					} else {
 						hand.add (card, 1);
@@ -613,7 +613,7 @@ public class AI_Pineapple
 			}
 			foreach (Card card in cardCopy) {
 				if (card.Suit != -1) {
-					if (card.Suit == CARD_Q) {
+					if (card.Rank == CARD_Q) {
 						hand.add (card, 0);
 					} else {
 						hand.add (card, 1);
@@ -637,7 +637,7 @@ public class AI_Pineapple
 			}
 			foreach (Card card in cardCopy) {
 				if (card.Suit != -1) {
-					if (card.Suit == CARD_Q || card.Suit == CARD_K) {
+					if (card.Rank == CARD_Q || card.Rank == CARD_K) {
 						hand.add (card, 0);
 					} else {
 						hand.add (card, 1);
@@ -693,9 +693,9 @@ public class AI_Pineapple
 			for (int i = 0,pointHand=2; i<cardCopy.Length; i++) {
 				Card card = cardCopy [i];
 				if (card.Suit != -1) {
-					if (card.Suit == CARD_Q || card.Suit == CARD_K) {
+					if (card.Rank == CARD_Q || card.Rank == CARD_K) {
 						hand.add (card, 0);
-					} else if(card.Suit > CARD_10){
+					} else if(card.Rank > CARD_10){
 						hand.add (card, 1);
 					}else{
 						hand.add (card,2);
@@ -801,7 +801,7 @@ public class AI_Pineapple
 			}
 			foreach (Card card in cardCopy) {
 				if (card.Suit != -1) {
-					if (card.Suit == CARD_Q || card.Suit == CARD_K) {
+					if (card.Rank == CARD_Q || card.Rank == CARD_K) {
 						hand.add (card, 0);
 					} else {
 						hand.add (card, 1);

@@ -223,8 +223,9 @@ public static partial class Scenes
 		data.BtnChat = Button(go, "Chat", "Chat", panel, "OnChatClick");
 		data.BtnChatNotification = TableText(go, "ChatNotification", "new", Vector3.zero).gameObject;
 		Button(go, "Leave", "Leave the game", screen, "LeaveFromTheGame");
-		Button(go, "Games", "Games", screen, "OnShowGameList");
-		screen.NotifyGo = TableNode(go, "NextGameBadge", Vector3.zero);
+		GameObject games = Button(go, "Games", "Games", screen, "OnShowGameList");
+		// The badge on the games button counts the games waiting for the player.
+		screen.NotifyGo = TableNode(games, "Badge", Vector3.zero);
 		screen.NotifyMesh = TableText(screen.NotifyGo, "Count", string.Empty, Vector3.zero);
 		data.RoundsLabel = TableText(go, "Rounds", string.Empty, Vector3.zero);
 		data.LabelId = TableText(go, "Id", string.Empty, Vector3.zero);

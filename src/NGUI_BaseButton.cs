@@ -69,6 +69,11 @@ public class NGUI_BaseButton : BaseObject
 		callback.Add (set_callback);
 	}
 
+	public void ClearCallbacks()
+	{
+		callback.Clear ();
+	}
+
 	/// <summary>
 	/// A value of 0 or less only stops any running countdown.
 	/// </summary>

@@ -199,6 +199,9 @@ public class NGUI_CreatePopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ProcessPopupQueue()
 	{
+		// One frame first, so that CreatePopup has stored this coroutine before it ends and clears
+		// the field; otherwise no later popup would start the queue again.
+		yield return null;
 		while ( true )
 		{
 			while ( popupsOpened.Count > 0 )

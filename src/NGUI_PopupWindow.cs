@@ -220,6 +220,8 @@ public class NGUI_PopupWindow : BaseObject
 
 		NGUI_BaseButton btn = buttons[number];
 		SetText (btn, set_label);
+		// A pooled window's button runs only the callback of the popup it shows now.
+		btn.ClearCallbacks ();
 		btn.AddCallback (delegate {
 
 			Hide (callback);

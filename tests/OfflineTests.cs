@@ -76,6 +76,7 @@ public class OfflineTests
 	// discarded when none is.
 	static void PlayRound(System.Func<string, string> row, string zone = "Zone1")
 	{
+		Harness.Do("wait 1");
 		while (Harness.Screen().Contains(Table + "/SetBoxCollider"))
 		{
 			foreach (string card in Open())

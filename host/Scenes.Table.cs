@@ -297,6 +297,10 @@ public static partial class Scenes
 				lobby.Page2 = page;
 		}
 		Button(lobby.gameObject, "Mode", "Change mode", lobby, "UIGamesModeChange");
+		GameObject newGame = Button(lobby.gameObject, "btnNewGame", "New game", lobby, "OnNewGame");
+		lobby.btnNewGame = newGame.AddComponent<ButtonCombined>();
+		Set(lobby.btnNewGame, "ItemCollider", newGame.GetComponent<BoxCollider>());
+		Set(lobby.btnNewGame, "Label", newGame.GetComponent<TextMesh>());
 
 		GameObject tile = new GameObject("Tile");
 		TableBox(tile, new Vector3(300f, 180f, 1f));

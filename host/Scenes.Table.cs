@@ -165,8 +165,10 @@ public static partial class Scenes
 		CardsZoneLayout zone = go.AddComponent<CardsZoneLayout>();
 		zone.NumberOfZone = index + 1;
 		zone.ColliderCZone = new List<Collider>();
+		// The rows take drops only while the player drags a card (Table3D.Colliders).
 		for (int r = 0; r < 3; r++)
 			zone.ColliderCZone.Add(TableRow(go, TableRows[r], r == 2 ? 3 : 5, (r - 1) * 100f, 60f).GetComponent<Collider>());
+		zone.ColliderCZone.ForEach(c => c.enabled = false);
 		zone.BoxScoring = TableNode(go, "BoxScoring", Vector3.zero);
 		foreach (string name in TableScoring)
 			TableNode(zone.BoxScoring, name, Vector3.zero).AddComponent<BaseObject>();
@@ -200,7 +202,9 @@ public static partial class Scenes
 		table.ZoneSetCards = set;
 		table.SetBoxCollider = TableBox(TableNode(go, "SetBoxCollider", new Vector3(0f, -420f, -5f)), new Vector3(200f, 100f, 1f));
 		table.SetBoxCollider.gameObject.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(table, "ClickOnSettedCards"));
+		table.SetBoxCollider.enabled = false;
 		table.TableMainColliders = TableBox(TableNode(go, "TableMainColliders", new Vector3(0f, 0f, 20f)), new Vector3(1600f, 1100f, 1f));
+		table.TableMainColliders.enabled = false;
 		return table;
 	}
 

@@ -270,6 +270,26 @@ public class OfflineTests
 	}
 
 	[Fact]
+	public void TheBadgeCountsTheWaitingGameAndItsTableOpensAsItStood()
+	{
+		Start();
+		NewGame("Open Face", "3");
+		Open();
+		Place("Card_rQ_heart", "top");
+		Assert.Contains("Main/Table2D/Games/Badge/Count: 1", Harness.Screen());
+
+		Click("Main/Table2D/Games");
+		Assert.Contains("Page1/Place0/Tile(Clone)/Turn: YOUR TURN", Harness.Screen());
+		Click("Main/GameViewManager/Page1/Place0/Tile(Clone)");
+		Harness.Do("wait 1");
+
+		Assert.True(Table3D.Instance._table);
+		Assert.Equal(new[] { "Card_rQ_heart" }, Hand(1));
+		Assert.Equal(new[] { "Card_r10_spade", "Card_r4_club", "Card_r5_diamond", "Card_rQ_spade" }, SetCards().OrderBy(c => c));
+		Assert.DoesNotContain("Main/Table2D/NextTable", Harness.Screen());
+	}
+
+	[Fact]
 	public void TheAiPutsALeftoverQueenOnTopOfAFourFlush()
 	{
 		List<Card> five = new List<Card>

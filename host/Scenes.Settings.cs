@@ -24,11 +24,11 @@ public static partial class Scenes
 
 		LayoutManager layouts = (LayoutManager)Add(root, typeof(LayoutManager));
 		ScreenLayouts(layouts, root.GetComponent<Camera>());
-		LayoutAnimationList animations = (LayoutAnimationList)Add(root, typeof(LayoutAnimationList));
-		animations.animations = new List<CLayoutAnimation>
+		LayoutAnimationList animations = Get<LayoutAnimationList>(root);
+		animations.animations.AddRange(new[]
 		{
 			Slide("menu.open", Vector3.right), Slide("menu.close", Vector3.zero), Slide("rmenu.open", Vector3.left),
-		};
+		});
 		animations.DropToAdd = Unset<LayoutAnimation>();
 		((LocalStorage)Add(root, typeof(LocalStorage))).serverURL = AssetServerAddress;
 		MenuSizes(root);

@@ -184,9 +184,9 @@ public class SettingsTests
 		list.loadFileName = "anim.menu.open";
 		list.loadFile = true;
 		Harness.Do("wait 0.1");
-		Assert.Equal(4, list.animations.Count);
-		Assert.Equal(Vector3.right, list.animations[3].b.position);
-		Assert.Equal(0.3f, list.animations[3].time);
+		Assert.Equal(7, list.animations.Count);
+		Assert.Equal(Vector3.right, list.animations[6].b.position);
+		Assert.Equal(0.3f, list.animations[6].time);
 
 		GameObject.Find("Main/Popups").transform.Find("Popup2").GetComponent<NGUI_PopupWindow>().DebugExport("popup.Wide");
 		NGUI_CreatePopup.instance.loadFileName = "popup.Wide";
@@ -316,6 +316,7 @@ public class SettingsTests
 		Harness.Start();
 		LoginGuest();
 		GameSettings profile = Logic.Instance.GamePlayerSettings.gameProfiles[0];
+		CreateGame_set_controller.instance.gameObject.SetActive(true);
 		GameProfileController editor = CreateGame_set_controller.instance.GetComponentInChildren<GameProfileController>(true);
 		Func<string, Transform[]> rows = page => GameObject.Find("Main/CreateGame_set_controller/" + page + "/Grid").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();
 		editor.gameSettings = profile;
@@ -396,6 +397,7 @@ public class SettingsTests
 	public void KeyboardHelpersBlinkTheCaretAndKeepTheLoginInputSelected()
 	{
 		Harness.Start();
+		CreateGame_set_controller.instance.gameObject.SetActive(true);
 		string name = "Main/CreateGame_set_controller/GameProfile/Name";
 		Harness.Do("type " + name + " Pineapple rules");
 		Assert.Contains(name + ": [Pineapple rules]", Harness.Screen());

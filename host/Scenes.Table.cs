@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The offline table as the main scene held it: the deck with its card prefab, the two 3D
-// tables with each player's rows, the table buttons and labels, the popups, the lobby tiles and
+// tables with each player's rows, the table buttons and labels, the lobby tiles and
 // the create-game lists.
 public static partial class Scenes
 {

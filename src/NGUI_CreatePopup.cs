@@ -199,6 +199,8 @@ public class NGUI_CreatePopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ProcessPopupQueue()
 	{
+		// Waits a frame first, so popupQueueCorotine is assigned before the loop can clear it.
+		yield return null;
 		while ( true )
 		{
 			while ( popupsOpened.Count > 0 )

@@ -3,14 +3,13 @@ using UnityEngine;
 
 // The store, the deck screen, the felt colour picker, ads, install tracking, push tokens and
 // Facebook: the parts of the main scene these jobs read. Objects other areas may also build (the
-// left menu, the popup windows, the buddies object) are added only when not there yet.
+// left menu, the buddies object, the install tracker) are added only when not there yet.
 public static partial class Scenes
 {
 	static partial void StoreScene(GameObject root)
 	{
 		foreach (System.Type type in new[] { typeof(ManagerVersion), typeof(ManagerFeatures), typeof(NGUI_OnHover_Workaround) })
 			StoreEnsure(root, type);
-		StorePopups(root);
 		LeftMenuButtons menu = StoreLeftMenu(root);
 		StoreWindow(root);
 		StoreDeckScreen(root, menu);
@@ -37,35 +36,6 @@ public static partial class Scenes
 		TextMesh mesh = StoreChild(parent, name).AddComponent<TextMesh>();
 		mesh.text = text;
 		return mesh;
-	}
-
-	// A pooled popup window for each button count the code asks for (one: OK; two: No/Yes).
-	static void StorePopups(GameObject root)
-	{
-		NGUI_CreatePopup popups = Get<NGUI_CreatePopup>(root);
-		if (popups.popupWindows.Count > 0)
-			return;
-		popups.parentTo = popups.gameObject;
-		for (int count = 1; count <= 2; count++)
-		{
-			GameObject go = StoreChild(popups.gameObject, "Popup" + count);
-			NGUI_PopupWindow window = go.AddComponent<NGUI_PopupWindow>();
-			window.title = StoreChild(go, "title").AddComponent<UILabel>();
-			window.label = StoreChild(go, "label").AddComponent<UILabel>();
-			window.buttons = new List<NGUI_BaseButton>();
-			for (int i = 0; i < count; i++)
-			{
-				GameObject b = StoreChild(go, "Button" + i);
-				b.AddComponent<BoxCollider>();
-				NGUI_BaseButton button = b.AddComponent<NGUI_BaseButton>();
-				button.label = b.AddComponent<UILabel>();
-				button.textMesh = b.AddComponent<TextMesh>();
-				b.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(button, "Work"));
-				window.buttons.Add(button);
-			}
-			popups.popupWindows.Add(window);
-			go.SetActive(false);
-		}
 	}
 
 	static LeftMenuButtons StoreLeftMenu(GameObject root)
@@ -126,23 +96,9 @@ public static partial class Scenes
 		bank.picSold = EngineHost.MakePrefab(sold);
 	}
 
-	// The deck screen; and, while no table area has built the decks, one entry per deck type on the
-	// scene's card set (the table builds the real card decks).
+	// The deck screen, listing whatever decks HandlerDeckControl holds.
 	static void StoreDeckScreen(GameObject root, LeftMenuButtons menu)
 	{
-		HandlerDeckControl decks = Get<HandlerDeckControl>(root);
-		if (decks.Decks.Count == 0)
-		{
-			PlayingCardSetup cards = Get<PlayingCardSetup>(root);
-			string[] names = { "Standard", "Four colour", "All-in", "AldeMex" };
-			for (int i = 0; i < names.Length; i++)
-			{
-				EDeckType type = (EDeckType)i;
-				decks.Decks.Add(new CDeckInfo { Name = names[i], TypeOfDeck = type, Deck = cards,
-					Paid = type == EDeckType.FourColorDeck || type == EDeckType.AllinDeck });
-			}
-		}
-
 		HandlerDeckScreenControl screen = Get<HandlerDeckScreenControl>(root);
 		GameObject preview = new GameObject("DeckPreview");
 		preview.AddComponent<BoxCollider>();
@@ -222,25 +178,27 @@ public static partial class Scenes
 	// Install and registration tracking, the push token, and the analytics pause events.
 	static void StoreTracking(GameObject root)
 	{
-		IADemo ia = (IADemo)Add(root, typeof(IADemo));
+		IADemo ia = (IADemo)StoreEnsure(root, typeof(IADemo));
 		ia.trackingLink = "http://" + Startup.ServerAddress + "/";
-		ia.IAData = new List<IADATA>();
-		foreach (EIAPlatform platform in new[] { EIAPlatform.iOS, EIAPlatform.Android })
-			ia.IAData.Add(new IADATA { Name = platform.ToString(), Data = new CIADATA { AppType = platform.ToString(), PackageName = "com.poker.openface" } });
+		if (ia.IAData.Count == 0)
+			foreach (EIAPlatform platform in new[] { EIAPlatform.iOS, EIAPlatform.Android })
+				ia.IAData.Add(new IADATA { Name = platform.ToString(), Data = new CIADATA() });
 		Add(root, typeof(IAWrapper));
 		Add(root, typeof(OFC_PushNotifications));
 		Add(root, typeof(OFC.Logic.ApplicationPause));
 	}
 
-	// Facebook: the connect button of the left menu, the object that links the account, and the
-	// list of friends to invite.
+	// Facebook: the connect button of the left menu, the buddies object that links the account, and
+	// the list of friends to invite.
 	static void StoreFacebook(GameObject root, LeftMenuButtons menu)
 	{
-		GameObject connect = StoreChild(menu.gameObject, "FacebookConnect");
-		connect.AddComponent<BoxCollider>();
-		connect.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(menu, "ButtonFacebookLoginOrLogout"));
-		menu.loginOrLogoutLabel = StoreText(connect, "Label", "");
-
+		if (menu.loginOrLogoutLabel == null)
+		{
+			GameObject connect = StoreChild(menu.gameObject, "Facebook");
+			connect.AddComponent<BoxCollider>();
+			connect.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(menu, "ButtonFacebookLoginOrLogout"));
+			menu.loginOrLogoutLabel = StoreText(connect, "Label", "");
+		}
 		if (Get<BuddiesMenuSetup>(root) == null)
 			StoreChild(root, "BuddiesSetup").AddComponent<BuddiesMenuSetup>();
 		menu.buddiesSetup = Get<BuddiesMenuSetup>(root).gameObject;

@@ -12,6 +12,13 @@ public static partial class Scenes
 			StoreEnsure(root, type);
 		LeftMenuButtons menu = StoreLeftMenu(root);
 		StoreWindow(root);
+		if (Get<UserProfileBuyInfo>(root) == null)
+		{
+			UserProfileController profile = Get<UserProfileController>(root);
+			UserProfileBuyInfo buy = StoreChild(profile.gameObject, "BuyInfo").AddComponent<UserProfileBuyInfo>();
+			buy.userProfileController = profile;
+			Button(buy.gameObject, "BuyStatistics", "Buy opponent statistics", buy, "buyPlayerStatistic");
+		}
 		StoreDeckScreen(root, menu);
 		StoreFeltScreen(root, menu);
 		StoreTracking(root);
@@ -175,9 +182,18 @@ public static partial class Scenes
 		Button(menu.gameObject, "FeltColour", "Felt colour", felt, "Show");
 	}
 
-	// Install and registration tracking, the push token, and the analytics pause events.
+	// Install and registration tracking, the push token, the analytics pause events, and the new
+	// game button, where an online game caches an interstitial.
 	static void StoreTracking(GameObject root)
 	{
+		GameViewManager lobby = Get<GameViewManager>(root);
+		if (lobby.btnNewGame == null)
+		{
+			lobby.btnNewGame = StoreChild(lobby.gameObject, "btnNewGame").AddComponent<ButtonCombined>();
+			GameObject click = Button(lobby.btnNewGame.gameObject, "ItemCollider", "New game", lobby, "OnNewGame");
+			Set(lobby.btnNewGame, "ItemCollider", click.GetComponent<BoxCollider>());
+		}
+
 		IADemo ia = (IADemo)StoreEnsure(root, typeof(IADemo));
 		ia.trackingLink = "http://" + Startup.ServerAddress + "/";
 		if (ia.IAData.Count == 0)

@@ -40,7 +40,7 @@ public class CurrencyWrapper : MonoBehaviour
                 break;
 
             case "GBP":
-                retVal = "₤";
+                retVal = "£";
                 break;
 
             case "JPY":

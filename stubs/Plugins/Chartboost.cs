@@ -1,4 +1,4 @@
-// Stand-in for the Chartboost SDK (ChartboostSDK): interstitial calls. The ad service is not rebuilt, so no ad is ever cached or shown.
+// Stand-in for the Chartboost SDK (ChartboostSDK): interstitial calls. The ad service is not rebuilt, so no ad is ever cached or shown; each request is written to the console.
 using System;
 
 namespace ChartboostSDK
@@ -11,10 +11,12 @@ namespace ChartboostSDK
 
         public static void cacheInterstitial(CBLocation location)
         {
+            UnityEngine.Debug.Log("Chartboost: cacheInterstitial " + location);
         }
 
         public static void showInterstitial(CBLocation location)
         {
+            UnityEngine.Debug.Log("Chartboost: showInterstitial " + location);
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Kontagent analytics SDK (KontagentBinding). The analytics service is not rebuilt: every call is a no-op.
+// Stand-in for the Kontagent analytics SDK (KontagentBinding). The analytics service is not rebuilt: events go nowhere; each one is written to the console, as the SDK's debug mode does.
 using System.Collections.Generic;
 
 public static class KontagentBinding
@@ -18,9 +18,11 @@ public static class KontagentBinding
 
     public static void customEvent(string eventName, string st1 = null, params string[] subtypes)
     {
+        UnityEngine.Debug.Log("Kontagent: " + eventName + " [" + st1 + "] " + string.Join("/", subtypes ?? new string[0]));
     }
 
     public static void revenueTracking(int value, Dictionary<string, string> optionalParams)
     {
+        UnityEngine.Debug.Log("Kontagent: revenue " + value);
     }
 }

@@ -1,0 +1,254 @@
+using System;
+using System.IO;
+using Engine.Wrapper;
+using UnityEngine;
+using Xunit;
+
+// Issue 9: the store, decks, felt colour, ads, tracking and Facebook, driven as a player would.
+public class StoreTests
+{
+	const string Items = "Main/BankPanelManager/BankWindow(Clone)/Items/";
+	const string Decks = "Main/HandlerDeckScreenControl/GOCamera/ToCenterDrag/Grid/";
+	const string Felt = "Main/HandlerFeltColor/GOCamera/";
+	const string Yes = "click Main/NGUI_CreatePopup/Popup2/Button2";
+
+	// Registers through the sign-up screen; the server stand-in then grants what the test asks for,
+	// and the sign-up popup's OK logs in.
+	static void LogIn(string name, params string[] owned)
+	{
+		Harness.Start();
+		Register(name, owned);
+	}
+
+	static void Register(string name, params string[] owned)
+	{
+		Harness.Do("click Main/AISelectGameMode/Online");
+		Harness.Do("click Main/LoginScreen/SignUp");
+		Harness.Do("type Main/RegistrationAccount/Input1/Field " + name);
+		Harness.Do("type Main/RegistrationAccount/Input2/Field " + name);
+		Harness.Do("type Main/RegistrationAccount/Input3/Field " + name + "@mail.test");
+		Harness.Do("type Main/RegistrationAccount/Input4/Field secret");
+		Harness.Do("type Main/RegistrationAccount/Input5/Field secret");
+		Harness.Do("click Main/RegistrationAccount/Create");
+		Harness.Do("wait 1");
+		foreach (string feature in owned)
+			Startup.Server.GrantFeature(name, feature);
+		Harness.Do("click Main/NGUI_CreatePopup/Popup1/Button1");
+		Harness.Do("wait 3");
+		Assert.Equal(name, Wrapper.currentUser.Name);
+	}
+
+	// What the program writes on the console while the action runs.
+	static string Output(Action action)
+	{
+		TextWriter saved = Console.Out;
+		StringWriter text = new StringWriter();
+		Console.SetOut(text);
+		try { action(); }
+		finally { Console.SetOut(saved); }
+		return text.ToString();
+	}
+
+	static int Count(string text, string part)
+	{
+		return text.Split(part).Length - 1;
+	}
+
+	[Fact]
+	public void StoreListsTheCatalogueTheBalanceAndOwnedBadges()
+	{
+		LogIn("alice", "pineapple");
+		Startup.Server.SetBalance("alice", 1234567);
+		Harness.Do("click Main/LeftMenuButtons/Shop");
+		Harness.Do("wait 1");
+
+		string screen = Harness.Screen();
+		Assert.Contains("BankWindow(Clone)/Diamonds: 1 234 567", screen);
+		Assert.Contains(Items + "android_INAPP_UPGRADE_FOURCOLORDECK/dimeLabel: 50", screen);
+		Assert.Contains(Items + "android_OFC_INAPP_BUNDLE_DIAMONDS_10/priceLabel: $0.99", screen);
+		Assert.Contains(Items + "android_INAPP_UPGRADE_PINEAPPLE/Sold(Clone): Sold", screen);
+		Assert.DoesNotContain(Items + "android_INAPP_UPGRADE_PINEAPPLE/dimeLabel", screen);
+		Assert.DoesNotContain(Items + "android_INAPP_UPGRADE_CRISSCROSS/Sold", screen);
+
+		Harness.Do("click Main/BankPanelManager/BankWindow(Clone)/Close");
+		Harness.Do("wait 1");
+		Assert.DoesNotContain("BankWindow", Harness.Screen());
+	}
+
+	[Fact]
+	public void DiamondsForMoneyAnswerUnpaidAndAFeatureWithoutDiamondsIsRefused()
+	{
+		LogIn("bob");
+		Harness.Do("click Main/LeftMenuButtons/Shop");
+		Harness.Do("wait 1");
+
+		string bought = Output(() => Harness.Do("click " + Items + "android_OFC_INAPP_BUNDLE_DIAMONDS_10"));
+		Assert.DoesNotContain("bnk.add", bought);
+		Assert.Contains("Diamonds: 0", Harness.Screen());
+		Assert.DoesNotContain("Popup", Harness.Screen());
+
+		Harness.Do("click " + Items + "android_INAPP_UPGRADE_CRISSCROSS");
+		Assert.Contains("Popup2/Title: POP_UP_TITLE_GAME_SHOP", Harness.Screen());
+		Harness.Do(Yes);
+		string screen = Harness.Screen();
+		Assert.Contains("Popup1/Title: POP_UP_TITLE_PURCHASE_ERR", screen);
+		Assert.Contains("Popup1/Text: NOT_ENOUGHT_FOUNDS", screen);
+		Assert.False(Wrapper.Instance.BOUGHT.crisscross);
+	}
+
+	[Fact]
+	public void AnOwnedDeckIsChosenAndKeptForTheUserAndAnotherIsRefused()
+	{
+		LogIn("carol", "fourcolordesk");
+		Harness.Do("click Main/LeftMenuButtons/Decks");
+		string screen = Harness.Screen();
+		Assert.Contains(Decks + "#0000001-FourColorDeck/Purchased: Owned", screen);
+		Assert.Contains(Decks + "#0000002-AllinDeck/Coast/CoastText: 50", screen);
+		Assert.Contains(Decks + "#0000003-AldeMexDeck/Selected: Selected", screen);
+
+		Harness.Do("click " + Decks + "#0000001-FourColorDeck");
+		Harness.Do("click Main/HandlerDeckScreenControl/GOCamera/Change");
+		Assert.Equal(EDeckType.FourColorDeck, HandlerDeckControl.Instance.CurrentDeck);
+		Assert.Equal((int)EDeckType.FourColorDeck, PlayerPrefs.GetInt("carolOFC_Settings_Deck"));
+
+		Harness.Restart();
+		Harness.Do("click Main/AISelectGameMode/Online");
+		Harness.Do("wait 2");
+		Assert.Equal(EDeckType.FourColorDeck, HandlerDeckControl.Instance.CurrentDeck);
+
+		Harness.Do("click Main/LeftMenuButtons/Decks");
+		Assert.Contains("GOCamera/SelectedName: FourColorDeck", Harness.Screen());
+		Harness.Do("click " + Decks + "#0000002-AllinDeck");
+		Harness.Do(Yes);
+		Assert.Contains("Popup1/Text: NOT_ENOUGHT_FOUNDS", Harness.Screen());
+		Assert.False(Wrapper.Instance.BOUGHT.deckAllin);
+	}
+
+	[Fact]
+	public void TheFeltColourIsPickedSavedAndReloadedPerUser()
+	{
+		LogIn("dave", "feltcolor");
+		Harness.Do("click Main/LeftMenuButtons/FeltColour");
+		Assert.DoesNotContain(Felt + "Unlock", Harness.Screen());
+		Harness.Do("click " + Felt + "Grid/Purple");
+		Harness.Do("click " + Felt + "Save");
+		Color purple = new Color(0.3f, 0.1f, 0.4f);
+		Assert.Equal(purple, T2D.Data.BK.ColorBackground);
+
+		Harness.Restart();
+		Harness.Do("click Main/AISelectGameMode/Online");
+		Harness.Do("wait 2");
+		Assert.Equal("dave", Wrapper.currentUser.Name);
+		Assert.Equal(purple, T2D.Data.BK.ColorBackground);
+
+		// Another user on this device keeps the default felt.
+		Harness.Do("click Main/LeftMenuButtons/Logout");
+		Harness.Do("wait 2");
+		Register("erin");
+		Assert.Equal(HandlerFeltColor.Instance.DefaultColor, T2D.Data.BK.ColorBackground);
+	}
+
+	[Fact]
+	public void PaidFeltColoursStayLocked()
+	{
+		LogIn("fred");
+		Harness.Do("click Main/LeftMenuButtons/FeltColour");
+		string screen = Harness.Screen();
+		Assert.DoesNotContain(Felt + "Grid/Purple", screen);
+		Assert.Contains(Felt + "Unlock/Cost: 50", screen);
+		Assert.Contains(Felt + "Default", screen);
+
+		Harness.Do("click " + Felt + "Unlock");
+		Harness.Do(Yes);
+		Assert.Contains("Popup1/Text: NOT_ENOUGHT_FOUNDS", Harness.Screen());
+		Assert.DoesNotContain(Felt + "Grid/Purple", Harness.Screen());
+	}
+
+	[Fact]
+	public void AnInterstitialIsCachedFromTheFourthNewOnlineGame()
+	{
+		LogIn("gina");
+		string output = Output(() =>
+		{
+			for (int i = 0; i < 5; i++)
+				Harness.Do("click Main/GameViewManager/btnNewGame/ItemCollider");
+		});
+		Assert.Equal(5, Count(output, "Kontagent: OPEN [] MAIN_WINDOW/CREATE_GAME"));
+		Assert.Equal(2, Count(output, "Chartboost: cacheInterstitial Default"));
+		Assert.Equal(5, PlayerPrefs.GetInt("AD.showAdCurrent"));
+	}
+
+	[Fact]
+	public void InstallRegistrationPushTokenAndPauseAreReported()
+	{
+		string start = Output(() => { Harness.Start(); Harness.Do("wait 1"); });
+		Assert.Contains("trackIAInstall", start);
+		Assert.Contains("Kontagent: INSTALL [] IA", start);
+
+		string login = Output(() => Register("hank"));
+		Assert.Contains("trackIARegistration", login);
+		Assert.Contains("Kontagent: REGISTRATION [] IA", login);
+		Assert.Contains("Login - (utf_string) ios_locale: en_US", login);
+		Assert.DoesNotContain("PushToken", login);
+		Harness.Do("wait 15");
+		Assert.False(UnityEngine.Object.FindObjectOfType<OFC_PushNotifications>().enabled);
+
+		Assert.Contains("Kontagent: SUSPENDED [] APPLICATION", Output(() => EngineHost.Pause(true)));
+		Assert.Contains("Kontagent: RESUMED [] APPLICATION", Output(() => EngineHost.Pause(false)));
+	}
+
+	[Fact]
+	public void FacebookIsNotAvailableSoNothingIsLinkedInvitedOrShared()
+	{
+		LogIn("iris");
+		string connect = Output(() => Harness.Do("click Main/LeftMenuButtons/Facebook"));
+		Assert.Contains("Kontagent: CLICK [] LEFT_MENU/MAIN/FACEBOOK_CONNECT", connect);
+		Assert.NotEqual(1, PlayerPrefs.GetInt("loggedWithFB"));
+		string screen = Harness.Screen();
+		Assert.Contains("Main/LeftMenuButtons/Facebook/Label: Connect", screen);
+		Assert.Contains("Main/FBFriendsReciever/PleaseLogin: Connect to Facebook to invite your friends", screen);
+		Assert.DoesNotContain("Main/FBFriendsReciever/Invite", screen);
+
+		Harness.Do("click Main/LeftMenuButtons/Share");
+		screen = Harness.Screen();
+		Assert.Contains("Popup1/Title: POP_UP_TITLE_FB_LOGIN", screen);
+		Assert.Contains("Popup1/Text: POP_UP_TEXT_FB_LOGIN_USING", screen);
+	}
+
+	[Fact]
+	public void FeatureSwitchesFollowTheCatalogueFlags()
+	{
+		LogIn("jack");
+		// SW_FB_NATIVE_INVITES is off in the catalogue: invites go out as feed posts.
+		Assert.False(FBFriendsReciever.Instance.nativeInvitesEnabled);
+		bool? v107 = null, kontagent = null;
+		ManagerFeatures.CheckIfFeatureEnabled(MFN.BuildV1_07, b => v107 = b);
+		ManagerFeatures.CheckKontagent(b => kontagent = b);
+		Harness.Do("wait 1");
+		Assert.True(v107);
+		Assert.False(kontagent);
+	}
+
+	// Opponent statistics already owned: the server refuses a second purchase with its code, and
+	// the popup gives that code's text.
+	[Fact]
+	public void BuyingOwnedStatisticsAgainSaysTheQuantityIsExceeded()
+	{
+		LogIn("kate", "oppstat");
+		Startup.Server.SetBalance("kate", 500);
+		Harness.Do("click Main/UserProfileController/BuyInfo/BuyStatistics");
+		Harness.Do("click Main/NGUI_CreatePopup/Popup2/Button1");
+		Assert.Contains("Popup1/Text: PURCHASE_QTY_EXCEED", Harness.Screen());
+	}
+
+	// The store's currency code becomes the sign the price labels show.
+	[Fact]
+	public void PoundsShowThePoundSign()
+	{
+		Harness.Start();
+		CurrencyWrapper.SetCurencySymbol("GBP");
+		Assert.Equal("£", PlayerPrefs.GetString("currencySymbol"));
+		CurrencyWrapper.SetCurencySymbol("USD");
+		Assert.Equal("$", PlayerPrefs.GetString("currencySymbol"));
+	}
+}

@@ -38,6 +38,18 @@ public class StoreTests
 		Assert.Equal(name, Wrapper.currentUser.Name);
 	}
 
+	static void LogInAgain(string name)
+	{
+		Harness.Do("click Main/LeftMenuButtons/Logout");
+		Harness.Do("wait 2");
+		Harness.Do("click Main/AISelectGameMode/Online");
+		Harness.Do("type Main/LoginScreen/userLogin " + name);
+		Harness.Do("type Main/LoginScreen/userPass secret");
+		Harness.Do("click Main/LoginScreen/Login");
+		Harness.Do("wait 3");
+		Assert.Equal(name, Wrapper.currentUser.Name);
+	}
+
 	// What the program writes on the console while the action runs.
 	static string Output(Action action)
 	{
@@ -250,5 +262,92 @@ public class StoreTests
 		Assert.Equal("£", PlayerPrefs.GetString("currencySymbol"));
 		CurrencyWrapper.SetCurencySymbol("USD");
 		Assert.Equal("$", PlayerPrefs.GetString("currencySymbol"));
+	}
+
+	// From the third login on (then every fifth) a player without premium is offered it after ten
+	// seconds; the offer's Yes goes to the platform store, which answers unpaid.
+	[Fact]
+	public void PremiumIsOfferedAtTheThirdLoginUnlessOwned()
+	{
+		LogIn("lena");
+		LogInAgain("lena");
+		Harness.Do("wait 10");
+		Assert.DoesNotContain("POP_UP_TEXT_UPGRADE_PREMIUM_VS", Harness.Screen());
+		LogInAgain("lena");
+		Assert.Equal(3, PlayerPrefs.GetInt("logincountlena"));
+		Harness.Do("wait 10");
+		Assert.Contains("Popup2/Text: POP_UP_TEXT_UPGRADE_PREMIUM_VS", Harness.Screen());
+		string yes = Output(() => Harness.Do("click Main/NGUI_CreatePopup/Popup2/Button1"));
+		Assert.DoesNotContain("Kontagent: revenue", yes);
+		Assert.False(Wrapper.Instance.BOUGHT.premium);
+		Assert.False(LoginScreen.Instance.bIsPermissionAsking);
+		Assert.DoesNotContain("Popup2", Harness.Screen());
+
+		Startup.Server.GrantFeature("lena", "premium");
+		PlayerPrefs.SetInt("logincountlena", 4);
+		LogInAgain("lena");
+		Harness.Do("wait 10");
+		Assert.DoesNotContain("POP_UP_TEXT_UPGRADE_PREMIUM_VS", Harness.Screen());
+	}
+
+	// The ad service never caches an ad here; when one is cached, it is shown only without premium.
+	[Fact]
+	public void ACachedInterstitialIsShownOnlyWithoutPremium()
+	{
+		Action<ChartboostSDK.CBLocation> cached = null;
+		Func<string> adCached = () => Output(() =>
+		{
+			cached = (Action<ChartboostSDK.CBLocation>)typeof(ChartboostSDK.Chartboost).GetField("didCacheInterstitial",
+				System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			cached(ChartboostSDK.CBLocation.Default);
+			Harness.Do("wait 1");
+		});
+		LogIn("mona");
+		Assert.Contains("Chartboost: showInterstitial Default", adCached());
+		LogIn("nina", "premium");
+		Assert.DoesNotContain("showInterstitial", adCached());
+	}
+
+	// user.lnkfb links a Facebook token to one account only.
+	[Fact]
+	public void AFacebookTokenLinksToOneAccount()
+	{
+		LogIn("olga");
+		bool? linked = null;
+		WrapperManager.Instance.BUDDY_MANAGER.UserLinkFB("token-1", (e, res) => linked = e.IsSuccess && res);
+		Harness.Do("wait 1");
+		Assert.True(linked);
+
+		Harness.Do("click Main/LeftMenuButtons/Logout");
+		Harness.Do("wait 2");
+		Register("pia");
+		ErrorWrapper refused = null;
+		WrapperManager.Instance.BUDDY_MANAGER.UserLinkFB("token-1", (e, res) => refused = e);
+		Harness.Do("wait 1");
+		Assert.Equal(ErrorWrapper.ErrCode.FB_ALREADY_BINDED, refused.ERROR_CODE);
+	}
+
+	// Signed in to Facebook, the friend list is asked for; the answer "not available" lists nobody.
+	[Fact]
+	public void WithoutAGraphAnswerNoFriendIsListed()
+	{
+		LogIn("rosa");
+		try
+		{
+			FB.IsLoggedIn = true;
+			Harness.Do("wait 1");
+			string screen = Harness.Screen();
+			Assert.DoesNotContain("Main/LeftMenuButtons/Facebook", screen);
+			Assert.DoesNotContain("PleaseLogin", screen);
+			Assert.DoesNotContain("FBFriendsReciever/Loading", screen);
+			Assert.Contains("Main/FBFriendsReciever/Invite", screen);
+			Assert.DoesNotContain("RMFBItem", screen);
+			Harness.Do("click Main/FBFriendsReciever/Invite");
+			Assert.False(FBFriendsReciever.inputLocked);
+		}
+		finally
+		{
+			FB.Logout();
+		}
 	}
 }

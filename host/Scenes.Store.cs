@@ -219,6 +219,20 @@ public static partial class Scenes
 			StoreChild(root, "BuddiesSetup").AddComponent<BuddiesMenuSetup>();
 		menu.buddiesSetup = Get<BuddiesMenuSetup>(root).gameObject;
 
+		// The screenshot to share: its preview, a message, and the post and cancel buttons.
+		ScreenshotMaker shot = (ScreenshotMaker)StoreEnsure(root, typeof(ScreenshotMaker));
+		if (shot.previewCamera == null)
+		{
+			shot.previewCamera = StoreChild(shot.gameObject, "Preview");
+			shot.previewBackObject = StoreChild(shot.previewCamera, "Back");
+			shot.previewObject = StoreChild(shot.previewCamera, "Picture");
+			shot.postText = StoreChild(shot.previewCamera, "Message").AddComponent<UIInput>();
+			shot.postText.gameObject.AddComponent<BoxCollider>();
+			Button(shot.previewCamera, "Post", "Post", shot, "PostScreenshot");
+			Button(shot.previewCamera, "Cancel", "Cancel", shot, "CancelScreenshot");
+			shot.previewCamera.SetActive(false);
+		}
+
 		FBFriendsReciever friends = (FBFriendsReciever)StoreEnsure(root, typeof(FBFriendsReciever));
 		friends.pleaseLogin = StoreText(friends.gameObject, "PleaseLogin", "Connect to Facebook to invite your friends").gameObject;
 		friends.loading = StoreText(friends.gameObject, "Loading", "Loading...").gameObject;

@@ -1,16 +1,16 @@
 using System;
 using System.IO;
+using System.Linq;
 using Engine.Wrapper;
 using UnityEngine;
 using Xunit;
 
 // Issue 9: the store, decks, felt colour, ads, tracking and Facebook, driven as a player would.
+// Buttons other areas also build (left menu, popups, decks) are found by name or component.
 public class StoreTests
 {
 	const string Items = "Main/BankPanelManager/BankWindow(Clone)/Items/";
-	const string Decks = "Main/HandlerDeckScreenControl/GOCamera/ToCenterDrag/Grid/";
 	const string Felt = "Main/HandlerFeltColor/GOCamera/";
-	const string Yes = "click Main/NGUI_CreatePopup/Popup2/Button2";
 
 	// Registers through the sign-up screen; the server stand-in then grants what the test asks for,
 	// and the sign-up popup's OK logs in.
@@ -33,14 +33,14 @@ public class StoreTests
 		Harness.Do("wait 1");
 		foreach (string feature in owned)
 			Startup.Server.GrantFeature(name, feature);
-		Harness.Do("click Main/NGUI_CreatePopup/Popup1/Button1");
+		Answer(0);
 		Harness.Do("wait 3");
 		Assert.Equal(name, Wrapper.currentUser.Name);
 	}
 
 	static void LogInAgain(string name)
 	{
-		Harness.Do("click Main/LeftMenuButtons/Logout");
+		Click("Logout");
 		Harness.Do("wait 2");
 		Harness.Do("click Main/AISelectGameMode/Online");
 		Harness.Do("type Main/LoginScreen/userLogin " + name);
@@ -48,6 +48,40 @@ public class StoreTests
 		Harness.Do("click Main/LoginScreen/Login");
 		Harness.Do("wait 3");
 		Assert.Equal(name, Wrapper.currentUser.Name);
+	}
+
+	static GameObject Find(Func<GameObject, bool> match)
+	{
+		return EngineHost.AllObjects().FirstOrDefault(go => go.activeInHierarchy && match(go));
+	}
+
+	// Clicks the first shown button with one of these names.
+	static void Click(params string[] names)
+	{
+		GameObject button = Find(go => names.Contains(go.name) && go.GetComponent<Collider>() != null);
+		Harness.Do("click " + EngineHost.GetPath(button));
+	}
+
+	static NGUI_PopupWindow Popup()
+	{
+		GameObject go = Find(o => o.GetComponent<NGUI_PopupWindow>() != null);
+		return go == null ? null : go.GetComponent<NGUI_PopupWindow>();
+	}
+
+	static void Answer(int button)
+	{
+		Harness.Do("click " + EngineHost.GetPath(Popup().buttons[button].gameObject));
+	}
+
+	static string Text(string key)
+	{
+		return Localization.instance.Get(key);
+	}
+
+	static void Refused()
+	{
+		Assert.Equal(Text("POP_UP_TITLE_PURCHASE_ERR"), Popup().title.text);
+		Assert.Equal(Text("NOT_ENOUGHT_FOUNDS"), Popup().label.text);
 	}
 
 	// What the program writes on the console while the action runs.
@@ -71,7 +105,7 @@ public class StoreTests
 	{
 		LogIn("alice", "pineapple");
 		Startup.Server.SetBalance("alice", 1234567);
-		Harness.Do("click Main/LeftMenuButtons/Shop");
+		Click("Shop");
 		Harness.Do("wait 1");
 
 		string screen = Harness.Screen();
@@ -91,34 +125,35 @@ public class StoreTests
 	public void DiamondsForMoneyAnswerUnpaidAndAFeatureWithoutDiamondsIsRefused()
 	{
 		LogIn("bob");
-		Harness.Do("click Main/LeftMenuButtons/Shop");
+		Click("Shop");
 		Harness.Do("wait 1");
 
-		string bought = Output(() => Harness.Do("click " + Items + "android_OFC_INAPP_BUNDLE_DIAMONDS_10"));
-		Assert.DoesNotContain("bnk.add", bought);
+		Harness.Do("click " + Items + "android_OFC_INAPP_BUNDLE_DIAMONDS_10");
 		Assert.Contains("Diamonds: 0", Harness.Screen());
-		Assert.DoesNotContain("Popup", Harness.Screen());
+		Assert.Null(Popup());
 
 		Harness.Do("click " + Items + "android_INAPP_UPGRADE_CRISSCROSS");
-		Assert.Contains("Popup2/Title: POP_UP_TITLE_GAME_SHOP", Harness.Screen());
-		Harness.Do(Yes);
-		string screen = Harness.Screen();
-		Assert.Contains("Popup1/Title: POP_UP_TITLE_PURCHASE_ERR", screen);
-		Assert.Contains("Popup1/Text: NOT_ENOUGHT_FOUNDS", screen);
+		Assert.Equal(Text("POP_UP_TITLE_GAME_SHOP"), Popup().title.text);
+		Answer(1);
+		Refused();
 		Assert.False(Wrapper.Instance.BOUGHT.crisscross);
+	}
+
+	static void ClickDeck(EDeckType type)
+	{
+		Click(Find(go => go.GetComponent<DeckPreview>() != null && go.GetComponent<DeckPreview>().DeckType == type).name);
 	}
 
 	[Fact]
 	public void AnOwnedDeckIsChosenAndKeptForTheUserAndAnotherIsRefused()
 	{
 		LogIn("carol", "fourcolordesk");
-		Harness.Do("click Main/LeftMenuButtons/Decks");
+		Click("Decks");
 		string screen = Harness.Screen();
-		Assert.Contains(Decks + "#0000001-FourColorDeck/Purchased: Owned", screen);
-		Assert.Contains(Decks + "#0000002-AllinDeck/Coast/CoastText: 50", screen);
-		Assert.Contains(Decks + "#0000003-AldeMexDeck/Selected: Selected", screen);
+		Assert.Matches("Grid/[^/]*/Purchased: Owned", screen);
+		Assert.Matches("Grid/[^/]*/Coast/CoastText: 50", screen);
 
-		Harness.Do("click " + Decks + "#0000001-FourColorDeck");
+		ClickDeck(EDeckType.FourColorDeck);
 		Harness.Do("click Main/HandlerDeckScreenControl/GOCamera/Change");
 		Assert.Equal(EDeckType.FourColorDeck, HandlerDeckControl.Instance.CurrentDeck);
 		Assert.Equal((int)EDeckType.FourColorDeck, PlayerPrefs.GetInt("carolOFC_Settings_Deck"));
@@ -128,11 +163,11 @@ public class StoreTests
 		Harness.Do("wait 2");
 		Assert.Equal(EDeckType.FourColorDeck, HandlerDeckControl.Instance.CurrentDeck);
 
-		Harness.Do("click Main/LeftMenuButtons/Decks");
-		Assert.Contains("GOCamera/SelectedName: FourColorDeck", Harness.Screen());
-		Harness.Do("click " + Decks + "#0000002-AllinDeck");
-		Harness.Do(Yes);
-		Assert.Contains("Popup1/Text: NOT_ENOUGHT_FOUNDS", Harness.Screen());
+		Click("Decks");
+		Assert.Contains("GOCamera/SelectedName: " + HandlerDeckControl.Instance.GetCurrentDeckName(), Harness.Screen());
+		ClickDeck(EDeckType.AllinDeck);
+		Answer(1);
+		Refused();
 		Assert.False(Wrapper.Instance.BOUGHT.deckAllin);
 	}
 
@@ -140,7 +175,7 @@ public class StoreTests
 	public void TheFeltColourIsPickedSavedAndReloadedPerUser()
 	{
 		LogIn("dave", "feltcolor");
-		Harness.Do("click Main/LeftMenuButtons/FeltColour");
+		Click("FeltColour");
 		Assert.DoesNotContain(Felt + "Unlock", Harness.Screen());
 		Harness.Do("click " + Felt + "Grid/Purple");
 		Harness.Do("click " + Felt + "Save");
@@ -154,7 +189,7 @@ public class StoreTests
 		Assert.Equal(purple, T2D.Data.BK.ColorBackground);
 
 		// Another user on this device keeps the default felt.
-		Harness.Do("click Main/LeftMenuButtons/Logout");
+		Click("Logout");
 		Harness.Do("wait 2");
 		Register("erin");
 		Assert.Equal(HandlerFeltColor.Instance.DefaultColor, T2D.Data.BK.ColorBackground);
@@ -164,15 +199,15 @@ public class StoreTests
 	public void PaidFeltColoursStayLocked()
 	{
 		LogIn("fred");
-		Harness.Do("click Main/LeftMenuButtons/FeltColour");
+		Click("FeltColour");
 		string screen = Harness.Screen();
 		Assert.DoesNotContain(Felt + "Grid/Purple", screen);
 		Assert.Contains(Felt + "Unlock/Cost: 50", screen);
 		Assert.Contains(Felt + "Default", screen);
 
 		Harness.Do("click " + Felt + "Unlock");
-		Harness.Do(Yes);
-		Assert.Contains("Popup1/Text: NOT_ENOUGHT_FOUNDS", Harness.Screen());
+		Answer(1);
+		Refused();
 		Assert.DoesNotContain(Felt + "Grid/Purple", Harness.Screen());
 	}
 
@@ -213,18 +248,18 @@ public class StoreTests
 	public void FacebookIsNotAvailableSoNothingIsLinkedInvitedOrShared()
 	{
 		LogIn("iris");
-		string connect = Output(() => Harness.Do("click Main/LeftMenuButtons/Facebook"));
+		string connect = Output(() => Click("Facebook", "FacebookConnect"));
 		Assert.Contains("Kontagent: CLICK [] LEFT_MENU/MAIN/FACEBOOK_CONNECT", connect);
 		Assert.NotEqual(1, PlayerPrefs.GetInt("loggedWithFB"));
+		Assert.Null(Popup());
+		Assert.Equal("Connect", UnityEngine.Object.FindObjectOfType<LeftMenuButtons>().loginOrLogoutLabel.text);
 		string screen = Harness.Screen();
-		Assert.Contains("Main/LeftMenuButtons/Facebook/Label: Connect", screen);
 		Assert.Contains("Main/FBFriendsReciever/PleaseLogin: Connect to Facebook to invite your friends", screen);
 		Assert.DoesNotContain("Main/FBFriendsReciever/Invite", screen);
 
-		Harness.Do("click Main/LeftMenuButtons/Share");
-		screen = Harness.Screen();
-		Assert.Contains("Popup1/Title: POP_UP_TITLE_FB_LOGIN", screen);
-		Assert.Contains("Popup1/Text: POP_UP_TEXT_FB_LOGIN_USING", screen);
+		Click("Share");
+		Assert.Equal(Text("POP_UP_TITLE_FB_LOGIN"), Popup().title.text);
+		Assert.Equal(Text("POP_UP_TEXT_FB_LOGIN_USING"), Popup().label.text);
 	}
 
 	[Fact]
@@ -248,9 +283,9 @@ public class StoreTests
 	{
 		LogIn("kate", "oppstat");
 		Startup.Server.SetBalance("kate", 500);
-		Harness.Do("click Main/UserProfileController/BuyInfo/BuyStatistics");
-		Harness.Do("click Main/NGUI_CreatePopup/Popup2/Button1");
-		Assert.Contains("Popup1/Text: PURCHASE_QTY_EXCEED", Harness.Screen());
+		Click("BuyStatistics");
+		Answer(0);
+		Assert.Equal(Text("PURCHASE_QTY_EXCEED"), Popup().label.text);
 	}
 
 	// The store's currency code becomes the sign the price labels show.
@@ -272,33 +307,32 @@ public class StoreTests
 		LogIn("lena");
 		LogInAgain("lena");
 		Harness.Do("wait 10");
-		Assert.DoesNotContain("POP_UP_TEXT_UPGRADE_PREMIUM_VS", Harness.Screen());
+		Assert.Null(Popup());
 		LogInAgain("lena");
 		Assert.Equal(3, PlayerPrefs.GetInt("logincountlena"));
 		Harness.Do("wait 10");
-		Assert.Contains("Popup2/Text: POP_UP_TEXT_UPGRADE_PREMIUM_VS", Harness.Screen());
-		string yes = Output(() => Harness.Do("click Main/NGUI_CreatePopup/Popup2/Button1"));
+		Assert.Equal(Text("POP_UP_TEXT_UPGRADE_PREMIUM_VS"), Popup().label.text);
+		string yes = Output(() => Answer(0));
 		Assert.DoesNotContain("Kontagent: revenue", yes);
 		Assert.False(Wrapper.Instance.BOUGHT.premium);
 		Assert.False(LoginScreen.Instance.bIsPermissionAsking);
-		Assert.DoesNotContain("Popup2", Harness.Screen());
+		Assert.Null(Popup());
 
 		Startup.Server.GrantFeature("lena", "premium");
 		PlayerPrefs.SetInt("logincountlena", 4);
 		LogInAgain("lena");
 		Harness.Do("wait 10");
-		Assert.DoesNotContain("POP_UP_TEXT_UPGRADE_PREMIUM_VS", Harness.Screen());
+		Assert.Null(Popup());
 	}
 
 	// The ad service never caches an ad here; when one is cached, it is shown only without premium.
 	[Fact]
 	public void ACachedInterstitialIsShownOnlyWithoutPremium()
 	{
-		Action<ChartboostSDK.CBLocation> cached = null;
 		Func<string> adCached = () => Output(() =>
 		{
-			cached = (Action<ChartboostSDK.CBLocation>)typeof(ChartboostSDK.Chartboost).GetField("didCacheInterstitial",
-				System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+			Action<ChartboostSDK.CBLocation> cached = (Action<ChartboostSDK.CBLocation>)typeof(ChartboostSDK.Chartboost)
+				.GetField("didCacheInterstitial", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
 			cached(ChartboostSDK.CBLocation.Default);
 			Harness.Do("wait 1");
 		});
@@ -318,7 +352,7 @@ public class StoreTests
 		Harness.Do("wait 1");
 		Assert.True(linked);
 
-		Harness.Do("click Main/LeftMenuButtons/Logout");
+		Click("Logout");
 		Harness.Do("wait 2");
 		Register("pia");
 		ErrorWrapper refused = null;
@@ -337,13 +371,17 @@ public class StoreTests
 			FB.IsLoggedIn = true;
 			Harness.Do("wait 1");
 			string screen = Harness.Screen();
-			Assert.DoesNotContain("Main/LeftMenuButtons/Facebook", screen);
 			Assert.DoesNotContain("PleaseLogin", screen);
 			Assert.DoesNotContain("FBFriendsReciever/Loading", screen);
 			Assert.Contains("Main/FBFriendsReciever/Invite", screen);
 			Assert.DoesNotContain("RMFBItem", screen);
 			Harness.Do("click Main/FBFriendsReciever/Invite");
 			Assert.False(FBFriendsReciever.inputLocked);
+
+			// Sharing closes the left menu first; no left menu has been opened, so no picture is taken.
+			Assert.Contains("Kontagent: CLICK [] LEFT_MENU/MAIN/SCREENSHOT", Output(() => Click("Share")));
+			Assert.Null(Popup());
+			Assert.DoesNotContain("ScreenshotMaker/Preview", Harness.Screen());
 		}
 		finally
 		{

@@ -49,7 +49,8 @@ public static partial class Scenes
 	{
 		LeftMenuButtons menu = (LeftMenuButtons)StoreEnsure(root, typeof(LeftMenuButtons));
 		Button(menu.gameObject, "Shop", "Shop", menu, "ButtonShop");
-		Button(menu.gameObject, "Share", "Share a screenshot", menu, "ButtonShare");
+		if (menu.transform.Find("Share") == null)
+			Button(menu.gameObject, "Share", "Share a screenshot", menu, "ButtonShare");
 		return menu;
 	}
 

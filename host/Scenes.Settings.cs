@@ -257,7 +257,12 @@ public static partial class Scenes
 		rulesButton.GetComponent<UIButtonEvent>().onClick.Add(new EventDelegate(Get<CallGameRules>(root), "callGameRules"));
 		Localize(rulesButton, "MENU_RULES");
 		Localize(Button(items, "Share", "MENU_SHARE", buttons, "ButtonShare"), "MENU_SHARE");
-		buttons.loginOrLogoutLabel = Button(items, "FacebookConnect", "Connect", buttons, "ButtonFacebookLoginOrLogout").GetComponent<TextMesh>();
+		// The menu hides the Facebook button (its label's parent) while logged in to Facebook.
+		GameObject facebook = Child(items, "FacebookConnect");
+		facebook.AddComponent<BoxCollider>();
+		facebook.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(buttons, "ButtonFacebookLoginOrLogout"));
+		buttons.loginOrLogoutLabel = Child(facebook, "Label").AddComponent<TextMesh>();
+		buttons.loginOrLogoutLabel.text = "Connect";
 		Button(items, "Logout", "Log out", buttons, "ButtonLogout");
 
 		// The diagonal sets the size of the menu's text: large tablets, small tablets, phones.

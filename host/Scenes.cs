@@ -58,10 +58,10 @@ public static partial class Scenes
 		MainValues(root);
 		MainLinks(root);
 		TableScene(root);
+		SettingsScene(root);
 		AccountScene(root);
 		OnlineScene(root);
 		StoreScene(root);
-		SettingsScene(root);
 		SceneLinker.Link(root);
 		foreach (RegistrationAccount screen in root.GetComponentsInChildren<RegistrationAccount>(true))
 			screen.gameObject.AddComponent<Sprite2D_Collect>();

@@ -218,7 +218,7 @@ public class StoreTests
 		string output = Output(() =>
 		{
 			for (int i = 0; i < 5; i++)
-				Harness.Do("click Main/GameViewManager/btnNewGame/ItemCollider");
+				Harness.Do("click Main/GameViewManager/btnNewGame");
 		});
 		Assert.Equal(5, Count(output, "Kontagent: OPEN [] MAIN_WINDOW/CREATE_GAME"));
 		Assert.Equal(2, Count(output, "Chartboost: cacheInterstitial Default"));
@@ -378,10 +378,11 @@ public class StoreTests
 			Harness.Do("click Main/FBFriendsReciever/Invite");
 			Assert.False(FBFriendsReciever.inputLocked);
 
-			// Sharing closes the left menu first; no left menu has been opened, so no picture is taken.
+			// Sharing closes the opened left menu, then takes the picture and shows its preview.
+			Harness.Do("click Main/TopBar/MenuButton");
 			Assert.Contains("Kontagent: CLICK [] LEFT_MENU/MAIN/SCREENSHOT", Output(() => Click("Share")));
-			Assert.Null(Popup());
-			Assert.DoesNotContain("ScreenshotMaker/Preview", Harness.Screen());
+			Harness.Do("wait 2");
+			Assert.Contains("Main/ScreenshotMaker/Preview/Post", Harness.Screen());
 		}
 		finally
 		{

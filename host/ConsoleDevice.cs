@@ -64,11 +64,11 @@ public static class ConsoleDevice
 	public static string Screen()
 	{
 		StringBuilder clicks = new StringBuilder();
-		foreach (GameObject go in EngineHost.AllObjects())
+		foreach (KeyValuePair<GameObject, string> shown in Shown())
 		{
-			Collider collider = go.GetComponent<Collider>();
-			if (go.activeInHierarchy && collider != null && collider.enabled)
-				clicks.AppendLine("  " + EngineHost.GetPath(go));
+			Collider collider = shown.Key.GetComponent<Collider>();
+			if (collider != null && collider.enabled)
+				clicks.AppendLine("  " + shown.Value);
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
 			if (r.kind == "Button")
@@ -79,11 +79,11 @@ public static class ConsoleDevice
 	public static List<string> Texts()
 	{
 		List<string> texts = new List<string>();
-		foreach (GameObject go in EngineHost.AllObjects())
+		foreach (KeyValuePair<GameObject, string> shown in Shown())
 		{
-			string text = go.activeInHierarchy ? Text(go) : null;
+			string text = Text(shown.Key);
 			if (!string.IsNullOrEmpty(text))
-				texts.Add(EngineHost.GetPath(go) + ": " + text.Replace("\n", " | "));
+				texts.Add(shown.Value + ": " + text.Replace("\n", " | "));
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
 			if (r.kind != "Button" && !string.IsNullOrEmpty(r.text))
@@ -107,10 +107,27 @@ public static class ConsoleDevice
 
 	static GameObject Find(string path)
 	{
-		foreach (GameObject go in EngineHost.AllObjects())
-			if (go.activeInHierarchy && EngineHost.GetPath(go) == path)
-				return go;
+		foreach (KeyValuePair<GameObject, string> shown in Shown())
+			if (shown.Value == path)
+				return shown.Key;
 		return null;
+	}
+
+	// The active objects with their paths; objects sharing a path get [2], [3] ... after the first.
+	static List<KeyValuePair<GameObject, string>> Shown()
+	{
+		List<KeyValuePair<GameObject, string>> shown = new List<KeyValuePair<GameObject, string>>();
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		foreach (GameObject go in EngineHost.AllObjects())
+		{
+			if (!go.activeInHierarchy)
+				continue;
+			string path = EngineHost.GetPath(go);
+			int count;
+			seen[path] = count = seen.TryGetValue(path, out count) ? count + 1 : 1;
+			shown.Add(new KeyValuePair<GameObject, string>(go, count == 1 ? path : path + "[" + count + "]"));
+		}
+		return shown;
 	}
 
 	static string Click(string path)

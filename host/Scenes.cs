@@ -27,8 +27,8 @@ public static partial class Scenes
 		{ typeof(CreateGame_MainWindow_c), typeof(CreateGame) },
 	};
 
-	// Screens that wait inactive until the code shows them.
-	static readonly Type[] HiddenAtStart = { typeof(CreateGame) };
+	// Screens that wait inactive until the code shows them (the create-game set holds CreateGame).
+	static readonly Type[] HiddenAtStart = { typeof(CreateGame_set_controller) };
 
 	public static void Register()
 	{

@@ -199,6 +199,8 @@ public class NGUI_CreatePopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ProcessPopupQueue()
 	{
+		// Yields first, so the coroutine is stored before an emptied queue can clear it.
+		yield return null;
 		while ( true )
 		{
 			while ( popupsOpened.Count > 0 )

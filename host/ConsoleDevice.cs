@@ -64,11 +64,18 @@ public static class ConsoleDevice
 	public static string Screen()
 	{
 		StringBuilder clicks = new StringBuilder();
-		foreach (KeyValuePair<GameObject, string> shown in Shown())
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			Collider collider = shown.Key.GetComponent<Collider>();
+			if (!go.activeInHierarchy)
+				continue;
+			// Objects cloned from one prefab share a path; the second and later get #2, #3, ...
+			string path = EngineHost.GetPath(go);
+			int n;
+			seen[path] = n = seen.TryGetValue(path, out n) ? n + 1 : 1;
+			Collider collider = go.GetComponent<Collider>();
 			if (collider != null && collider.enabled)
-				clicks.AppendLine("  " + shown.Value);
+				clicks.AppendLine("  " + path + (n > 1 ? "#" + n : string.Empty));
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
 			if (r.kind == "Button")
@@ -79,11 +86,11 @@ public static class ConsoleDevice
 	public static List<string> Texts()
 	{
 		List<string> texts = new List<string>();
-		foreach (KeyValuePair<GameObject, string> shown in Shown())
+		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			string text = Text(shown.Key);
+			string text = go.activeInHierarchy ? Text(go) : null;
 			if (!string.IsNullOrEmpty(text))
-				texts.Add(shown.Value + ": " + text.Replace("\n", " | "));
+				texts.Add(EngineHost.GetPath(go) + ": " + text.Replace("\n", " | "));
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
 			if (r.kind != "Button" && !string.IsNullOrEmpty(r.text))
@@ -107,27 +114,15 @@ public static class ConsoleDevice
 
 	static GameObject Find(string path)
 	{
-		foreach (KeyValuePair<GameObject, string> shown in Shown())
-			if (shown.Value == path)
-				return shown.Key;
-		return null;
-	}
-
-	// The active objects with their paths; objects sharing a path get [2], [3] ... after the first.
-	static List<KeyValuePair<GameObject, string>> Shown()
-	{
-		List<KeyValuePair<GameObject, string>> shown = new List<KeyValuePair<GameObject, string>>();
-		Dictionary<string, int> seen = new Dictionary<string, int>();
+		int mark = path.LastIndexOf('#'), n;
+		if (mark < 0 || !int.TryParse(path.Substring(mark + 1), out n))
+			n = 1;
+		else
+			path = path.Substring(0, mark);
 		foreach (GameObject go in EngineHost.AllObjects())
-		{
-			if (!go.activeInHierarchy)
-				continue;
-			string path = EngineHost.GetPath(go);
-			int count;
-			seen[path] = count = seen.TryGetValue(path, out count) ? count + 1 : 1;
-			shown.Add(new KeyValuePair<GameObject, string>(go, count == 1 ? path : path + "[" + count + "]"));
-		}
-		return shown;
+			if (go.activeInHierarchy && EngineHost.GetPath(go) == path && --n == 0)
+				return go;
+		return null;
 	}
 
 	static string Click(string path)

@@ -271,6 +271,7 @@ public static partial class Scenes
 		row.leftSmallLabel = OnlineText(go, "Number");
 		row.rightLabel = OnlineText(go, "Value");
 		row.arrowButton = OnlineBaseButton(go, "Change", "Change");
+		row.boxCollider = row.arrowButton.GetComponent<BoxCollider>();
 		return row;
 	}
 

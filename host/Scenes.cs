@@ -27,7 +27,7 @@ public static partial class Scenes
 		{ typeof(CreateGame_MainWindow_c), typeof(CreateGame) },
 	};
 
-	// Screens that wait inactive until the code shows them (the create-game set holds CreateGame).
+	// Screens that wait inactive until the code shows them; the create-game set holds CreateGame.
 	static readonly Type[] HiddenAtStart = { typeof(CreateGame_set_controller) };
 
 	public static void Register()
@@ -114,6 +114,7 @@ public static partial class Scenes
 		Button(mode.gameObject, "OfflineAI", "Play against the computer", mode, "SelectOfflineAIFromUI");
 		Button(mode.gameObject, "PassAndPlay", "Pass and play", mode, "SelesctOfflinePAPFromUI");
 		Get<CreateGame_set_controller>(root).MovingCamera = Get<CreateGame_CameraControl>(root).gameObject;
+		Get<CreateGame>(root).transform.parent = Get<CreateGame_set_controller>(root).transform;
 		Get<FindFriends>(root).gameObject.AddComponent<Sprite2D_Collect>();
 	}
 

@@ -199,7 +199,7 @@ public class NGUI_CreatePopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ProcessPopupQueue()
 	{
-		// Yields first, so the coroutine is stored before an emptied queue can clear it.
+		// Waits a frame first, so popupQueueCorotine is assigned before the loop can clear it.
 		yield return null;
 		while ( true )
 		{

@@ -9,8 +9,8 @@ public static partial class Scenes
 {
 	static partial void OnlineScene(GameObject root)
 	{
-		OnlineController(root, typeof(ManagerVersion));
-		OnlineController(root, typeof(NGUI_OnHover_Workaround));
+		foreach (Type type in new[] { typeof(ManagerVersion), typeof(NGUI_OnHover_Workaround), typeof(LayoutAnimationList) })
+			OnlineController(root, type);
 		OnlinePopups(root);
 		OnlineTexts(root);
 		OnlineDeckList(root);
@@ -18,13 +18,15 @@ public static partial class Scenes
 		OnlineCreateGame(root);
 		OnlineFindFriends(root);
 		OnlineRightMenu(root);
+		OnlineChat(root);
+		OnlineProfile(root);
 	}
 
 	// A controller that another area's part may add too: added once.
 	static Component OnlineController(GameObject root, Type type)
 	{
-		Transform found = root.transform.Find(type.Name);
-		return found != null ? found.GetComponent(type) : Add(root, type);
+		Component[] found = root.GetComponentsInChildren(type, true);
+		return found.Length > 0 ? found[0] : Add(root, type);
 	}
 
 	static GameObject OnlineChild(GameObject parent, string name)
@@ -41,43 +43,39 @@ public static partial class Scenes
 		return mesh;
 	}
 
-	// The project's own button: clicking its collider runs Work, which calls what the code added.
+	// The project's own button: a click runs Work, which calls what the code handed it.
 	static NGUI_BaseButton OnlineBaseButton(GameObject parent, string name, string label)
 	{
-		NGUI_BaseButton button = OnlineChild(parent, name).AddComponent<NGUI_BaseButton>();
-		OnlineClickable(button, label);
+		return OnlineBaseButton(OnlineChild(parent, name), label);
+	}
+
+	static NGUI_BaseButton OnlineBaseButton(GameObject go, string label)
+	{
+		go.AddComponent<BoxCollider>();
+		NGUI_BaseButton button = go.AddComponent<NGUI_BaseButton>();
+		button.label = go.AddComponent<UILabel>();
+		button.textMesh = go.AddComponent<TextMesh>();
+		button.SetText(label);
+		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(button, "Work"));
 		return button;
 	}
 
-	// Makes a button the code already holds clickable, unless another part did.
-	static void OnlineClickable(NGUI_BaseButton button, string label)
-	{
-		if (button.GetComponent<Collider>() != null)
-			return;
-		button.gameObject.AddComponent<BoxCollider>();
-		button.textMesh = button.gameObject.AddComponent<TextMesh>();
-		button.label = button.gameObject.AddComponent<UILabel>();
-		button.SetText(label);
-		button.gameObject.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(button, "Work"));
-	}
-
-	// Pooled popup windows, one for each button count the code asks for.
+	// Popup windows with one and two buttons, as the popup queue picks them by button count.
 	static void OnlinePopups(GameObject root)
 	{
 		NGUI_CreatePopup popups = Get<NGUI_CreatePopup>(root);
 		if (popups.popupWindows != null && popups.popupWindows.Count > 0)
 			return;
-		popups.parentTo = OnlineChild(root, "Popups");
 		popups.popupWindows = new List<NGUI_PopupWindow>();
-		for (int count = 1; count <= 3; count++)
+		for (int count = 1; count <= 2; count++)
 		{
-			GameObject go = OnlineChild(popups.parentTo, "Popup" + count);
+			GameObject go = OnlineChild(popups.gameObject, "Popup" + count);
 			NGUI_PopupWindow window = go.AddComponent<NGUI_PopupWindow>();
 			window.title = OnlineChild(go, "Title").AddComponent<UILabel>();
 			window.label = OnlineChild(go, "Text").AddComponent<UILabel>();
 			window.buttons = new List<NGUI_BaseButton>();
-			for (int i = 0; i < count; i++)
-				window.buttons.Add(OnlineBaseButton(go, "Button" + (i + 1), string.Empty));
+			for (int i = 1; i <= count; i++)
+				window.buttons.Add(OnlineBaseButton(go, "Button" + i, string.Empty));
 			go.SetActive(false);
 			popups.popupWindows.Add(window);
 		}
@@ -91,18 +89,17 @@ public static partial class Scenes
 		if (messages.masks == null || messages.masks.Length == 0)
 			messages.masks = new[]
 			{
-				"Setting cards", "Left the table", "Joined the table", "Ready", "I am ready",
-				"Accepted", "I accepted", "Waiting for an answer", "Wants to play on", "Left the game",
-				"Round over", "YOUR TURN", "Waiting for players", "New round", "Completed",
-				"Completed", "You left", "Opponent left", "Me", "Player 1", "Player 2",
+				"Placing cards", "Left the room", "Joined the room", "Ready", "I am ready", "Accepted the invitation",
+				"I accepted", "Waiting for an answer", "Wants to play on", "Left the game", "Round over", "YOUR TURN",
+				"Not started yet", "Press next round", "Completed", "Completed", "You left", "Opponent left", "Me",
+				"Player 1", "Player 2",
 			};
 		MsgText texts = Get<MsgText>(root);
 		if (texts.masks == null || texts.masks.Length == 0)
 			texts.masks = new[]
 			{
 				"No free game slot.", "A slot costs one diamond.", "Facebook permission denied.",
-				"Facebook login cancelled.", "Tables for 3-4 players are an upgrade. Buy it?", "No", "Buy",
-				"No", "Buy",
+				"Facebook login cancelled.", "Tables for 3-4 players are an upgrade. Buy it?", "No", "Buy", "No", "Buy",
 			};
 	}
 
@@ -118,52 +115,63 @@ public static partial class Scenes
 		};
 	}
 
-	// The lobby: header, name, new-game and history buttons, two pages of tiles and the page dots.
+	// The lobby: header, name, new-game and history buttons, two pages of six tiles and the page
+	// dots; what another part built already is kept.
 	static void OnlineLobby(GameObject root)
 	{
 		GameViewManager lobby = Get<GameViewManager>(root);
 		GameObject go = lobby.gameObject;
-		lobby.HeaderText = "Games";
-		lobby.HistoryText = "History";
-		lobby.MainText = OnlineText(go, "MainText");
-		lobby.MyName = OnlineText(go, "MyName");
-		lobby.IconGames = OnlineChild(go, "IconGames");
-		lobby.IconHistory = OnlineChild(go, "IconHistory");
-		Button(go, "HistoryButton", "Games / history", lobby, "GamesWatch");
-
-		GameObject newGame = OnlineChild(go, "btnNewGame");
-		lobby.btnNewGame = newGame.AddComponent<ButtonCombined>();
-		GameObject newGameCollider = Button(newGame, "ItemCollider", "New game", lobby, "OnNewGame");
-		Set(lobby.btnNewGame, "ItemCollider", newGameCollider.GetComponent<BoxCollider>());
-
-		lobby.Page1 = OnlinePage(go, "Page1", lobby.BoxOnPage);
-		lobby.Page2 = OnlinePage(go, "Page2", lobby.BoxOnPage);
-		lobby.Page2.transform.localPosition = new Vector3(2048, 0, 0);
+		if (lobby.HeaderText == string.Empty)
+			lobby.HeaderText = "Games";
+		if (lobby.HistoryText == string.Empty)
+			lobby.HistoryText = "History";
+		if (lobby.MainText == null)
+			lobby.MainText = OnlineText(go, "MainText");
+		if (lobby.MyName == null)
+			lobby.MyName = OnlineText(go, "MyName");
+		if (lobby.IconGames == null)
+			lobby.IconGames = OnlineChild(go, "IconGames");
+		if (lobby.IconHistory == null)
+			lobby.IconHistory = OnlineChild(go, "IconHistory");
+		Button(go, "History", "Games / history", lobby, "GamesWatch");
+		if (lobby.btnNewGame == null)
+		{
+			lobby.btnNewGame = OnlineChild(go, "btnNewGame").AddComponent<ButtonCombined>();
+			GameObject click = Button(lobby.btnNewGame.gameObject, "ItemCollider", "New game", lobby, "OnNewGame");
+			Set(lobby.btnNewGame, "ItemCollider", click.GetComponent<BoxCollider>());
+		}
+		if (lobby.Page1 == null)
+		{
+			lobby.Page1 = OnlinePage(go, "Page1");
+			lobby.Page2 = OnlinePage(go, "Page2");
+		}
 		OnlineChild(go, "Drag").AddComponent<BoxCollider>().gameObject.AddComponent<DragPages>();
-
-		PlaceCountController dots = OnlineChild(go, "PageDots").AddComponent<PlaceCountController>();
-		lobby.elements = dots;
-		dots.Grid = OnlineChild(dots.gameObject, "Grid").AddComponent<UIGrid>();
-		dots.Grid.cellWidth = 20;
-		dots.CenterPosition = OnlineChild(dots.gameObject, "Center").transform;
-		dots.ListElementPrefab = EngineHost.MakePrefab(OnlinePageDot(new GameObject("Dot")));
-		GameObject first = OnlinePageDot(OnlineChild(dots.Grid.gameObject, "1"));
-		dots.Elements = new List<ListElement> { first.GetComponent<ListElement>() };
-		first.GetComponent<ListElement>().On();
-
-		lobby.PrefabBox = EngineHost.MakePrefab(OnlineTile());
-		WindowMaster windows = Get<WindowMaster>(root);
-		windows.gameViewManager = lobby;
-		windows.UICountOfBox(lobby.BoxOnPage);
+		if (lobby.elements == null)
+		{
+			PlaceCountController dots = OnlineChild(go, "PageDots").AddComponent<PlaceCountController>();
+			lobby.elements = dots;
+			dots.Grid = OnlineChild(dots.gameObject, "Grid").AddComponent<UIGrid>();
+			dots.Grid.cellWidth = 20;
+			dots.CenterPosition = OnlineChild(dots.gameObject, "Center").transform;
+			dots.ListElementPrefab = EngineHost.MakePrefab(OnlinePageDot(new GameObject("Dot")));
+			GameObject first = OnlinePageDot(OnlineChild(dots.Grid.gameObject, "1"));
+			dots.Elements = new List<ListElement> { first.GetComponent<ListElement>() };
+			first.GetComponent<ListElement>().On();
+		}
+		if (lobby.PrefabBox == null)
+		{
+			lobby.PrefabBox = EngineHost.MakePrefab(OnlineTile());
+			lobby.BoxOnPage = 6;
+			lobby.GeneratePull();
+		}
 	}
 
-	static GridChangeSize OnlinePage(GameObject parent, string name, int boxes)
+	static GridChangeSize OnlinePage(GameObject parent, string name)
 	{
 		GridChangeSize page = OnlineChild(parent, name).AddComponent<GridChangeSize>();
-		page.grid = page.gameObject.AddComponent<UIGrid>();
 		page.Items = new List<GameObject>();
-		for (int i = 0; i < boxes; i++)
-			page.Items.Add(OnlineChild(page.gameObject, "Slot" + (i + 1)));
+		for (int i = 0; i < 6; i++)
+			page.Items.Add(OnlineChild(page.gameObject, "Place" + i));
 		return page;
 	}
 
@@ -187,65 +195,75 @@ public static partial class Scenes
 		tile.gameViewEvent = "Even";
 		tile.gameViewAhead = "Ahead";
 		tile.gameViewBehind = "Behind";
-		foreach (string field in new[] { "yourMoveIcon", "Player2", "Player3", "Player4", "Loading", "leave", "Indikator", "NewMessageIndicator" })
-			Set(tile, field, OnlineChild(go, field));
-		foreach (string field in new[] { "GameName", "Turn", "ScoringTxt", "ScoringAmount", "DataTim", "LoadLabel", "TableId", "TableRounds", "PlName1", "PlName2", "PlName3", "PlName4" })
-			Set(tile, field, OnlineText(go, field));
-		Set(tile, "ScoringBg", OnlineChild(go, "ScoringBg").AddComponent<SpriteRenderer>());
-		GameObject cards = OnlineChild(go, "CardsRender");
-		Set(tile, "CardsRender", cards.AddComponent<MeshRenderer>());
-		cards.GetComponent<MeshRenderer>().material = new Material((Shader)null);
 		tile.PlTempAvas = new SpriteRenderer[3];
 		tile.PlFBAvas = new SpriteRenderer[3];
 		for (int i = 0; i < 3; i++)
 		{
-			tile.PlTempAvas[i] = OnlineChild(go, "TempAvatar" + (i + 1)).AddComponent<SpriteRenderer>();
-			tile.PlFBAvas[i] = OnlineChild(go, "Avatar" + (i + 1)).AddComponent<SpriteRenderer>();
+			tile.PlTempAvas[i] = OnlineChild(go, "Avatar" + i).AddComponent<SpriteRenderer>();
+			tile.PlFBAvas[i] = OnlineChild(go, "Photo" + i).AddComponent<SpriteRenderer>();
 		}
+		SceneLinker.Link(go);
 		return go;
 	}
 
-	// The create-game set: CreateGame inside the set the code shows and hides, its four setting
-	// rows with their choice lists, three invite slots, Create and Cancel.
+	// The create-game set: the four setting rows with their choice lists, three invite slots,
+	// Create, Cancel and Close; rows and buttons another part built already are kept.
 	static void OnlineCreateGame(GameObject root)
 	{
 		CreateGame_set_controller set = Get<CreateGame_set_controller>(root);
 		CreateGame create = Get<CreateGame>(root);
-		if (create.transform.parent == set.transform)
-			return;
-		create.transform.parent = set.transform;
-		set.Windows = new List<Transform> { create.transform };
-		set.LeaveMenuButton = OnlineBaseButton(create.gameObject, "Close", "Close");
-		create.Create = OnlineBaseButton(create.gameObject, "Create", "Create game");
-		create.Cancel = OnlineBaseButton(create.gameObject, "Cancel", "Reset");
-		create.spriteCollect = create.gameObject.AddComponent<Sprite2D_Collect>();
-		create.spriteCollect.rootObjectToSearch = create.gameObject;
-		create.CenterOfTweenPosition = OnlineChild(create.gameObject, "Center").transform;
-		create.BuddyFirst = OnlineInviteSlot(create, "Invite1", 0);
-		create.BuddySecond = OnlineInviteSlot(create, "Invite2", 1);
-		create.BuddyThird = OnlineInviteSlot(create, "Invite3", 2);
+		if (create.Create == null)
+		{
+			CreateGame_MainWindow_c window = Get<CreateGame_MainWindow_c>(root);
+			GameObject go = window.gameObject;
+			// The table count is read back as a number, so it carries no mark.
+			window.nt_mark = string.Empty;
+			create.settingGame = window;
+			create.setting1_numberOfTables_c = window.setting1 = OnlineSettingRow(go, "Tables", "Tables");
+			create.setting2_numberOfRound_c = window.setting2 = OnlineSettingRow(go, "Rounds", "Rounds");
+			create.setting3_scoringMultiplier_c = window.setting3 = OnlineSettingRow(go, "Multiplier", "Score multiplier");
+			create.setting4_gameMode_c = window.setting4 = OnlineSettingRow(go, "Mode", "Game mode");
 
-		CreateGame_MainWindow_c window = Get<CreateGame_MainWindow_c>(create.gameObject);
-		create.settingGame = window;
-		// The table count is read back as a number, so it carries no mark.
-		window.nt_mark = string.Empty;
-		window.setting1 = create.setting1_numberOfTables_c = OnlineSettingRow(window.gameObject, "Tables");
-		window.setting2 = create.setting2_numberOfRound_c = OnlineSettingRow(window.gameObject, "Rounds");
-		window.setting3 = create.setting3_scoringMultiplier_c = OnlineSettingRow(window.gameObject, "Multiplier");
-		window.setting4 = create.setting4_gameMode_c = OnlineSettingRow(window.gameObject, "Mode");
-		GameObject item = EngineHost.MakePrefab(OnlineChoice());
-		window.numberTable = OnlineChoiceList(window, "TablesList", item, 1, new[] { "1", "2", "3" });
-		window.numberRound = OnlineChoiceList(window, "RoundsList", item, 2, new[] { "5", "10", "15", "20" });
-		window.gameMode = OnlineChoiceList(window, "ModeList", item, 4, new[] { "Standard", "Open Face", "Pineapple" });
-		GameObject multipliers = OnlineChild(window.gameObject, "MultiplierList");
-		multipliers.SetActive(false);
-		window.scoreMultipliers = multipliers.AddComponent<CreateGame_ScoringMultiplier_c>();
-		window.scoreMultipliers.mainWindow = window;
-		window.scoreMultipliers.itemPrefab = item;
-		window.scoreMultipliers.grid = OnlineChild(multipliers, "Grid").AddComponent<UIGrid>();
-		window.scoreMultipliers.scoringMultipliers = new[] { 1f, 2f, 3f, 5f, 10f };
+			GameObject item = new GameObject("Item");
+			CreateGameItem_non_ngui_c choice = item.AddComponent<CreateGameItem_non_ngui_c>();
+			choice.selfButton = OnlineBaseButton(item, string.Empty);
+			choice.leftSmallLabel = OnlineText(item, "Note");
+			choice.rightLabel = OnlineText(item, "Value");
+			EngineHost.MakePrefab(item);
+			window.numberTable = OnlineList(go, "TablesList", item, window, 1, new[] { "1", "2", "3", "4" });
+			window.numberRound = OnlineList(go, "RoundsList", item, window, 2, new[] { "1", "3", "5", "10", "15" });
+			window.gameMode = OnlineList(go, "ModeList", item, window, 4, new[] { "Standard", "Open Face", "Pineapple" });
+			CreateGame_ScoringMultiplier_c multipliers = OnlineChild(go, "MultiplierList").AddComponent<CreateGame_ScoringMultiplier_c>();
+			multipliers.itemPrefab = item;
+			multipliers.mainWindow = window;
+			multipliers.scoringMultipliers = new[] { 1f, 2f, 3f, 5f, 10f };
+			multipliers.grid = OnlineChild(multipliers.gameObject, "grid").AddComponent<UIGrid>();
+			window.scoreMultipliers = multipliers;
+
+			create.Create = OnlineBaseButton(create.gameObject, "Create", "Create game");
+			create.Cancel = OnlineBaseButton(create.gameObject, "Cancel", "Cancel");
+		}
+		if (set.LeaveMenuButton == null)
+			set.LeaveMenuButton = OnlineBaseButton(create.gameObject, "Close", "Close");
+		if (set.Windows == null || set.Windows.Count == 0)
+			set.Windows = new List<Transform> { create.transform };
+		if (create.CenterOfTweenPosition == null)
+			create.CenterOfTweenPosition = OnlineChild(create.gameObject, "Center").transform;
+		// The set fades out while the buddy picker is up, and back in after.
+		if (create.spriteCollect == null)
+		{
+			create.spriteCollect = create.gameObject.AddComponent<Sprite2D_Collect>();
+			create.spriteCollect.rootObjectToSearch = create.gameObject;
+		}
+		if (create.BuddyFirst == null)
+		{
+			create.BuddyFirst = OnlineInviteSlot(create, "Invite1", 0);
+			create.BuddySecond = OnlineInviteSlot(create, "Invite2", 1);
+			create.BuddyThird = OnlineInviteSlot(create, "Invite3", 2);
+		}
 	}
 
+	// An invite slot: a click opens the buddy picker; the invited buddy's name.
 	static CreateGame_AvatarControl OnlineInviteSlot(CreateGame create, string name, int number)
 	{
 		GameObject go = OnlineChild(create.gameObject, name);
@@ -263,44 +281,32 @@ public static partial class Scenes
 		return slot;
 	}
 
-	static CreateGameItem_non_ngui_c OnlineSettingRow(GameObject parent, string title)
+	static CreateGameItem_non_ngui_c OnlineSettingRow(GameObject parent, string name, string title)
 	{
-		GameObject go = OnlineChild(parent, title);
+		GameObject go = OnlineChild(parent, name);
 		CreateGameItem_non_ngui_c row = go.AddComponent<CreateGameItem_non_ngui_c>();
 		row.leftLabel = OnlineText(go, "Title", title);
 		row.leftSmallLabel = OnlineText(go, "Number");
 		row.rightLabel = OnlineText(go, "Value");
-		row.arrowButton = OnlineBaseButton(go, "Change", "Change");
+		row.arrowButton = OnlineBaseButton(go, "Open", ">");
 		row.boxCollider = row.arrowButton.GetComponent<BoxCollider>();
 		return row;
 	}
 
-	// One choice of a list: its value, and a button that picks it.
-	static GameObject OnlineChoice()
+	static CreateGame_ListParams OnlineList(GameObject parent, string name, GameObject item, CreateGame_MainWindow_c window, int type, string[] values)
 	{
-		GameObject go = new GameObject("Choice");
-		CreateGameItem_non_ngui_c item = go.AddComponent<CreateGameItem_non_ngui_c>();
-		item.leftSmallLabel = OnlineText(go, "Note");
-		item.rightLabel = OnlineText(go, "Value");
-		item.selfButton = OnlineBaseButton(go, "Pick", "Pick");
-		return go;
-	}
-
-	static CreateGame_ListParams OnlineChoiceList(CreateGame_MainWindow_c window, string name, GameObject item, int type, string[] values)
-	{
-		GameObject go = OnlineChild(window.gameObject, name);
-		go.SetActive(false);
-		CreateGame_ListParams list = go.AddComponent<CreateGame_ListParams>();
-		list.mainWindow = window;
+		CreateGame_ListParams list = OnlineChild(parent, name).AddComponent<CreateGame_ListParams>();
 		list.itemPrefab = item;
+		list.mainWindow = window;
 		list.typeParam = type;
 		list.scoringMultipliers = values;
 		list.multiplierSuffix = string.Empty;
-		list.grid = OnlineChild(go, "Grid").AddComponent<UIGrid>();
+		list.grid = OnlineChild(list.gameObject, "grid").AddComponent<UIGrid>();
 		return list;
 	}
 
-	// The buddy picker of the create-game set: one row a buddy, Done and Cancel.
+	// The buddy picker of the create-game set: one row a buddy, Done and Cancel. It waits hidden
+	// and fades in over the set.
 	static void OnlineFindFriends(GameObject root)
 	{
 		FindFriends find = Get<FindFriends>(root);
@@ -337,7 +343,6 @@ public static partial class Scenes
 		GameObject searchTab = OnlineTab(menu, "SearchTab", "Search", "PressedSearch");
 		tabs.buttons = new[] { buddiesTab, invitesTab, searchTab };
 
-		OnlineController(root, typeof(LayoutAnimationList));
 		OpenSideMenu side = menu.AddComponent<OpenSideMenu>();
 		side.itIsLeftMenu = false;
 		side.layers = new CSideMenuLayer[0];
@@ -462,6 +467,121 @@ public static partial class Scenes
 		item.nativeLabel = go.AddComponent<TextMesh>();
 		item.toggle = OnlineText(go, "Chosen", "chosen").gameObject;
 		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(item, "ChangeToggle"));
+		return go;
+	}
+
+	// The table chat: the messages, a field to write in, Send and Close. It waits hidden until the
+	// table's chat button shows it.
+	static void OnlineChat(GameObject root)
+	{
+		OnlineController(root, typeof(TestLogoOnTables));
+		HandlerChat chat = (HandlerChat)OnlineController(root, typeof(HandlerChat));
+		if (chat.ChatScreenObj != null)
+			return;
+		GameObject go = OnlineChild(root, "Chat");
+		go.SetActive(false);
+		ChatScreen screen = go.AddComponent<ChatScreen>();
+		chat.ChatScreenObj = screen;
+		UIInput input = OnlineChild(go, "Message").AddComponent<UIInput>();
+		input.meshLabel = OnlineText(input.gameObject, "Text");
+		Set(screen, "InputLabel", input);
+		Button(go, "Send", "Send", screen, "SendMessage");
+		Button(go, "Close", "Close", screen, "Hide");
+		GameObject messages = OnlineChild(go, "Messages");
+		messages.AddComponent<SpringPanel>();
+		Set(screen, "ToCenterDrag", messages);
+		Set(screen, "ToCenterPanel", messages.AddComponent<UIPanel>());
+		Set(screen, "Grid", OnlineChild(messages, "Grid").AddComponent<UIGrid>());
+
+		GameObject line = new GameObject("Line");
+		ChatMessageElement element = line.AddComponent<ChatMessageElement>();
+		Set(element, "LTitle", OnlineChild(line, "From").AddComponent<UILabel>());
+		Set(element, "LData", OnlineChild(line, "Time").AddComponent<UILabel>());
+		Set(element, "LMessage", OnlineChild(line, "Text").AddComponent<UILabel>());
+		Set(element, "BkGround", OnlineChild(line, "Back").AddComponent<UISprite>());
+		Set(screen, "MesageElement", EngineHost.MakePrefab(line));
+	}
+
+	// A profile: the header with the name, the game-type screen (three game types, normal or
+	// versus, settle score and challenge for a buddy) and the statistics page with its locks and
+	// the purchase of a buddy's detailed statistics.
+	static void OnlineProfile(GameObject root)
+	{
+		UserProfileController profile = Get<UserProfileController>(root);
+		if (profile.gameTypeScreen != null)
+			return;
+		GameObject page = profile.gameObject;
+		page.SetActive(false);
+		page.AddComponent<UIPanel>();
+		Button(Get<GameViewManager>(root).gameObject, "MyProfile", "My profile", Get<GameViewManager>(root).gameObject.AddComponent<CallMyProfile>(), "callMyStatistics");
+
+		GameObject holder = OnlineChild(root, "Profile");
+		profile.avatarGroup = OnlineChild(holder, "Header");
+		profile.avatarGroup.SetActive(false);
+		profile.PlayerNameLabel = OnlineText(profile.avatarGroup, "Name");
+		profile.avatar = OnlineChild(profile.avatarGroup, "Avatar").AddComponent<SpriteRenderer>();
+		profile.templateAvatar = OnlineChild(profile.avatarGroup, "TemplateAvatar").AddComponent<SpriteRenderer>();
+
+		GameObject types = profile.gameTypeScreen = OnlineChild(holder, "Types");
+		types.SetActive(false);
+		string[] names = { "Standard", "Open Face", "Pineapple" };
+		profile.threeButton = new UserProfileGameType[3];
+		TextMesh[] labels = new TextMesh[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject type = Button(types, names[i].Replace(" ", string.Empty), names[i], null, "QueryPlayerStatistic");
+			profile.threeButton[i] = type.AddComponent<UserProfileGameType>();
+			profile.threeButton[i].gameType = i;
+			type.GetComponent<UIButtonEvent>().onClick[0] = new EventDelegate(profile.threeButton[i], "QueryPlayerStatistic");
+			labels[i] = type.GetComponent<TextMesh>();
+		}
+		profile.normalStatistic = OnlineStatisticKind(types, "Normal", 0, names, labels, profile.threeButton);
+		profile.versusStatistic = OnlineStatisticKind(types, "Versus", 1, names, labels, profile.threeButton);
+		Button(types, "Back", "Back", profile, "HideStatistic");
+		profile.bottomElements = OnlineChild(types, "Buddy");
+		Button(profile.bottomElements, "SettleScore", "Settle score", profile, "settleScore");
+		Button(profile.bottomElements, "Challenge", "Challenge", Get<GameViewManager>(root), "challengePlayer");
+
+		foreach (string field in new[] { "HandsPlayed", "HandsWon", "HandsWonPercent", "TotalPoints", "AveragePointsPerHand",
+			"FouledHands", "FouledHandsPercent", "Scoops", "ScoopsPercent", "Scooped", "ScoopedPercent", "FantasyLand",
+			"FantasyLandPercent", "BonusTotal", "BonusTop", "BonusMid", "BonusBot", "BestTop", "BestMid", "BestBot" })
+		{
+			Set(profile, field, OnlineText(page, field, "-"));
+		}
+		profile.BestRoyalty = new List<TextMesh>();
+		profile.BestChip = new List<GameObject>();
+		profile.zone = new List<UserProfileController.place>();
+		for (int row = 0; row < 3; row++)
+		{
+			profile.BestRoyalty.Add(OnlineText(page, "BestRoyalty" + row, "-"));
+			GameObject chip = OnlineChild(page, "BestChip" + row);
+			chip.AddComponent<SpriteSwitch>().list = new Sprite[2];
+			profile.BestChip.Add(chip);
+			UserProfileController.place places = new UserProfileController.place { places = new List<GameObject>() };
+			for (int i = 0; i < 5; i++)
+				places.places.Add(OnlineChild(chip, "Place" + i).AddComponent<SpriteRenderer>().gameObject);
+			profile.zone.Add(places);
+		}
+		profile.lockList = new List<GameObject> { OnlineText(page, "Locked", "Details locked").gameObject };
+		profile.dragPanelResetScroll = page.AddComponent<DragPanelResetScroll>();
+		Button(page, "Back", "Back", profile, "Hide");
+		UserProfileBuyInfo buy = page.AddComponent<UserProfileBuyInfo>();
+		buy.userProfileController = profile;
+		Button(profile.lockList[0], "Buy", "Buy the details", buy, "buyPlayerStatistic");
+	}
+
+	// The normal or versus switch of the game-type screen: it writes the type names (with the
+	// versus prefix) and tells the type buttons which statistics to ask for.
+	static GameObject OnlineStatisticKind(GameObject types, string name, int kind, string[] names, TextMesh[] labels, UserProfileGameType[] buttons)
+	{
+		GameObject go = Button(types, name, name, null, "ChangeTypePlayerStatistic");
+		UserProfileGameType switcher = go.AddComponent<UserProfileGameType>();
+		switcher.gameType = kind;
+		switcher.prefix = "Versus";
+		switcher.stringsList = names;
+		switcher.textMeshList = labels;
+		switcher.userProfileList = buttons;
+		go.GetComponent<UIButtonEvent>().onClick[0] = new EventDelegate(switcher, "ChangeTypePlayerStatistic");
 		return go;
 	}
 }

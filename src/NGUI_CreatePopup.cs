@@ -199,7 +199,8 @@ public class NGUI_CreatePopup : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ProcessPopupQueue()
 	{
-		// Waits a frame first, so popupQueueCorotine is assigned before the loop can clear it.
+		// StartCoroutine returns before the first popup shows, so the field is set before the
+		// coroutine can clear it.
 		yield return null;
 		while ( true )
 		{

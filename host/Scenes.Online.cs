@@ -352,8 +352,13 @@ public static partial class Scenes
 		tip.tutorialEvent.enabled = false;
 		side.onCloseTutorial = tip;
 
-		BuddiesMenuSetup buddies = OnlineChild(menu, "BuddiesMenuSetup").AddComponent<BuddiesMenuSetup>();
-		buddies.MenuWithBuddy = side;
+		// The buddy list; the left menu finds it by the name BuddiesSetup.
+		BuddiesMenuSetup[] found = root.GetComponentsInChildren<BuddiesMenuSetup>(true);
+		BuddiesMenuSetup buddies = found.Length > 0 ? found[0] : OnlineChild(menu, "BuddiesSetup").AddComponent<BuddiesMenuSetup>();
+		buddies.gameObject.name = "BuddiesSetup";
+		buddies.transform.parent = menu.transform;
+		if (buddies.MenuWithBuddy == null)
+			buddies.MenuWithBuddy = side;
 		buddies.rightMenuCamera = menu.transform;
 		buddies.buddiesGrid = OnlineChild(buddies.gameObject, "Grid").AddComponent<UIGrid>();
 		buddies.buddyPrefab = EngineHost.MakePrefab(OnlineBuddyRow());

@@ -504,6 +504,9 @@ public static partial class Scenes
 		Set(element, "LData", OnlineChild(line, "Time").AddComponent<UILabel>());
 		Set(element, "LMessage", OnlineChild(line, "Text").AddComponent<UILabel>());
 		Set(element, "BkGround", OnlineChild(line, "Back").AddComponent<UISprite>());
+		// New messages stand out from read ones.
+		Set(element, "NewMsg", Color.white);
+		Set(element, "OldMsg", Color.grey);
 		Set(screen, "MesageElement", EngineHost.MakePrefab(line));
 	}
 

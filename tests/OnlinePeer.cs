@@ -22,7 +22,7 @@ public class OnlinePeer
 	public OnlinePeer()
 	{
 		foreach (string type in new[] { SFSEvent.CONNECTION, SFSEvent.LOGIN, SFSEvent.LOGIN_ERROR, SFSEvent.LOGOUT,
-			SFSEvent.EXTENSION_RESPONSE, SFSEvent.ROOM_JOIN, SFSBuddyEvent.BUDDY_ADD, SFSBuddyEvent.BUDDY_MESSAGE, SFSBuddyEvent.BUDDY_LIST_INIT })
+			SFSEvent.EXTENSION_RESPONSE, SFSEvent.ROOM_JOIN, SFSEvent.USER_ENTER_ROOM, SFSBuddyEvent.BUDDY_ADD, SFSBuddyEvent.BUDDY_MESSAGE, SFSBuddyEvent.BUDDY_LIST_INIT })
 			Sfs.AddEventListener(type, e => Events.Add(e));
 		Sfs.Connect(Startup.ServerAddress, Startup.ServerPort);
 		Wait(SFSEvent.CONNECTION);

@@ -153,4 +153,120 @@ public class OnlineTests
 		Assert.Equal("POP_UP_TITLE_PURCHASE_ERR", Shown(Popup1 + "Title"));
 		Assert.Equal("Games (2/3)", Shown(Lobby + "MainText"));
 	}
+
+	// Issue 7, job 3: the invited player sees the invitations in the right menu (game.invs),
+	// accepts one (game.inv.resp, game.info: the game joins the lobby) and declines the other,
+	// which the inviter is told of (game.inv.decl).
+	[Fact]
+	public void InvitedPlayerAcceptsOneInvitationAndDeclinesTheOther()
+	{
+		Start("alice", "bob");
+		OnlinePeer alice = new OnlinePeer().Login("alice");
+		Room first = alice.CreateGame("alice", "bob");
+		alice.CreateGame("alice", "bob");
+		LogIn("bob");
+
+		Assert.Equal("2", Shown(Menu + "InvitesTab/Badge"));
+		Do("click " + Menu + "InvitesTab");
+		Assert.Equal("Open Face", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/1_alice/Type"));
+		Assert.Equal("x1", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/2_alice/Multiplier"));
+		Do("click " + Menu + "RoomInvitesInMenu/Invites/Grid/1_alice/Accept", "wait 1");
+		Assert.Equal("Games (1/3)", Shown(Lobby + "MainText"));
+		Assert.Equal("Alice", Shown(Lobby + "Page1/Place0/Tile(Clone)/PlName1"));
+		Assert.Equal("#" + first.Name.Substring(5).PadLeft(7, '0'), Shown(Lobby + "Page1/Place0/Tile(Clone)/TableId"));
+
+		Do("click " + Menu + "RoomInvitesInMenu/Invites/Grid/2_alice/Decline", "wait 1");
+		Assert.Equal("bob", alice.Pushed("game.inv.decl").GetUtfString("invitee"));
+		Assert.Null(Shown(Menu + "InvitesTab/Badge"));
+		Assert.Equal("No invitations", Shown(Menu + "RoomInvitesInMenu/Invites/NoInvites"));
+	}
+
+	// The inviter's side of a decline: a notice row in the right menu, whose OK drops the game.
+	[Fact]
+	public void InviterSeesTheDeclineAndDropsTheGame()
+	{
+		Start("alice", "bob");
+		Buddies("alice", "bob");
+		OnlinePeer bob = new OnlinePeer().Login("bob");
+		LogIn("alice");
+		CreateGame("000000");
+		Assert.Equal("Games (1/3)", Shown(Lobby + "MainText"));
+
+		bob.AnswerInvitation(false);
+		Do("wait 1", "click " + Menu + "InvitesTab");
+		Assert.Equal("1", Shown(Menu + "InvitesTab/Badge"));
+		Assert.StartsWith("Bob", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/1_bob/Title"));
+		Assert.Equal("OK", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/1_bob/Decline"));
+		Do("click " + Menu + "RoomInvitesInMenu/Invites/Grid/1_bob/Decline", "wait 1");
+		Assert.Equal("Games (0/3)", Shown(Lobby + "MainText"));
+	}
+
+	// Issue 7, job 4: a tile opens its game: the room is joined (game.join) and the state from
+	// game.info is installed; leaving it from the table surrenders it (game.srnd) and the game
+	// leaves the lobby for the history.
+	[Fact]
+	public void TileJoinsItsGameAndLeavingSurrendersIt()
+	{
+		Start("alice", "bob");
+		OnlinePeer alice = new OnlinePeer().Login("alice");
+		Room room = alice.CreateGame("alice", "bob");
+		OnlinePeer bob = new OnlinePeer().Login("bob");
+		bob.AnswerInvitation(true);
+		bob.Logout();
+		LogIn("bob");
+		PokerGame game = HandlerGames.Instance.Games[0];
+
+		Do("click " + Lobby + "Page1/Place0/Tile(Clone)", "wait 1");
+		Assert.Equal("bob", ((User)alice.Wait(SFSEvent.USER_ENTER_ROOM).Params["user"]).Name);
+		Assert.False(game.NeedLoad);
+		Assert.Equal(room.Name, HandlerGames.Instance.SelectedGameS);
+
+		// The table's Leave button.
+		Table2D.Instance.LeaveFromTheGame();
+		Do("wait 1", "click " + Popup2 + "Button1", "wait 1");
+		Assert.Equal("bob", alice.Pushed("OnPlayerSurrender").GetUtfString("userName"));
+		Assert.Equal("Games (0/3)", Shown(Lobby + "MainText"));
+		Do("click " + Lobby + "History", "wait 1");
+		Assert.Equal("History (1)", Shown(Lobby + "MainText"));
+	}
+
+	// Issue 7, job 5: the table chat loads its history (chh), shows the other player's messages,
+	// sends one (chm) that the other reads, and marks what was read (cmr).
+	[Fact]
+	public void TableChatLoadsSendsReceivesAndMarksRead()
+	{
+		Start("alice", "bob");
+		OnlinePeer alice = new OnlinePeer().Login("alice");
+		Room room = alice.CreateGame("alice", "bob");
+		OnlinePeer bob = new OnlinePeer().Login("bob");
+		bob.AnswerInvitation(true);
+		bob.Logout();
+		ISFSObject hello = new SFSObject();
+		hello.PutUtfString("msg", "Hello Bob");
+		alice.Tell("chm", hello, room);
+		LogIn("bob");
+		Assert.True(HandlerGames.Instance.Games[0].NewMessagesContain);
+
+		// The table's chat button.
+		Do("click " + Lobby + "Page1/Place0/Tile(Clone)", "wait 1");
+		HandlerChat.Instance.ChatScreenObj.Show();
+		Assert.Equal("Hello Bob", Shown("Main/Chat/Messages/Grid/#0000000/Text"));
+		Assert.Equal("alice", Shown("Main/Chat/Messages/Grid/#0000000/From"));
+
+		Do("type Main/Chat/Message Hi Alice", "click Main/Chat/Send");
+		Assert.Equal("Hi Alice", alice.Pushed("chh", p => p.GetSFSArray("msgs").GetSFSArray(0).GetUtfString(0) == "bob").GetSFSArray("msgs").GetSFSArray(0).GetUtfString(2));
+		Do("click Main/Chat/Close");
+		LogOut();
+		LogIn("bob");
+		Assert.False(HandlerGames.Instance.Games[0].NewMessagesContain);
+
+		Do("click " + Lobby + "Page1/Place0/Tile(Clone)", "wait 1");
+		HandlerChat.Instance.ChatScreenObj.Show();
+		Assert.Equal("Hi Alice", Shown("Main/Chat/Messages/Grid/#0000001/Text"));
+		ISFSObject more = new SFSObject();
+		more.PutUtfString("msg", "Good game");
+		alice.Tell("chm", more, room);
+		Do("wait 1");
+		Assert.Equal("Good game", Shown("Main/Chat/Messages/Grid/#0000002/Text"));
+	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 // The online lobby, game creation, invitations, table chat, buddies, profiles and settle score:
@@ -331,69 +332,94 @@ public static partial class Scenes
 		find.PrefabItem = EngineHost.MakePrefab(row);
 	}
 
-	// The right menu: tabs for buddies, invitations (with settle-score offers) and search. The
-	// invitation and settle-score controllers stay active; their lists sit in the tab contents.
+	// The right menu: a side menu whose tabs (buddies, invites, search) each show one content.
+	// The frame is built here as the settings part builds it, when no part has built it yet; the
+	// contents are this part's: the buddy list, the invitations with the settle-score offers (their
+	// controllers sit on the always-active tab holder) and the player search.
 	static void OnlineRightMenu(GameObject root)
 	{
-		GameObject menu = OnlineChild(root, "RightMenu");
-		RightMenuTabController tabs = menu.AddComponent<RightMenuTabController>();
-		tabs.MenuContainTabs = menu;
-		GameObject buddiesTab = OnlineTab(menu, "BuddiesTab", "Buddies", "PressedBuddies");
-		GameObject invitesTab = OnlineTab(menu, "InvitesTab", "Invites", "PressedInvites");
-		GameObject searchTab = OnlineTab(menu, "SearchTab", "Search", "PressedSearch");
-		tabs.buttons = new[] { buddiesTab, invitesTab, searchTab };
-
-		OpenSideMenu side = menu.AddComponent<OpenSideMenu>();
-		side.itIsLeftMenu = false;
-		side.layers = new CSideMenuLayer[0];
-		TutorialItem tip = OnlineChild(menu, "Tutorial").AddComponent<TutorialItem>();
-		tip.tutorialObject = tip.transform;
-		tip.tutorialEvent = tip.gameObject.AddComponent<BoxCollider>();
-		tip.tutorialEvent.enabled = false;
-		side.onCloseTutorial = tip;
+		RightMenuTabController tabs = root.GetComponentsInChildren<RightMenuTabController>(true).FirstOrDefault() ?? OnlineRightMenuFrame(root);
+		GameObject holder = tabs.gameObject;
+		OpenSideMenu side = holder.GetComponentInParent<OpenSideMenu>();
+		GameObject invitesTab = tabs.buttons[1];
 
 		// The buddy list; the left menu finds it by the name BuddiesSetup.
-		BuddiesMenuSetup[] found = root.GetComponentsInChildren<BuddiesMenuSetup>(true);
-		BuddiesMenuSetup buddies = found.Length > 0 ? found[0] : OnlineChild(menu, "BuddiesSetup").AddComponent<BuddiesMenuSetup>();
+		BuddiesMenuSetup buddies = root.GetComponentsInChildren<BuddiesMenuSetup>(true).FirstOrDefault()
+			?? OnlineChild(tabs.contents[0], "BuddiesSetup").AddComponent<BuddiesMenuSetup>();
 		buddies.gameObject.name = "BuddiesSetup";
-		buddies.transform.parent = menu.transform;
+		buddies.transform.parent = tabs.contents[0].transform;
 		if (buddies.MenuWithBuddy == null)
 			buddies.MenuWithBuddy = side;
-		buddies.rightMenuCamera = menu.transform;
+		buddies.rightMenuCamera = holder.transform;
 		buddies.buddiesGrid = OnlineChild(buddies.gameObject, "Grid").AddComponent<UIGrid>();
 		buddies.buddyPrefab = EngineHost.MakePrefab(OnlineBuddyRow());
 
-		RoomInvitesInMenu invites = OnlineChild(menu, "RoomInvitesInMenu").AddComponent<RoomInvitesInMenu>();
+		RoomInvitesInMenu invites = holder.AddComponent<RoomInvitesInMenu>();
 		invites.Menu = side;
-		GameObject invitesList = OnlineChild(invites.gameObject, "Invites");
-		invites.Grid = OnlineChild(invitesList, "Grid").AddComponent<SoftUIGrid>();
-		invites.noInvitesGO = OnlineText(invitesList, "NoInvites", "No invitations").gameObject;
+		invites.Grid = OnlineChild(tabs.contents[1], "Grid").AddComponent<SoftUIGrid>();
+		Transform empty = tabs.contents[1].transform.Find("Empty");
+		invites.noInvitesGO = empty != null ? empty.gameObject : OnlineText(tabs.contents[1], "Empty", "No invitations").gameObject;
 		invites.notificationText = OnlineText(invitesTab, "Badge");
 		invites.notificationObject = invites.notificationText.gameObject;
 		invites.notificationTextInvites = invites.notificationText;
 		invites.notificationObjectInvites = invites.notificationObject;
 		invites.InRoomInvitePrefab = EngineHost.MakePrefab(OnlineInviteRow());
 
-		SettleScoreController settle = OnlineChild(menu, "SettleScoreController").AddComponent<SettleScoreController>();
-		settle.grid = OnlineChild(invitesList, "Settle").AddComponent<SoftUIGrid>();
+		SettleScoreController settle = holder.AddComponent<SettleScoreController>();
+		settle.grid = OnlineChild(tabs.contents[1], "Settle").AddComponent<SoftUIGrid>();
 		settle.ssPrefab = EngineHost.MakePrefab(OnlineSettleRow());
 		settle.ssNotifyPrefab = EngineHost.MakePrefab(OnlineSettleNotice());
 
-		FriendsSearch search = OnlineChild(menu, "FriendsSearch").AddComponent<FriendsSearch>();
-		search.input = OnlineChild(search.gameObject, "Name").AddComponent<UIInput>();
-		Button(search.gameObject, "Find", "Find", search, "Search");
-		search.ItemsList = OnlineChild(search.gameObject, "Found");
+		FriendsSearch search = tabs.contents[2].AddComponent<FriendsSearch>();
+		GameObject go = search.gameObject;
+		search.input = OnlineChild(go, "Name").AddComponent<UIInput>();
+		search.input.meshLabel = OnlineText(search.input.gameObject, "Text");
+		Button(go, "Find", "Find", search, "Search");
+		search.ItemsList = OnlineChild(go, "Found");
 		search.ItemsList.AddComponent<UIGrid>();
-		search.addButton = Button(search.gameObject, "Add", "Add as buddy", search, "AddFriend").AddComponent<BottomButton>();
+		search.addButton = Button(go, "Add", "Add as buddy", search, "AddFriend").AddComponent<BottomButton>();
 		search.addButton.buttonEvent = search.addButton.GetComponent<UIButtonEvent>();
-		search.zoomglass = OnlineChild(search.gameObject, "Glass");
-		search.searchingRotor = OnlineText(search.gameObject, "Searching", "Searching...").gameObject;
+		search.zoomglass = OnlineChild(go, "Glass");
+		search.searchingRotor = OnlineText(go, "Searching", "Searching...").gameObject;
 		search.PrefabItem = EngineHost.MakePrefab(OnlineSearchRow());
 
-		tabs.contents = new[] { buddies.gameObject, invitesList, search.gameObject };
+		// Times ago (a buddy's last game, a table's last move), as the settings part sets them.
+		TimeElapsedConverter times = Get<TimeElapsedConverter>(root);
+		if (times.Configurate == null || times.Configurate.Count == 0)
+		{
+			times.Configurate = new List<Diapazon>();
+			times.Configurate.Add(new Diapazon { UseSpeciallText = true, name = "just now", Point = new DateConfigurator { count = 60, type = DateConfigurator.ETime.Second } });
+			DateConfigurator.ETime[] units = { DateConfigurator.ETime.Minute, DateConfigurator.ETime.Hour, DateConfigurator.ETime.Day, DateConfigurator.ETime.Week, DateConfigurator.ETime.Month };
+			int[] counts = { 60, 24, 7, 5, 12 };
+			for (int i = 0; i < units.Length; i++)
+				times.Configurate.Add(new Diapazon { Point = new DateConfigurator { count = counts[i], type = units[i] } });
+		}
+	}
+
+	static RightMenuTabController OnlineRightMenuFrame(GameObject root)
+	{
+		OpenSideMenu side = OnlineChild(OnlineChild(root, "RightMenuAnchor"), "RightMenu").AddComponent<OpenSideMenu>();
+		side.itIsLeftMenu = false;
+		side.layers = new CSideMenuLayer[0];
+		TutorialItem tip = OnlineChild(side.gameObject, "Tutorial").AddComponent<TutorialItem>();
+		tip.tutorialObject = tip.transform;
+		tip.tutorialEvent = tip.gameObject.AddComponent<BoxCollider>();
+		tip.tutorialEvent.enabled = false;
+		side.onCloseTutorial = tip;
+		GameObject holder = OnlineChild(side.gameObject, "Offset");
+		RightMenuTabController tabs = holder.AddComponent<RightMenuTabController>();
+		tabs.MenuContainTabs = holder;
+		string[] names = { "Buddies", "Invites", "Search" };
+		tabs.buttons = new GameObject[3];
+		tabs.contents = new GameObject[3];
 		tabs.dragPanels = new UIDraggablePanel[3];
 		for (int i = 0; i < 3; i++)
+		{
+			tabs.buttons[i] = OnlineTab(holder, names[i] + "Tab", names[i], "Pressed" + names[i]);
+			tabs.contents[i] = OnlineChild(holder, names[i]);
 			tabs.dragPanels[i] = tabs.contents[i].AddComponent<UIDraggablePanel>();
+		}
+		return tabs;
 	}
 
 	static GameObject OnlineTab(GameObject menu, string name, string label, string method)

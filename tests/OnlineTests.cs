@@ -5,32 +5,64 @@ using Engine.Wrapper;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
+using Sfs2X.Requests.Buddylist;
 using UnityEngine;
 using Xunit;
 
 // Issues 7 and 8: the online lobby, creating and joining games, invitations, table chat, buddies,
 // profiles and settle score, each job driven through the start with the console device's commands.
-// A second player, when one is needed at the same time, is an OnlinePeer.
+// Paths are read off the scene's own references, as several parts build the screens. A second
+// player at the same time is an OnlinePeer.
 public class OnlineTests
 {
-	const string Lobby = "Main/GameViewManager/";
-	const string Set = "Main/CreateGame_set_controller/CreateGame/";
-	const string Menu = "Main/RightMenu/";
-	const string Popup1 = "Main/NGUI_CreatePopup/Popup1/";
-	const string Popup2 = "Main/NGUI_CreatePopup/Popup2/";
-
-	static string Do(params string[] commands)
+	static void Do(params string[] commands)
 	{
 		foreach (string command in commands)
 			Assert.Equal(string.Empty, Harness.Do(command));
-		return Harness.Screen();
 	}
 
-	// The text shown at path, or null.
-	static string Shown(string path)
+	// The path the console device knows an object by: #n for the n-th of objects sharing a path.
+	static string PathOf(GameObject go)
 	{
-		string line = ConsoleDevice.Texts().FirstOrDefault(t => t.StartsWith(path + ": "));
-		return line == null ? null : line.Substring(path.Length + 2);
+		string path = EngineHost.GetPath(go);
+		int n = 0;
+		foreach (GameObject other in EngineHost.AllObjects())
+			if (other.activeInHierarchy && EngineHost.GetPath(other) == path && ++n > 0 && other == go)
+				break;
+		return n > 1 ? path + "#" + n : path;
+	}
+
+	static void Click(Component c)
+	{
+		Do("click " + PathOf(c.gameObject));
+	}
+
+	static void Click(GameObject go)
+	{
+		Do("click " + PathOf(go));
+	}
+
+	static void Type(Component input, string text)
+	{
+		Do("type " + PathOf(input.gameObject) + " " + text);
+	}
+
+	// The text the screen shows for the object, or null when it shows none.
+	static string Shown(Component c)
+	{
+		string path = EngineHost.GetPath(c.gameObject) + ": ";
+		string line = ConsoleDevice.Texts().FirstOrDefault(t => t.StartsWith(path));
+		return line == null ? null : line.Substring(path.Length);
+	}
+
+	static Transform Part(Component c, string name)
+	{
+		return c.transform.Find(name);
+	}
+
+	static string L(string key)
+	{
+		return Localization.instance.Get(key);
 	}
 
 	static void RunUntil(Func<bool> done)
@@ -40,20 +72,48 @@ public class OnlineTests
 		Assert.True(done());
 	}
 
+	static NGUI_PopupWindow Popup()
+	{
+		return NGUI_CreatePopup.instance.popupWindows.Find(w => w.gameObject.activeInHierarchy);
+	}
+
+	// Clicks the open popup's button (0 the first) and lets it close.
+	static void Answer(int button)
+	{
+		Click(Popup().buttons[button]);
+		Do("wait 1");
+	}
+
+	static GameViewManager Lobby { get { return GameViewManager.Instance; } }
+
+	static GameViewElement Tile(GridChangeSize page, int place)
+	{
+		return page.Items[place].GetComponentInChildren<GameViewElement>();
+	}
+
+	static string TileText(GridChangeSize page, int place, string part)
+	{
+		GameViewElement tile = Tile(page, place);
+		return tile == null ? null : Shown(Part(tile, part));
+	}
+
 	// Online, the login form; the lobby shows with the player's display name.
 	static void LogIn(string name)
 	{
-		Do("click Main/AISelectGameMode/Online", "type Main/LoginScreen/userLogin " + name,
-			"type Main/LoginScreen/userPass " + name + "pw", "click Main/LoginScreen/Login", "wait 1");
-		RunUntil(() => Shown(Lobby + "MyName") == char.ToUpper(name[0]) + name.Substring(1));
+		Click(Part(AISelectGameMode.Instance, "Online"));
+		Type(LoginScreen.Instance.userLogin, name);
+		Type(LoginScreen.Instance.userPass, name + "pw");
+		Click(Part(LoginScreen.Instance, "Login"));
+		RunUntil(() => Shown(Lobby.MyName) == char.ToUpper(name[0]) + name.Substring(1));
 	}
 
 	static void LogOut()
 	{
-		Do("click Main/LeftMenuButtons/Logout", "wait 1");
+		Click(Part(UnityEngine.Object.FindObjectOfType<LeftMenuButtons>(), "Logout"));
+		Do("wait 1");
 	}
 
-	// Starts the program with these accounts; the first ones' buddy lists hold the others named.
+	// Starts the program with these accounts (passwords: the name and "pw").
 	static void Start(params string[] accounts)
 	{
 		Harness.Start();
@@ -68,13 +128,46 @@ public class OnlineTests
 		peer.Logout();
 	}
 
-	// The New game set: the buddies picked in the picker, then Create.
-	static void CreateGame(params string[] picks)
+	static void NewGame()
 	{
-		Do("click " + Lobby + "btnNewGame/ItemCollider", "click " + Set + "Invite1", "wait 1");
-		foreach (string pick in picks)
-			Do("click Main/FindFriends/Buddies/" + pick);
-		Do("click Main/FindFriends/Done", "wait 1", "click " + Set + "Create", "wait 1");
+		Click(Lobby.btnNewGame.GetComponentInChildren<BoxCollider>());
+	}
+
+	// The buddy picker from the first invite slot: the buddies at these places, then Done.
+	static void Invite(params int[] picks)
+	{
+		Click(CreateGame.Instance.BuddyFirst);
+		Do("wait 1");
+		foreach (int pick in picks)
+			Click(FindFriends.Instance.ItemsList.transform.Find(pick.ToString("000000")));
+		Click(Part(FindFriends.Instance, "Done"));
+		Do("wait 1");
+	}
+
+	// A setting row's list, and its choice at this place.
+	static void Choose(CreateGameItem_non_ngui_c row, Component list, int choice)
+	{
+		Click(row.arrowButton);
+		Click(list.GetComponentsInChildren<CreateGameItem_non_ngui_c>()[choice].selfButton);
+	}
+
+	static void CreateClick()
+	{
+		Click(CreateGame.Instance.Create);
+		Do("wait 1");
+	}
+
+	static RightMenuTabController Tabs { get { return RightMenuTabController.instance; } }
+
+	static InRoomInviteItem Invitation(int number, string from)
+	{
+		return RoomInvitesInMenu.Instance.Grid.transform.Find(number + "_" + from).GetComponent<InRoomInviteItem>();
+	}
+
+	static BuddyItem BuddyRow(int place)
+	{
+		Transform row = BuddiesMenuSetup.Instance.buddiesGrid.transform.Find(place.ToString("00000") + " temp 0");
+		return row == null ? null : row.GetComponent<BuddyItem>();
 	}
 
 	// Issue 7, job 1: after login the lobby lists the games (game.list) with the slots header, the
@@ -90,8 +183,7 @@ public class OnlineTests
 		for (int i = 0; i < 3; i++)
 			alice.AnswerInvitation(true);
 		alice.Logout();
-		bob.Login("bob");
-		bob.Surrender(rooms[2].Name);
+		bob.Login("bob").Surrender(rooms[2].Name);
 		for (int i = 0; i < 6; i++)
 		{
 			Room room = bob.CreateGame("bob", "alice");
@@ -103,18 +195,20 @@ public class OnlineTests
 		bob.Logout();
 
 		LogIn("alice");
-		Assert.Equal("Games (2/3)", Shown(Lobby + "MainText"));
-		Assert.Equal("Bob", Shown(Lobby + "Page1/Place0/Tile(Clone)/PlName1"));
-		Assert.Equal("Open Face", Shown(Lobby + "Page1/Place1/Tile(Clone)/GameName"));
-		Assert.Null(Shown(Lobby + "Page1/Place2/Tile(Clone)/GameName"));
+		Assert.Equal("Games (2/3)", Shown(Lobby.MainText));
+		Assert.Equal("Bob", TileText(Lobby.Page1, 0, "PlName1"));
+		Assert.Equal("Open Face", TileText(Lobby.Page1, 1, "GameName"));
+		Assert.Null(TileText(Lobby.Page1, 2, "GameName"));
 
-		Do("click " + Lobby + "History", "wait 1");
-		Assert.Equal("History (7)", Shown(Lobby + "MainText"));
-		Assert.Equal("Opponent left", Shown(Lobby + "Page1/Place5/Tile(Clone)/Turn"));
-		Assert.Contains(Lobby + "PageDots/Grid/2", Harness.Screen());
-		Do("click " + Lobby + "PageDots/Grid/2", "wait 1");
-		Assert.Equal("Opponent left", Shown(Lobby + "Page2/Place0/Tile(Clone)/Turn"));
-		Assert.Null(Shown(Lobby + "Page2/Place1/Tile(Clone)/Turn"));
+		Click(Part(Lobby, "History"));
+		Do("wait 1");
+		Assert.Equal("History (7)", Shown(Lobby.MainText));
+		Assert.Equal("Opponent left", TileText(Lobby.Page1, 5, "Turn"));
+		Assert.Equal(2, Lobby.elements.CurrentSize);
+		Click(Lobby.elements.Elements[1]);
+		Do("wait 1");
+		Assert.Equal("Opponent left", TileText(Lobby.Page2, 0, "Turn"));
+		Assert.Null(TileText(Lobby.Page2, 1, "Turn"));
 	}
 
 	// Issue 7, job 2: settings and an invited buddy; two tables at once (game.create,
@@ -128,30 +222,36 @@ public class OnlineTests
 		OnlinePeer bob = new OnlinePeer().Login("bob");
 		LogIn("alice");
 
-		Do("click " + Lobby + "btnNewGame/ItemCollider", "click " + Set + "CreateGame_MainWindow_c/Tables/Open",
-			"click " + Set + "CreateGame_MainWindow_c/TablesList/grid/Item(Clone)#2", "click " + Set + "CreateGame_MainWindow_c/Mode/Open",
-			"click " + Set + "CreateGame_MainWindow_c/ModeList/grid/Item(Clone)#3", "click " + Set + "Invite1", "wait 1",
-			"click Main/FindFriends/Buddies/000000", "click Main/FindFriends/Done", "wait 1");
-		Assert.Equal("2", Shown(Set + "CreateGame_MainWindow_c/Tables/Value"));
-		Assert.Equal("Pineapple", Shown(Set + "CreateGame_MainWindow_c/Mode/Value"));
-		Assert.StartsWith("Bob", Shown(Set + "Invite1/Name"));
-		Do("click " + Set + "Create", "wait 2");
-		Assert.Equal("Games (2/3)", Shown(Lobby + "MainText"));
-		Assert.Equal("Pineapple", Shown(Lobby + "Page1/Place1/Tile(Clone)/GameName"));
+		NewGame();
+		CreateGame_MainWindow_c window = CreateGame.Instance.settingGame;
+		Choose(window.setting1, window.numberTable, 1);
+		Choose(window.setting4, window.gameMode, 2);
+		Invite(0);
+		Assert.Equal("2", Shown(window.setting1.rightLabel));
+		Assert.Equal("Pineapple", Shown(window.setting4.rightLabel));
+		Assert.StartsWith("Bob", Shown(CreateGame.Instance.BuddyFirst.nameLabel));
+		CreateClick();
+		Do("wait 1");
+		Assert.Equal("Games (2/3)", Shown(Lobby.MainText));
+		Assert.Equal("Pineapple", TileText(Lobby.Page1, 1, "GameName"));
 		Assert.Equal(2, bob.Ask("game.invs", new SFSObject()).GetSFSArray("invs").Size());
 
-		CreateGame("000000");
-		Assert.Equal("No free game slot. | A slot costs one diamond.", Shown(Popup2 + "Text"));
-		Do("click " + Popup2 + "Button2", "wait 1");
-		Assert.Equal("POP_UP_TITLE_PURCHASE_FAIL", Shown(Popup1 + "Title"));
-		Do("click " + Popup1 + "Button1", "click " + Set + "CreateGame_MainWindow_c/Tables/Open",
-			"click " + Set + "CreateGame_MainWindow_c/TablesList/grid/Item(Clone)", "click " + Set + "Invite1", "wait 1",
-			"click Main/FindFriends/Buddies/000000", "click Main/FindFriends/Buddies/000001", "click Main/FindFriends/Done", "wait 1",
-			"click " + Set + "Create", "wait 1");
-		Assert.Equal("Tables for 3-4 players are an upgrade. Buy it?", Shown(Popup2 + "Text"));
-		Do("click " + Popup2 + "Button1", "wait 1", "click " + Popup2 + "Button2", "wait 1");
-		Assert.Equal("POP_UP_TITLE_PURCHASE_ERR", Shown(Popup1 + "Title"));
-		Assert.Equal("Games (2/3)", Shown(Lobby + "MainText"));
+		NewGame();
+		Invite(0);
+		CreateClick();
+		Assert.Equal("No free game slot.\nA slot costs one diamond.", Popup().label.text);
+		Answer(1);
+		Assert.Equal(L("POP_UP_TITLE_PURCHASE_FAIL"), Popup().title.text);
+		Answer(0);
+
+		Choose(window.setting1, window.numberTable, 0);
+		Invite(0, 1);
+		CreateClick();
+		Assert.Equal("Tables for 3-4 players are an upgrade. Buy it?", Popup().label.text);
+		Answer(0);
+		Answer(1);
+		Assert.Equal(L("POP_UP_TITLE_PURCHASE_ERR"), Popup().title.text);
+		Assert.Equal("Games (2/3)", Shown(Lobby.MainText));
 	}
 
 	// Issue 7, job 3: the invited player sees the invitations in the right menu (game.invs),
@@ -166,19 +266,21 @@ public class OnlineTests
 		alice.CreateGame("alice", "bob");
 		LogIn("bob");
 
-		Assert.Equal("2", Shown(Menu + "InvitesTab/Badge"));
-		Do("click " + Menu + "InvitesTab");
-		Assert.Equal("Open Face", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/1_alice/Type"));
-		Assert.Equal("x1", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/2_alice/Multiplier"));
-		Do("click " + Menu + "RoomInvitesInMenu/Invites/Grid/1_alice/Accept", "wait 1");
-		Assert.Equal("Games (1/3)", Shown(Lobby + "MainText"));
-		Assert.Equal("Alice", Shown(Lobby + "Page1/Place0/Tile(Clone)/PlName1"));
-		Assert.Equal("#" + first.Name.Substring(5).PadLeft(7, '0'), Shown(Lobby + "Page1/Place0/Tile(Clone)/TableId"));
+		Assert.Equal("2", Shown(RoomInvitesInMenu.Instance.notificationText));
+		Click(Tabs.buttons[1]);
+		Assert.Equal("Open Face", Shown(Invitation(1, "alice").type));
+		Assert.Equal("x1", Shown(Invitation(2, "alice").mul));
+		Click(Invitation(1, "alice").acceptBtn);
+		Do("wait 1");
+		Assert.Equal("Games (1/3)", Shown(Lobby.MainText));
+		Assert.Equal("Alice", TileText(Lobby.Page1, 0, "PlName1"));
+		Assert.Equal(HelpFunc.IdFormat(first.Name.Substring(5)), TileText(Lobby.Page1, 0, "TableId"));
 
-		Do("click " + Menu + "RoomInvitesInMenu/Invites/Grid/2_alice/Decline", "wait 1");
+		Click(Invitation(2, "alice").declineBtn);
+		Do("wait 1");
 		Assert.Equal("bob", alice.Pushed("game.inv.decl").GetUtfString("invitee"));
-		Assert.Null(Shown(Menu + "InvitesTab/Badge"));
-		Assert.Equal("No invitations", Shown(Menu + "RoomInvitesInMenu/Invites/NoInvites"));
+		Assert.Null(Shown(RoomInvitesInMenu.Instance.notificationText));
+		Assert.True(RoomInvitesInMenu.Instance.noInvitesGO.activeInHierarchy);
 	}
 
 	// The inviter's side of a decline: a notice row in the right menu, whose OK drops the game.
@@ -189,16 +291,20 @@ public class OnlineTests
 		Buddies("alice", "bob");
 		OnlinePeer bob = new OnlinePeer().Login("bob");
 		LogIn("alice");
-		CreateGame("000000");
-		Assert.Equal("Games (1/3)", Shown(Lobby + "MainText"));
+		NewGame();
+		Invite(0);
+		CreateClick();
+		Assert.Equal("Games (1/3)", Shown(Lobby.MainText));
 
 		bob.AnswerInvitation(false);
-		Do("wait 1", "click " + Menu + "InvitesTab");
-		Assert.Equal("1", Shown(Menu + "InvitesTab/Badge"));
-		Assert.StartsWith("Bob", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/1_bob/Title"));
-		Assert.Equal("OK", Shown(Menu + "RoomInvitesInMenu/Invites/Grid/1_bob/Decline"));
-		Do("click " + Menu + "RoomInvitesInMenu/Invites/Grid/1_bob/Decline", "wait 1");
-		Assert.Equal("Games (0/3)", Shown(Lobby + "MainText"));
+		Do("wait 1");
+		Click(Tabs.buttons[1]);
+		Assert.Equal("1", Shown(RoomInvitesInMenu.Instance.notificationText));
+		Assert.StartsWith("Bob", Shown(Invitation(1, "bob").title));
+		Assert.Equal(L("OK"), Shown(Invitation(1, "bob").btnText));
+		Click(Invitation(1, "bob").declineBtn);
+		Do("wait 1");
+		Assert.Equal("Games (0/3)", Shown(Lobby.MainText));
 	}
 
 	// Issue 7, job 4: a tile opens its game: the room is joined (game.join) and the state from
@@ -214,20 +320,23 @@ public class OnlineTests
 		bob.AnswerInvitation(true);
 		bob.Logout();
 		LogIn("bob");
-		PokerGame game = HandlerGames.Instance.Games[0];
 
-		Do("click " + Lobby + "Page1/Place0/Tile(Clone)", "wait 1");
+		Click(Tile(Lobby.Page1, 0));
+		Do("wait 1");
 		Assert.Equal("bob", ((User)alice.Wait(SFSEvent.USER_ENTER_ROOM).Params["user"]).Name);
-		Assert.False(game.NeedLoad);
+		Assert.False(HandlerGames.GetGame().NeedLoad);
 		Assert.Equal(room.Name, HandlerGames.Instance.SelectedGameS);
+		Assert.Equal(2, HandlerGames.GetGame().Participants.Count(p => p.PlayerReady));
 
 		// The table's Leave button.
 		Table2D.Instance.LeaveFromTheGame();
-		Do("wait 1", "click " + Popup2 + "Button1", "wait 1");
+		Do("wait 1");
+		Answer(0);
 		Assert.Equal("bob", alice.Pushed("OnPlayerSurrender").GetUtfString("userName"));
-		Assert.Equal("Games (0/3)", Shown(Lobby + "MainText"));
-		Do("click " + Lobby + "History", "wait 1");
-		Assert.Equal("History (1)", Shown(Lobby + "MainText"));
+		Assert.Equal("Games (0/3)", Shown(Lobby.MainText));
+		Click(Part(Lobby, "History"));
+		Do("wait 1");
+		Assert.Equal("History (1)", Shown(Lobby.MainText));
 	}
 
 	// Issue 7, job 5: the table chat loads its history (chh), shows the other player's messages,
@@ -247,26 +356,186 @@ public class OnlineTests
 		LogIn("bob");
 		Assert.True(HandlerGames.Instance.Games[0].NewMessagesContain);
 
+		ChatScreen chat = HandlerChat.Instance.ChatScreenObj;
+		Click(Tile(Lobby.Page1, 0));
+		Do("wait 1");
 		// The table's chat button.
-		Do("click " + Lobby + "Page1/Place0/Tile(Clone)", "wait 1");
-		HandlerChat.Instance.ChatScreenObj.Show();
-		Assert.Equal("Hello Bob", Shown("Main/Chat/Messages/Grid/#0000000/Text"));
-		Assert.Equal("alice", Shown("Main/Chat/Messages/Grid/#0000000/From"));
-
-		Do("type Main/Chat/Message Hi Alice", "click Main/Chat/Send");
+		chat.Show();
+		Assert.Equal("Hello Bob", Shown(chat.GetComponentsInChildren<ChatMessageElement>()[0].transform.Find("Text")));
+		Type(chat.GetComponentInChildren<UIInput>(), "Hi Alice");
+		Click(Part(chat, "Send"));
 		Assert.Equal("Hi Alice", alice.Pushed("chh", p => p.GetSFSArray("msgs").GetSFSArray(0).GetUtfString(0) == "bob").GetSFSArray("msgs").GetSFSArray(0).GetUtfString(2));
-		Do("click Main/Chat/Close");
+		Click(Part(chat, "Close"));
 		LogOut();
 		LogIn("bob");
 		Assert.False(HandlerGames.Instance.Games[0].NewMessagesContain);
 
-		Do("click " + Lobby + "Page1/Place0/Tile(Clone)", "wait 1");
-		HandlerChat.Instance.ChatScreenObj.Show();
-		Assert.Equal("Hi Alice", Shown("Main/Chat/Messages/Grid/#0000001/Text"));
+		Click(Tile(Lobby.Page1, 0));
+		Do("wait 1");
+		chat.Show();
+		Assert.Equal("Hi Alice", Shown(chat.GetComponentsInChildren<ChatMessageElement>()[1].transform.Find("Text")));
 		ISFSObject more = new SFSObject();
 		more.PutUtfString("msg", "Good game");
 		alice.Tell("chm", more, room);
 		Do("wait 1");
-		Assert.Equal("Good game", Shown("Main/Chat/Messages/Grid/#0000002/Text"));
+		Assert.Equal("Good game", Shown(chat.GetComponentsInChildren<ChatMessageElement>()[2].transform.Find("Text")));
+	}
+
+	// Issue 8, job 1: the buddy list in the right menu: display names (user.profile.short), online
+	// state, score and last game (user.buddy.info); online buddies first, then by name, Z to A.
+	[Fact]
+	public void BuddyListShowsNamesOnlineStateScoreInTheCodesOrder()
+	{
+		Start("alice", "bob", "carol", "dave");
+		Buddies("alice", "bob", "carol", "dave");
+		OnlinePeer carol = new OnlinePeer().Login("carol");
+		LogIn("alice");
+
+		Assert.Equal("Carol", Shown(BuddyRow(0).nameLabel2));
+		Assert.True(BuddyRow(0).isOnlineObject.activeInHierarchy);
+		Assert.Equal("Dave", Shown(BuddyRow(1).nameLabel2));
+		Assert.False(BuddyRow(1).isOnlineObject.activeInHierarchy);
+		Assert.Equal("Bob", Shown(BuddyRow(2).nameLabel2));
+		Assert.Equal("<color=green>0</color> <color=green>(0)</color>", Shown(BuddyRow(2).scoreLabel2));
+		Assert.Equal(L("TIME_LONG_AGO"), Shown(BuddyRow(2).lastPlayedLabel2));
+
+		carol.Logout();
+		Do("wait 1");
+		Assert.Equal("Dave", Shown(BuddyRow(0).nameLabel2));
+		Assert.Equal("Carol", Shown(BuddyRow(1).nameLabel2));
+		Assert.False(BuddyRow(1).isOnlineObject.activeInHierarchy);
+	}
+
+	// Issue 8, job 2: search (user.find) and add a buddy, who gets the friend request; a friend
+	// request from another player is accepted; a buddy is blocked, then removed.
+	[Fact]
+	public void SearchAddAcceptRequestBlockAndRemoveBuddies()
+	{
+		Start("alice", "bob", "carol");
+		OnlinePeer bob = new OnlinePeer().Login("bob");
+		LogIn("alice");
+
+		FriendsSearch search = FriendsSearch.Instance;
+		Click(Tabs.buttons[2]);
+		Type(search.input, "bo");
+		Click(Part(search, "Find"));
+		MenuItemForSearch found = search.ItemsList.GetComponentInChildren<MenuItemForSearch>();
+		Assert.Equal("Bob<i><size=40> (bob)</size></i>", Shown(found));
+		Click(found);
+		Click(search.addButton);
+		Do("wait 1");
+		Assert.Equal(L("POP_UP_TITLE_BUDDY_ADD"), Popup().title.text);
+		Assert.Equal((short)0, ((ISFSObject)bob.Wait(SFSBuddyEvent.BUDDY_MESSAGE).Params["data"]).GetShort("cmd"));
+		Answer(0);
+		Click(Tabs.buttons[0]);
+		Assert.Equal("Bob", Shown(BuddyRow(0).nameLabel2));
+
+		OnlinePeer carol = new OnlinePeer().Login("carol");
+		carol.AddBuddy("alice");
+		ISFSObject request = new SFSObject();
+		request.PutShort("cmd", 0);
+		carol.Sfs.Send(new BuddyMessageRequest("#_", carol.Sfs.BuddyManager.GetBuddyByName("alice"), request));
+		Do("wait 1");
+		Assert.Equal(L("POP_UP_TEXT_QUEST_ADD_TO_FRIEND"), Popup().label.text);
+		Answer(0);
+		Answer(0);
+		Assert.Equal("Carol", Shown(BuddyRow(0).nameLabel2));
+		Assert.Equal("Bob", Shown(BuddyRow(1).nameLabel2));
+
+		// Blocking and removing have no screen of their own: the buddy manager's calls.
+		ErrorWrapper blocked = null, removed = null;
+		WrapperManager.Instance.BUDDY_MANAGER.BuddyBlock("bob", true, e => blocked = e);
+		RunUntil(() => blocked != null);
+		bob.AddBuddy("alice");
+		bob.Sfs.Send(new BuddyMessageRequest("#_", bob.Sfs.BuddyManager.GetBuddyByName("alice"), request));
+		Do("wait 1");
+		Assert.Null(Popup());
+		WrapperManager.Instance.BUDDY_MANAGER.BuddyRemove("bob", e => removed = e);
+		RunUntil(() => removed != null);
+		LogOut();
+		LogIn("alice");
+		Assert.Equal("Carol", Shown(BuddyRow(0).nameLabel2));
+		Assert.Null(BuddyRow(1));
+	}
+
+	// Issue 8, job 3: profiles by game type: your own (user.stat, every figure), a buddy's (the
+	// details locked), the versus view (uvst); buying the details answers unpaid.
+	[Fact]
+	public void ProfilesOwnBuddyAndVersusWithLockedDetails()
+	{
+		Start("alice", "bob");
+		Buddies("alice", "bob");
+		LogIn("alice");
+		UserProfileController profile = UserProfileController.Instance;
+
+		Click(Part(Lobby, "MyProfile"));
+		Assert.Equal("Alice", Shown(profile.PlayerNameLabel).Trim(' ', '|'));
+		Assert.False(profile.versusStatistic.activeInHierarchy);
+		Click(profile.threeButton[2]);
+		Do("wait 1");
+		Assert.Equal("0", Shown(profile.TotalPoints));
+		Assert.Equal("0.0%", Shown(profile.FouledHandsPercent));
+		Assert.False(profile.lockList[0].activeInHierarchy);
+		Click(Part(profile, "Back"));
+		Click(Part(profile.gameTypeScreen.transform, "Back"));
+
+		Click(BuddyRow(0));
+		Do("wait 1");
+		Assert.Equal("Bob", Shown(profile.PlayerNameLabel).Trim(' ', '|'));
+		Click(profile.versusStatistic);
+		Assert.Equal("Versus Open Face", Shown(profile.threeButton[1]));
+		Click(profile.threeButton[1]);
+		Do("wait 1");
+		Assert.Equal("0", Shown(profile.HandsPlayed));
+		Assert.Null(Shown(profile.TotalPoints));
+		Assert.True(profile.lockList[0].activeInHierarchy);
+
+		Click(profile.lockList[0].GetComponentInChildren<UIButtonEvent>());
+		Do("wait 1");
+		Answer(0);
+		Assert.Equal(L("POP_UP_TITLE_PURCHASE_ERR"), Popup().title.text);
+		Assert.Equal(L("NOT_ENOUGHT_FOUNDS"), Popup().label.text);
+		Assert.Null(Shown(profile.TotalPoints));
+	}
+
+	// Issue 8, job 4: settle score: the offer goes out (user.ss.send), the other accepts it and the
+	// sender gets the notice (user.ss.acpt); an offer that comes in (user.ss) is listed and
+	// declined (user.ss.cfm), which its sender is told (user.ss.decl).
+	[Fact]
+	public void SettleScoreOfferAcceptedAndDeclined()
+	{
+		Start("alice", "bob");
+		Buddies("alice", "bob");
+		OnlinePeer bob = new OnlinePeer().Login("bob");
+		LogIn("alice");
+
+		Click(BuddyRow(0));
+		Do("wait 1");
+		Click(Part(UserProfileController.Instance.bottomElements.transform, "SettleScore"));
+		Do("wait 1");
+		Answer(0);
+		ISFSObject offer = bob.Pushed("user.ss").GetSFSArray("offers").GetSFSObject(0);
+		Assert.Equal("alice", offer.GetUtfString("name"));
+		ISFSObject confirm = new SFSObject();
+		confirm.PutLong("dbid", offer.GetLong("dbid"));
+		confirm.PutBool("accepted", true);
+		bob.Tell("user.ss.cfm", confirm);
+		Do("wait 1");
+		Click(Tabs.buttons[1]);
+		SoftUIGrid grid = SettleScoreController.instance.grid;
+		Assert.Equal("Score with Bob | has been settled.", Shown(grid.GetComponentInChildren<SSNotification>().label));
+		Assert.Equal("1", Shown(RoomInvitesInMenu.Instance.notificationText));
+
+		ISFSObject send = new SFSObject();
+		send.PutUtfString("opp", "alice");
+		bob.Tell("user.ss.send", send);
+		Do("wait 1");
+		RMSettleScoreItem incoming = grid.GetComponentInChildren<RMSettleScoreItem>();
+		Assert.Equal("<b>Bob</b> | <size=40><i>" + L("INVITES_SETTLE_SCORE") + "</i></size>", Shown(incoming.title));
+		Assert.Equal("2", Shown(RoomInvitesInMenu.Instance.notificationText));
+		Click(incoming.declineBtn);
+		Do("wait 1");
+		Assert.Equal("Alice", bob.Pushed("user.ss.decl").GetUtfString("dname"));
+		Assert.Null(grid.GetComponentInChildren<RMSettleScoreItem>());
 	}
 }

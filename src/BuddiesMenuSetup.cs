@@ -198,15 +198,15 @@ public class BuddiesMenuSetup : MonoBehaviour
         }
     }
     /// <summary>
-    /// Loops past every item whose name matches and refreshes the first item that does not, using
-    /// the profile under the given name; PROFILES must contain that name or the indexer throws.
+    /// Refreshes the item of the buddy with the given name from its profile; PROFILES must contain
+    /// that name or the indexer throws.
     /// </summary>
     public void UpdateBuddy(string name)
     {
 
         foreach (BuddyItem bi in buddyItems)
         {
-            if (bi.name == name) continue;
+            if (bi.username != name) continue;
             Wrapper.Instance.PROFILES[name].GetUserInfo((ErrorWrapper error, UserBuddyInfo userBuddyInfo) =>
             {
                 bi.Set(userBuddyInfo);

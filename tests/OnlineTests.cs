@@ -538,4 +538,25 @@ public class OnlineTests
 		Assert.Equal("Alice", bob.Pushed("user.ss.decl").GetUtfString("dname"));
 		Assert.Null(grid.GetComponentInChildren<RMSettleScoreItem>());
 	}
+
+	// A buddy's refresh (after a round is scored, after a settled score) redraws that buddy's row,
+	// not another one. The stand-in scores no game, so the buddy's score is set as a scored game
+	// would leave it.
+	[Fact]
+	public void UpdatingABuddyRedrawsItsOwnRow()
+	{
+		Start("alice", "bob", "carol");
+		Buddies("alice", "bob", "carol");
+		LogIn("alice");
+		Assert.Equal("Bob", Shown(BuddyRow(1).nameLabel2));
+
+		UserBuddyInfo info = null;
+		Wrapper.Instance.PROFILES["bob"].GetUserInfo((e, i) => info = i, false);
+		RunUntil(() => info != null);
+		info.score = 7;
+		BuddiesMenuSetup.Instance.UpdateBuddy("bob");
+		Do("wait 1");
+		Assert.Equal("<color=green>0</color> <color=green>(7)</color>", Shown(BuddyRow(1).scoreLabel2));
+		Assert.Equal("<color=green>0</color> <color=green>(0)</color>", Shown(BuddyRow(0).scoreLabel2));
+	}
 }

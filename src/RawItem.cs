@@ -49,11 +49,11 @@ public class RawItem {
 
 
 			// Retrieve digits only from price
-			Regex digitsOnly = new Regex(@"[^0-9.,:\\s]");
+			Regex digitsOnly = new Regex(@"[0-9.,:\\s]");
 			// Strips every character that is not a digit, dot, comma, colon, backslash or 's',
 			// which removes the currency symbol or code. For "1 234,56 руб." this leaves digits,
 			// separators and spaces.
-			string price = digitsOnly.Replace(_price, string.Empty);
+			string price = _price.Replace( digitsOnly.Replace(_price, string.Empty).Trim(), string.Empty);
 			price = price.Replace(" ", string.Empty);
 			price = price.Replace('\u00A0'.ToString(), string.Empty);
 

@@ -258,9 +258,9 @@ public static partial class Scenes
 		}
 		if (create.BuddyFirst == null)
 		{
-			create.BuddyFirst = OnlineInviteSlot(create, "Invite1", 0);
-			create.BuddySecond = OnlineInviteSlot(create, "Invite2", 1);
-			create.BuddyThird = OnlineInviteSlot(create, "Invite3", 2);
+			create.BuddyFirst = OnlineInviteSlot(create, "BuddyFirst", 0);
+			create.BuddySecond = OnlineInviteSlot(create, "BuddySecond", 1);
+			create.BuddyThird = OnlineInviteSlot(create, "BuddyThird", 2);
 		}
 	}
 
@@ -276,9 +276,9 @@ public static partial class Scenes
 		CreateGame_AvatarControl slot = go.AddComponent<CreateGame_AvatarControl>();
 		slot.plus = OnlineText(go, "plus", "+ invite").gameObject;
 		slot.green = OnlineChild(go, "green");
-		slot.nameLabel = OnlineText(go, "Name");
-		slot.avatarFB = OnlineChild(go, "Avatar").AddComponent<SpriteRenderer>();
-		slot.templateAvatar = OnlineChild(go, "TemplateAvatar").AddComponent<SpriteRenderer>();
+		slot.nameLabel = OnlineText(go, "nameLabel");
+		slot.avatarFB = OnlineChild(go, "avatarFB").AddComponent<SpriteRenderer>();
+		slot.templateAvatar = OnlineChild(go, "templateAvatar").AddComponent<SpriteRenderer>();
 		return slot;
 	}
 
@@ -534,6 +534,9 @@ public static partial class Scenes
 		Set(element, "NewMsg", Color.white);
 		Set(element, "OldMsg", Color.grey);
 		Set(screen, "MesageElement", EngineHost.MakePrefab(line));
+		// The back key closes this chat.
+		foreach (AndroidButtonBack back in root.GetComponentsInChildren<AndroidButtonBack>(true))
+			back.chatScreen = screen;
 	}
 
 	// A profile: the header with the name, the game-type screen (three game types, normal or
@@ -599,9 +602,12 @@ public static partial class Scenes
 		profile.lockList = new List<GameObject> { OnlineText(page, "Locked", "Details locked").gameObject };
 		profile.dragPanelResetScroll = page.AddComponent<DragPanelResetScroll>();
 		Button(page, "Back", "Back", profile, "Hide");
-		UserProfileBuyInfo buy = page.AddComponent<UserProfileBuyInfo>();
-		buy.userProfileController = profile;
-		Button(profile.lockList[0], "Buy", "Buy the details", buy, "buyPlayerStatistic");
+		if (Get<UserProfileBuyInfo>(root) == null)
+		{
+			UserProfileBuyInfo buy = OnlineChild(page, "BuyInfo").AddComponent<UserProfileBuyInfo>();
+			buy.userProfileController = profile;
+			Button(buy.gameObject, "BuyStatistics", "Buy opponent statistics", buy, "buyPlayerStatistic");
+		}
 	}
 
 	// The normal or versus switch of the game-type screen: it writes the type names (with the

@@ -490,7 +490,7 @@ public class OnlineTests
 		Assert.Null(Shown(profile.TotalPoints));
 		Assert.True(profile.lockList[0].activeInHierarchy);
 
-		Click(profile.lockList[0].GetComponentInChildren<UIButtonEvent>());
+		Click(UnityEngine.Object.FindObjectOfType<UserProfileBuyInfo>().GetComponentInChildren<UIButtonEvent>());
 		Do("wait 1");
 		Answer(0);
 		Assert.Equal(L("POP_UP_TITLE_PURCHASE_ERR"), Popup().title.text);

@@ -58,10 +58,9 @@ public static partial class Scenes
 		MainLinks(root);
 		TableScene(root);
 		AccountScene(root);
+		OnlineScene(root);
 		StoreScene(root);
 		SettingsScene(root);
-		// Last: the online part fills the right menu and screens the other parts build.
-		OnlineScene(root);
 		SceneLinker.Link(root);
 		foreach (RegistrationAccount screen in root.GetComponentsInChildren<RegistrationAccount>(true))
 			screen.gameObject.AddComponent<Sprite2D_Collect>();

@@ -37,11 +37,6 @@ public class OnlineTests
 		Do("click " + PathOf(c.gameObject));
 	}
 
-	static void Click(GameObject go)
-	{
-		Do("click " + PathOf(go));
-	}
-
 	static void Type(Component input, string text)
 	{
 		Do("type " + PathOf(input.gameObject) + " " + text);
@@ -58,6 +53,11 @@ public class OnlineTests
 	static Transform Part(Component c, string name)
 	{
 		return c.transform.Find(name);
+	}
+
+	static Transform Part(GameObject go, string name)
+	{
+		return go.transform.Find(name);
 	}
 
 	static string L(string key)
@@ -93,8 +93,7 @@ public class OnlineTests
 
 	static string TileText(GridChangeSize page, int place, string part)
 	{
-		GameViewElement tile = Tile(page, place);
-		return tile == null ? null : Shown(Part(tile, part));
+		return Tile(page, place) == null ? null : Shown(Part(Tile(page, place), part));
 	}
 
 	// Online, the login form; the lobby shows with the player's display name.
@@ -267,16 +266,16 @@ public class OnlineTests
 		LogIn("bob");
 
 		Assert.Equal("2", Shown(RoomInvitesInMenu.Instance.notificationText));
-		Click(Tabs.buttons[1]);
+		Click(Tabs.buttons[1].transform);
 		Assert.Equal("Open Face", Shown(Invitation(1, "alice").type));
 		Assert.Equal("x1", Shown(Invitation(2, "alice").mul));
-		Click(Invitation(1, "alice").acceptBtn);
+		Click(Invitation(1, "alice").acceptBtn.transform);
 		Do("wait 1");
 		Assert.Equal("Games (1/3)", Shown(Lobby.MainText));
 		Assert.Equal("Alice", TileText(Lobby.Page1, 0, "PlName1"));
 		Assert.Equal(HelpFunc.IdFormat(first.Name.Substring(5)), TileText(Lobby.Page1, 0, "TableId"));
 
-		Click(Invitation(2, "alice").declineBtn);
+		Click(Invitation(2, "alice").declineBtn.transform);
 		Do("wait 1");
 		Assert.Equal("bob", alice.Pushed("game.inv.decl").GetUtfString("invitee"));
 		Assert.Null(Shown(RoomInvitesInMenu.Instance.notificationText));
@@ -298,11 +297,11 @@ public class OnlineTests
 
 		bob.AnswerInvitation(false);
 		Do("wait 1");
-		Click(Tabs.buttons[1]);
+		Click(Tabs.buttons[1].transform);
 		Assert.Equal("1", Shown(RoomInvitesInMenu.Instance.notificationText));
 		Assert.StartsWith("Bob", Shown(Invitation(1, "bob").title));
 		Assert.Equal(L("OK"), Shown(Invitation(1, "bob").btnText));
-		Click(Invitation(1, "bob").declineBtn);
+		Click(Invitation(1, "bob").declineBtn.transform);
 		Do("wait 1");
 		Assert.Equal("Games (0/3)", Shown(Lobby.MainText));
 	}
@@ -416,7 +415,7 @@ public class OnlineTests
 		LogIn("alice");
 
 		FriendsSearch search = FriendsSearch.Instance;
-		Click(Tabs.buttons[2]);
+		Click(Tabs.buttons[2].transform);
 		Type(search.input, "bo");
 		Click(Part(search, "Find"));
 		MenuItemForSearch found = search.ItemsList.GetComponentInChildren<MenuItemForSearch>();
@@ -427,7 +426,7 @@ public class OnlineTests
 		Assert.Equal(L("POP_UP_TITLE_BUDDY_ADD"), Popup().title.text);
 		Assert.Equal((short)0, ((ISFSObject)bob.Wait(SFSBuddyEvent.BUDDY_MESSAGE).Params["data"]).GetShort("cmd"));
 		Answer(0);
-		Click(Tabs.buttons[0]);
+		Click(Tabs.buttons[0].transform);
 		Assert.Equal("Bob", Shown(BuddyRow(0).nameLabel2));
 
 		OnlinePeer carol = new OnlinePeer().Login("carol");
@@ -477,12 +476,12 @@ public class OnlineTests
 		Assert.Equal("0.0%", Shown(profile.FouledHandsPercent));
 		Assert.False(profile.lockList[0].activeInHierarchy);
 		Click(Part(profile, "Back"));
-		Click(Part(profile.gameTypeScreen.transform, "Back"));
+		Click(Part(profile.gameTypeScreen, "Back"));
 
 		Click(BuddyRow(0));
 		Do("wait 1");
 		Assert.Equal("Bob", Shown(profile.PlayerNameLabel).Trim(' ', '|'));
-		Click(profile.versusStatistic);
+		Click(profile.versusStatistic.transform);
 		Assert.Equal("Versus Open Face", Shown(profile.threeButton[1]));
 		Click(profile.threeButton[1]);
 		Do("wait 1");
@@ -511,7 +510,7 @@ public class OnlineTests
 
 		Click(BuddyRow(0));
 		Do("wait 1");
-		Click(Part(UserProfileController.Instance.bottomElements.transform, "SettleScore"));
+		Click(Part(UserProfileController.Instance.bottomElements, "SettleScore"));
 		Do("wait 1");
 		Answer(0);
 		ISFSObject offer = bob.Pushed("user.ss").GetSFSArray("offers").GetSFSObject(0);
@@ -521,7 +520,7 @@ public class OnlineTests
 		confirm.PutBool("accepted", true);
 		bob.Tell("user.ss.cfm", confirm);
 		Do("wait 1");
-		Click(Tabs.buttons[1]);
+		Click(Tabs.buttons[1].transform);
 		SoftUIGrid grid = SettleScoreController.instance.grid;
 		Assert.Equal("Score with Bob | has been settled.", Shown(grid.GetComponentInChildren<SSNotification>().label));
 		Assert.Equal("1", Shown(RoomInvitesInMenu.Instance.notificationText));
@@ -533,7 +532,7 @@ public class OnlineTests
 		RMSettleScoreItem incoming = grid.GetComponentInChildren<RMSettleScoreItem>();
 		Assert.Equal("<b>Bob</b> | <size=40><i>" + L("INVITES_SETTLE_SCORE") + "</i></size>", Shown(incoming.title));
 		Assert.Equal("2", Shown(RoomInvitesInMenu.Instance.notificationText));
-		Click(incoming.declineBtn);
+		Click(incoming.declineBtn.transform);
 		Do("wait 1");
 		Assert.Equal("Alice", bob.Pushed("user.ss.decl").GetUtfString("dname"));
 		Assert.Null(grid.GetComponentInChildren<RMSettleScoreItem>());

@@ -283,7 +283,9 @@ public class StoreTests
 	{
 		LogIn("kate", "oppstat");
 		Startup.Server.SetBalance("kate", 500);
-		Click("BuyStatistics");
+		// What the buy button on a buddy's statistics page calls.
+		UserProfileController.Instance.GetComponentInChildren<UserProfileBuyInfo>(true).buyPlayerStatistic();
+		Harness.Do("wait 1");
 		Answer(0);
 		Assert.Equal(Text("PURCHASE_QTY_EXCEED"), Popup().label.text);
 	}

@@ -307,7 +307,7 @@ public class OnlineTests
 	}
 
 	// Issue 7, job 4: a tile opens its game: the room is joined (game.join) and the state from
-	// game.info is installed; leaving it from the table surrenders it (game.srnd) and the game
+	// game.info is installed and shown on the table; its Leave button surrenders it (game.srnd) and the game
 	// leaves the lobby for the history.
 	[Fact]
 	public void TileJoinsItsGameAndLeavingSurrendersIt()
@@ -327,18 +327,22 @@ public class OnlineTests
 		Assert.Equal(room.Name, HandlerGames.Instance.SelectedGameS);
 		Assert.Equal(2, HandlerGames.GetGame().Participants.Count(p => p.PlayerReady));
 
-		// The table's Leave button.
-		Table2D.Instance.LeaveFromTheGame();
+		Assert.True(Table2D.Instance.gameObject.activeInHierarchy);
+		Assert.Equal("Alice", Shown(T2D.Data.VPlayers[0].LabelUserName));
+		Assert.Equal("Round 0/10", Shown(T2D.Data.RoundsLabel));
+		Click(Part(Table2D.Instance, "Leave"));
 		Do("wait 1");
 		Answer(0);
+		Assert.False(Table2D.Instance.gameObject.activeInHierarchy);
 		Assert.Equal("bob", alice.Pushed("OnPlayerSurrender").GetUtfString("userName"));
 		Assert.Equal("Games (0/3)", Shown(Lobby.MainText));
 		Click(Part(Lobby, "History"));
 		Do("wait 1");
 		Assert.Equal("History (1)", Shown(Lobby.MainText));
+		Assert.Empty(EngineHost.errors);
 	}
 
-	// Issue 7, job 5: the table chat loads its history (chh), shows the other player's messages,
+	// Issue 7, job 5: the table chat, from the table's Chat button, loads its history (chh), shows the other player's messages,
 	// sends one (chm) that the other reads, and marks what was read (cmr).
 	[Fact]
 	public void TableChatLoadsSendsReceivesAndMarksRead()
@@ -358,8 +362,7 @@ public class OnlineTests
 		ChatScreen chat = HandlerChat.Instance.ChatScreenObj;
 		Click(Tile(Lobby.Page1, 0));
 		Do("wait 1");
-		// The table's chat button.
-		chat.Show();
+		Click(T2D.Data.BtnChat.transform);
 		Assert.Equal("Hello Bob", Shown(chat.GetComponentsInChildren<ChatMessageElement>()[0].transform.Find("Text")));
 		Type(chat.GetComponentInChildren<UIInput>(), "Hi Alice");
 		Click(Part(chat, "Send"));
@@ -371,13 +374,14 @@ public class OnlineTests
 
 		Click(Tile(Lobby.Page1, 0));
 		Do("wait 1");
-		chat.Show();
+		Click(T2D.Data.BtnChat.transform);
 		Assert.Equal("Hi Alice", Shown(chat.GetComponentsInChildren<ChatMessageElement>()[1].transform.Find("Text")));
 		ISFSObject more = new SFSObject();
 		more.PutUtfString("msg", "Good game");
 		alice.Tell("chm", more, room);
 		Do("wait 1");
 		Assert.Equal("Good game", Shown(chat.GetComponentsInChildren<ChatMessageElement>()[2].transform.Find("Text")));
+		Assert.Empty(EngineHost.errors);
 	}
 
 	// Issue 8, job 1: the buddy list in the right menu: display names (user.profile.short), online

@@ -1574,10 +1574,7 @@ public class PokerGame
 		DontAllAceptInvites = false;
 		Participants.All(p =>
 			{
-				// Every iteration overwrites the flag, so only the last name in sVal decides it.
-				// With an empty sVal the flags are left unchanged.
-				for (int o = 0; o < sVal.Count; o++)
-					p.Fantasy = sVal[o] == p.Name;
+				p.Fantasy = sVal.Contains(p.Name);
 
 				p.Cards.SetCards(new List<Card>());
 				p.Passes = new List<Card>();

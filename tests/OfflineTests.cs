@@ -22,9 +22,9 @@ public class OfflineTests
 		{ "Card_r4_club", "bottom" }, { "Card_r7_diamond", "bottom" },
 	};
 
-	static void Start(string prefs = null)
+	static void Start(string prefs = null, int seed = 12345)
 	{
-		UnityEngine.Random.seed = 12345;
+		UnityEngine.Random.seed = seed;
 		Harness.Start(prefs);
 	}
 
@@ -82,6 +82,34 @@ public class OfflineTests
 			foreach (string card in Open())
 				if (row(card) != null)
 					Place(card, row(card), zone);
+			Click("Main/Table2D/Done");
+			Harness.Do("wait 3");
+		}
+	}
+
+	// Each card to its row: "top", "middle" or "bottom" cards, named as in "rQ_heart".
+	static Dictionary<string, string> Rows(params string[] rows)
+	{
+		Dictionary<string, string> plan = new Dictionary<string, string>();
+		for (int r = 0; r < 3; r++)
+			foreach (string card in rows[r].Split(' '))
+				plan["Card_" + card] = new[] { "top", "middle", "bottom" }[r];
+		return plan;
+	}
+
+	// Plays pass-and-play turns while cards are dealt: each player's cards go to the rows planned
+	// for them (Player 2 sits in Zone0), the others are discarded; a player with no plan fills in.
+	static void PlayTurns(Dictionary<string, string> player2, Dictionary<string, string> player1)
+	{
+		while (Harness.Screen().Contains(Table + "/SetBoxCollider"))
+		{
+			bool second = Harness.Screen().Contains("Main/Table2D/Id: Player 2");
+			Dictionary<string, string> plan = second ? player2 : player1;
+			foreach (string card in Open())
+				if (plan != null && plan.ContainsKey(card))
+					Place(card, plan[card], second ? "Zone0" : "Zone1");
+			if (plan == null)
+				Click("Main/Table2D/Fill");
 			Click("Main/Table2D/Done");
 			Harness.Do("wait 3");
 		}
@@ -245,6 +273,35 @@ public class OfflineTests
 		Assert.Equal(13, Hand(0).Count);
 		Assert.Equal(13, Hand(1).Count);
 		Assert.Contains("Main/Table2D/GameOver", Harness.Screen());
+	}
+
+	// Both players keep a pair of queens or better on top in the first round, so both play the
+	// second in Fantasyland, where each is judged by the rules for staying in. Player 2 then keeps
+	// queens on top over two pair and trips: enough to enter Fantasyland, not to stay in it.
+	// Pass and play, as the AI opponent never qualified in 460 seeded deals.
+	[Fact]
+	public void TwoPlayersInFantasylandAreBothJudgedByTheRulesForStaying()
+	{
+		Start(seed: 3);
+		NewGame("Pineapple", "3", "PassAndPlay");
+		PlayTurns(Rows("r4_club rA_club rA_diamond", "r6_club rK_club r2_club rK_diamond rK_heart", "r9_heart rJ_diamond r10_diamond r8_spade r7_club"),
+			Rows("r5_spade rQ_diamond rQ_club", "r4_heart r4_diamond r7_heart r6_spade r6_heart", "r9_diamond rQ_spade rJ_club r10_club rK_spade"));
+		Assert.Contains(Table + "/Zone0/FantTexture: Fantasyland", Harness.Screen());
+		Assert.Contains(Table + "/Zone1/FantTexture: Fantasyland", Harness.Screen());
+
+		Click("Main/Table2D/NextRound");
+		PlayTurns(Rows("r3_diamond rQ_heart rQ_diamond", "rJ_heart r2_diamond rJ_diamond r2_spade rQ_club", "r4_heart r4_diamond r4_spade r8_club r3_club"), null);
+		Assert.DoesNotContain(Table + "/Zone0/FoulTexture", Harness.Screen());
+
+		// The third round is dealt as usual, Player 1 first: five cards to each player, not fourteen.
+		Click("Main/Table2D/NextRound");
+		Assert.Contains("Main/Table2D/Id: Player 1", Harness.Screen());
+		foreach (string card in Open())
+			Place(card, FirstFree(1));
+		Click("Main/Table2D/Done");
+		Harness.Do("wait 3");
+		Assert.Contains("Main/Table2D/Id: Player 2", Harness.Screen());
+		Assert.Equal(5, Open().Count);
 	}
 
 	[Fact]

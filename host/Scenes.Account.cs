@@ -11,8 +11,7 @@ public static partial class Scenes
 	static partial void AccountScene(GameObject root)
 	{
 		foreach (Type type in new[] { typeof(NGUI_OnHover_Workaround), typeof(ManagerVersion), typeof(IADemo) })
-			if (root.GetComponentsInChildren(type, true).Length == 0)
-				Add(root, type);
+			Shared(root, type);
 		Get<ManagerVersion>(root).CurrentVersion = 1;
 		// The install tracker reports a sign-up at the next login, with one data entry per platform.
 		IADemo tracker = Get<IADemo>(root);
@@ -96,18 +95,6 @@ public static partial class Scenes
 		signup.gameObject.SetActive(false);
 		password.gameObject.SetActive(false);
 
-		// The buddy list that logging out clears; the left menu finds it by this name.
-		if (root.GetComponentsInChildren<BuddiesMenuSetup>(true).Length == 0)
-		{
-			BuddiesMenuSetup buddies = (BuddiesMenuSetup)Add(root, typeof(BuddiesMenuSetup));
-			buddies.gameObject.name = "BuddiesSetup";
-			// Its side menu is not built here.
-			GameObject side = new GameObject("MenuWithBuddy");
-			side.transform.parent = buddies.transform;
-			side.SetActive(false);
-			buddies.MenuWithBuddy = side.AddComponent<OpenSideMenu>();
-		}
-
 		// The mode screen's no-connection item, shown while the client is not connected; the online
 		// button is only dimmed then.
 		AISelectGameMode mode = Get<AISelectGameMode>(root);
@@ -123,12 +110,6 @@ public static partial class Scenes
 
 		// The console's keys for the game-server stand-in.
 		root.AddComponent<ServerSwitch>();
-
-		// The lobby resets the current deck when it shows; without decks it throws.
-		HandlerDeckControl decks = Get<HandlerDeckControl>(root);
-		if (decks.Decks.Count == 0)
-			foreach (EDeckType type in Enum.GetValues(typeof(EDeckType)))
-				decks.Decks.Add(new CDeckInfo { Name = type.ToString(), TypeOfDeck = type, Deck = Get<PlayingCardSetup>(root) });
 	}
 
 	// An input: a collider to focus it, and a text that shows its value, or the hint while empty.

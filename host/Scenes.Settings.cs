@@ -76,8 +76,7 @@ public static partial class Scenes
 	// The scene's one component of a type that several areas need: the one already built, else a new one.
 	static T Shared<T>(GameObject root) where T : Component
 	{
-		T found = Get<T>(root);
-		return found != null ? found : (T)Add(root, typeof(T));
+		return (T)Shared(root, typeof(T));
 	}
 
 	// A reference the scene leaves empty (Unity's "None"): the code sees null, and the linker leaves it.
@@ -94,13 +93,6 @@ public static partial class Scenes
 		T c = typeof(T) == typeof(Transform) ? go.transform as T : go.AddComponent<T>();
 		Object.DestroyImmediate(go);
 		return c;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	// A text the language file fills: a TextMesh with its MaskLocalization.

@@ -9,48 +9,19 @@ public static partial class Scenes
 	static partial void StoreScene(GameObject root)
 	{
 		foreach (System.Type type in new[] { typeof(ManagerVersion), typeof(ManagerFeatures), typeof(NGUI_OnHover_Workaround) })
-			StoreEnsure(root, type);
+			Shared(root, type);
 		LeftMenuButtons menu = StoreLeftMenu(root);
 		StoreWindow(root);
-		if (Get<UserProfileBuyInfo>(root) == null)
-		{
-			UserProfileController profile = Get<UserProfileController>(root);
-			UserProfileBuyInfo buy = StoreChild(profile.gameObject, "BuyInfo").AddComponent<UserProfileBuyInfo>();
-			buy.userProfileController = profile;
-			Button(buy.gameObject, "BuyStatistics", "Buy opponent statistics", buy, "buyPlayerStatistic");
-		}
 		StoreDeckScreen(root, menu);
 		StoreFeltScreen(root, menu);
 		StoreTracking(root);
 		StoreFacebook(root, menu);
 	}
 
-	static Component StoreEnsure(GameObject root, System.Type type)
-	{
-		Component[] found = root.GetComponentsInChildren(type, true);
-		return found.Length > 0 ? found[0] : Add(root, type);
-	}
-
-	static GameObject StoreChild(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static TextMesh StoreText(GameObject parent, string name, string text)
-	{
-		TextMesh mesh = StoreChild(parent, name).AddComponent<TextMesh>();
-		mesh.text = text;
-		return mesh;
-	}
-
 	static LeftMenuButtons StoreLeftMenu(GameObject root)
 	{
-		LeftMenuButtons menu = (LeftMenuButtons)StoreEnsure(root, typeof(LeftMenuButtons));
+		LeftMenuButtons menu = (LeftMenuButtons)Shared(root, typeof(LeftMenuButtons));
 		Button(menu.gameObject, "Shop", "Shop", menu, "ButtonShop");
-		if (menu.transform.Find("Share") == null)
-			Button(menu.gameObject, "Share", "Share a screenshot", menu, "ButtonShare");
 		return menu;
 	}
 
@@ -66,24 +37,24 @@ public static partial class Scenes
 		item.AddComponent<UIDragPanelContents>();
 		Bank_PurchaseButton purchase = item.AddComponent<Bank_PurchaseButton>();
 		item.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(purchase, "Work"));
-		StoreText(item, "titleLabel", "");
-		purchase.moneyPriceGObject = StoreText(item, "priceLabel", "").gameObject;
-		purchase.diamondPriceGObject = StoreText(item, "dimeLabel", "").gameObject;
-		purchase.extraTextA = StoreText(item, "extraTextA", "");
-		purchase.extraTextB = StoreText(item, "extraTextB", "");
-		purchase.ADGO = StoreChild(item, "AD");
-		purchase.ADText = StoreText(purchase.ADGO, "ADText", "");
+		TextChild(item, "titleLabel", "");
+		purchase.moneyPriceGObject = TextChild(item, "priceLabel", "").gameObject;
+		purchase.diamondPriceGObject = TextChild(item, "dimeLabel", "").gameObject;
+		purchase.extraTextA = TextChild(item, "extraTextA", "");
+		purchase.extraTextB = TextChild(item, "extraTextB", "");
+		purchase.ADGO = Child(item, "AD");
+		purchase.ADText = TextChild(purchase.ADGO, "ADText", "");
 		purchase.ADSprite = purchase.ADGO.AddComponent<SpriteRenderer>();
 		purchase.ADGO.SetActive(false);
 
 		GameObject window = new GameObject("BankWindow");
 		window.AddComponent<AlphaFaderNG>();
 		BankPanelWindow panel = window.AddComponent<BankPanelWindow>();
-		StoreText(window, "Title", "Store");
-		StoreText(window, "DiamondsTitle", "Diamonds:");
-		panel.totalDiamondsLabel = StoreText(window, "Diamonds", "");
-		panel.loadingLabel = StoreText(window, "Loading", "Loading...").gameObject;
-		panel.buttonParent = StoreChild(window, "Items");
+		TextChild(window, "Title", "Store");
+		TextChild(window, "DiamondsTitle", "Diamonds:");
+		panel.totalDiamondsLabel = TextChild(window, "Diamonds", "");
+		panel.loadingLabel = TextChild(window, "Loading", "Loading...").gameObject;
+		panel.buttonParent = Child(window, "Items");
 		panel.buttonParent.AddComponent<UIGrid>().maxPerLine = 4;
 		panel.buttonParent.AddComponent<UIDraggablePanel>();
 		panel.buttonPrefab = EngineHost.MakePrefab(item);
@@ -111,26 +82,26 @@ public static partial class Scenes
 		GameObject preview = new GameObject("DeckPreview");
 		preview.AddComponent<BoxCollider>();
 		DeckPreview dp = preview.AddComponent<DeckPreview>();
-		Set(dp, "Title", StoreText(preview, "Title", ""));
-		Set(dp, "SmallTitle", StoreText(preview, "SmallTitle", ""));
-		Set(dp, "Icon", StoreChild(preview, "Icon").AddComponent<SpriteRenderer>());
+		Set(dp, "Title", TextChild(preview, "Title", ""));
+		Set(dp, "SmallTitle", TextChild(preview, "SmallTitle", ""));
+		Set(dp, "Icon", Child(preview, "Icon").AddComponent<SpriteRenderer>());
 		Set(dp, "Bk", preview.AddComponent<SpriteRenderer>());
-		Set(dp, "Selected", StoreText(preview, "Selected", "Selected").gameObject);
-		Set(dp, "Purchased", StoreText(preview, "Purchased", "Owned").gameObject);
-		GameObject coast = StoreChild(preview, "Coast");
+		Set(dp, "Selected", TextChild(preview, "Selected", "Selected").gameObject);
+		Set(dp, "Purchased", TextChild(preview, "Purchased", "Owned").gameObject);
+		GameObject coast = Child(preview, "Coast");
 		Set(dp, "Coast", coast);
-		Set(dp, "CoastText", StoreText(coast, "CoastText", ""));
-		StoreText(coast, "Diamonds", "diamonds");
+		Set(dp, "CoastText", TextChild(coast, "CoastText", ""));
+		TextChild(coast, "Diamonds", "diamonds");
 		screen.Preview = EngineHost.MakePrefab(preview);
 
-		GameObject show = StoreChild(screen.gameObject, "GOCamera");
+		GameObject show = Child(screen.gameObject, "GOCamera");
 		screen.GOCamera = show;
 		screen.GOScreen = show;
-		StoreText(show, "Title", "Card decks");
-		screen.SelectedName = StoreText(show, "SelectedName", "");
-		screen.ToCenterDrag = StoreChild(show, "ToCenterDrag");
+		TextChild(show, "Title", "Card decks");
+		screen.SelectedName = TextChild(show, "SelectedName", "");
+		screen.ToCenterDrag = Child(show, "ToCenterDrag");
 		screen.ToCenterPanel = screen.ToCenterDrag.AddComponent<UIPanel>();
-		screen.Grid = StoreChild(screen.ToCenterDrag, "Grid").AddComponent<UIGrid>();
+		screen.Grid = Child(screen.ToCenterDrag, "Grid").AddComponent<UIGrid>();
 		Button(show, "Change", "Use this deck", screen, "ChangeDeckScreen");
 		Button(show, "Back", "Back", screen, "HideScreen");
 		show.SetActive(false);
@@ -145,106 +116,84 @@ public static partial class Scenes
 			new Color(0.3f, 0.1f, 0.4f), new Color(0.5f, 0.3f, 0.1f) };
 		string[] names = { "Red", "Black", "Purple", "Brown" };
 
-		GameObject show = StoreChild(felt.gameObject, "GOCamera");
+		GameObject show = Child(felt.gameObject, "GOCamera");
 		felt.GOCamera = show;
-		StoreText(show, "Title", "Felt colour");
-		GameObject byDefault = StoreChild(show, "Default");
+		TextChild(show, "Title", "Felt colour");
+		GameObject byDefault = Child(show, "Default");
 		byDefault.AddComponent<BoxCollider>();
 		felt.ShowDefaultColor = byDefault.AddComponent<SpriteRenderer>();
 		FeltColorElement defaultElement = byDefault.AddComponent<FeltColorElement>();
 		defaultElement.SpriteForColor = felt.ShowDefaultColor;
 		byDefault.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(defaultElement, "Select"));
-		StoreText(byDefault, "Label", "Default");
+		TextChild(byDefault, "Label", "Default");
 
-		felt.Grid = StoreChild(show, "Grid").AddComponent<UIGrid>();
+		felt.Grid = Child(show, "Grid").AddComponent<UIGrid>();
 		felt.Elements = new List<FeltColorElement>();
 		for (int i = 0; i < felt.ColorForWatch.Count; i++)
 		{
-			GameObject swatch = StoreChild(felt.Grid.gameObject, names[i]);
+			GameObject swatch = Child(felt.Grid.gameObject, names[i]);
 			swatch.AddComponent<BoxCollider>();
 			FeltColorElement element = swatch.AddComponent<FeltColorElement>();
 			element.SpriteForColor = swatch.AddComponent<SpriteRenderer>();
 			element.SpriteForColor.color = felt.ColorForWatch[i];
 			swatch.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(element, "Select"));
-			StoreText(swatch, "Label", names[i]);
+			TextChild(swatch, "Label", names[i]);
 			felt.Elements.Add(element);
 		}
 
-		felt.PurchaseItem = StoreChild(show, "Unlock");
+		felt.PurchaseItem = Child(show, "Unlock");
 		felt.PurchaseItem.AddComponent<BoxCollider>();
 		felt.PurchaseItem.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(felt, "FeltBunkingCheck"));
-		StoreText(felt.PurchaseItem, "Label", "Unlock all colours, diamonds:");
-		felt.CoastLabel = StoreText(felt.PurchaseItem, "Cost", felt.Cost.ToString());
+		TextChild(felt.PurchaseItem, "Label", "Unlock all colours, diamonds:");
+		felt.CoastLabel = TextChild(felt.PurchaseItem, "Cost", felt.Cost.ToString());
 
-		felt.SettingsVie = StoreChild(show, "SettingsView").AddComponent<SpriteRenderer>();
+		felt.SettingsVie = Child(show, "SettingsView").AddComponent<SpriteRenderer>();
 		Button(show, "Save", "Save", felt, "SaveFeltColor");
 		Button(show, "Cancel", "Cancel", felt, "Cancel");
 		show.SetActive(false);
 		Button(menu.gameObject, "FeltColour", "Felt colour", felt, "Show");
 	}
 
-	// Install and registration tracking, the push token, the analytics pause events, and the new
-	// game button, where an online game caches an interstitial.
+	// Install and registration tracking (the tracker itself is the account part's), the push token
+	// and the analytics pause events.
 	static void StoreTracking(GameObject root)
 	{
-		GameViewManager lobby = Get<GameViewManager>(root);
-		if (lobby.btnNewGame == null)
-		{
-			lobby.btnNewGame = StoreChild(lobby.gameObject, "btnNewGame").AddComponent<ButtonCombined>();
-			GameObject click = Button(lobby.btnNewGame.gameObject, "ItemCollider", "New game", lobby, "OnNewGame");
-			Set(lobby.btnNewGame, "ItemCollider", click.GetComponent<BoxCollider>());
-		}
-
-		IADemo ia = (IADemo)StoreEnsure(root, typeof(IADemo));
-		ia.trackingLink = "http://" + Startup.ServerAddress + "/";
-		if (ia.IAData.Count == 0)
-			foreach (EIAPlatform platform in new[] { EIAPlatform.iOS, EIAPlatform.Android })
-				ia.IAData.Add(new IADATA { Name = platform.ToString(), Data = new CIADATA() });
 		Add(root, typeof(IAWrapper));
 		Add(root, typeof(OFC_PushNotifications));
 		Add(root, typeof(OFC.Logic.ApplicationPause));
 	}
 
-	// Facebook: the connect button of the left menu, the buddies object that links the account, and
-	// the list of friends to invite.
+	// Facebook: the buddies object that links the account for the left menu's connect button, the
+	// screenshot to share, and the list of friends to invite.
 	static void StoreFacebook(GameObject root, LeftMenuButtons menu)
 	{
-		if (menu.loginOrLogoutLabel == null)
-		{
-			GameObject connect = StoreChild(menu.gameObject, "Facebook");
-			connect.AddComponent<BoxCollider>();
-			connect.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(menu, "ButtonFacebookLoginOrLogout"));
-			menu.loginOrLogoutLabel = StoreText(connect, "Label", "");
-		}
-		if (Get<BuddiesMenuSetup>(root) == null)
-			StoreChild(root, "BuddiesSetup").AddComponent<BuddiesMenuSetup>();
 		menu.buddiesSetup = Get<BuddiesMenuSetup>(root).gameObject;
 
 		// The screenshot to share: its preview, a message, and the post and cancel buttons.
-		ScreenshotMaker shot = (ScreenshotMaker)StoreEnsure(root, typeof(ScreenshotMaker));
+		ScreenshotMaker shot = (ScreenshotMaker)Shared(root, typeof(ScreenshotMaker));
 		if (shot.previewCamera == null)
 		{
-			shot.previewCamera = StoreChild(shot.gameObject, "Preview");
-			shot.previewBackObject = StoreChild(shot.previewCamera, "Back");
-			shot.previewObject = StoreChild(shot.previewCamera, "Picture");
-			shot.postText = StoreChild(shot.previewCamera, "Message").AddComponent<UIInput>();
+			shot.previewCamera = Child(shot.gameObject, "Preview");
+			shot.previewBackObject = Child(shot.previewCamera, "Back");
+			shot.previewObject = Child(shot.previewCamera, "Picture");
+			shot.postText = Child(shot.previewCamera, "Message").AddComponent<UIInput>();
 			shot.postText.gameObject.AddComponent<BoxCollider>();
 			Button(shot.previewCamera, "Post", "Post", shot, "PostScreenshot");
 			Button(shot.previewCamera, "Cancel", "Cancel", shot, "CancelScreenshot");
 			shot.previewCamera.SetActive(false);
 		}
 
-		FBFriendsReciever friends = (FBFriendsReciever)StoreEnsure(root, typeof(FBFriendsReciever));
-		friends.pleaseLogin = StoreText(friends.gameObject, "PleaseLogin", "Connect to Facebook to invite your friends").gameObject;
-		friends.loading = StoreText(friends.gameObject, "Loading", "Loading...").gameObject;
+		FBFriendsReciever friends = (FBFriendsReciever)Shared(root, typeof(FBFriendsReciever));
+		friends.pleaseLogin = TextChild(friends.gameObject, "PleaseLogin", "Connect to Facebook to invite your friends").gameObject;
+		friends.loading = TextChild(friends.gameObject, "Loading", "Loading...").gameObject;
 		friends.inviteFBFriend = Button(friends.gameObject, "Invite", "Invite", friends, "UIAddToBuddies");
-		friends.grid = StoreChild(friends.gameObject, "Grid").AddComponent<UIGrid>();
+		friends.grid = Child(friends.gameObject, "Grid").AddComponent<UIGrid>();
 
 		GameObject row = new GameObject("RMFBItem");
 		row.AddComponent<BoxCollider>();
 		RMFBItem item = row.AddComponent<RMFBItem>();
 		item.nativeLabel = row.AddComponent<TextMesh>();
-		item.toggle = StoreText(row, "Chosen", "invite").gameObject;
+		item.toggle = TextChild(row, "Chosen", "invite").gameObject;
 		row.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(item, "ChangeToggle"));
 		friends.fbFriendPrebab = EngineHost.MakePrefab(row);
 

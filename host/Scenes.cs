@@ -76,6 +76,27 @@ public static partial class Scenes
 		return go.AddComponent(type);
 	}
 
+	// A controller that more than one job's part needs: added once.
+	static Component Shared(GameObject root, Type type)
+	{
+		Component[] found = root.GetComponentsInChildren(type, true);
+		return found.Length > 0 ? found[0] : Add(root, type);
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static TextMesh TextChild(GameObject parent, string name, string text = "")
+	{
+		TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
+		mesh.text = text;
+		return mesh;
+	}
+
 	static T Get<T>(GameObject root) where T : Component
 	{
 		return root.GetComponentInChildren<T>(true);

@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 
 // The online lobby, game creation, invitations, table chat, buddies, profiles and settle score:
-// what the main scene held for them, as far as the code reads it. Parts another area may build
-// too (popups, the deck list, message texts) are built here only when still missing.
+// what the main scene held for them, as far as the code reads it. The lobby, create-game set and
+// right menu that other parts build are filled in here.
 public static partial class Scenes
 {
 	static partial void OnlineScene(GameObject root)
@@ -51,8 +51,8 @@ public static partial class Scenes
 			};
 	}
 
-	// The lobby: header, name, new-game and history buttons, two pages of six tiles and the page
-	// dots; what another part built already is kept.
+	// The lobby's parts that the table part leaves out: its texts, the history button, page dragging
+	// and the page dots.
 	static void OnlineLobby(GameObject root)
 	{
 		GameViewManager lobby = Get<GameViewManager>(root);
@@ -91,8 +91,8 @@ public static partial class Scenes
 		return go;
 	}
 
-	// The create-game set: the four setting rows with their choice lists, three invite slots,
-	// Create, Cancel and Close; rows and buttons another part built already are kept.
+	// The create-game set's parts for online games: Close, the tween centre, the fade, and the three
+	// invite slots.
 	static void OnlineCreateGame(GameObject root)
 	{
 		CreateGame_set_controller set = Get<CreateGame_set_controller>(root);

@@ -575,8 +575,7 @@ public class PokerGame
 			return;
 		}
 
-		// The branch runs when the GameOver flag is false, and it sets the GameOver state.
-		if (!gameOver)
+		if (gameOver)
 		{
 			Debug.LogError("LOADED GAME OVER");
 			CurrentGameState = PokerGame.EState.GameOver;

@@ -1,4 +1,6 @@
-// The project's own PokerLib: Cactus-Kev card codes and hand values on the 7462-class scale (1 royal flush .. 7462 seven high).
+// The project's own PokerLib: Cactus-Kev card codes and hand values on one scale for five-card and three-card hands
+// (7917 classes: the 7462 five-card classes, 1 royal flush .. 7917 seven high, with each of the 455 three-card hands
+// placed among those of its kind).
 using System;
 using System.Collections.Generic;
 
@@ -10,15 +12,13 @@ public static class PokerLib
 	static readonly int[] flushes = new int[0x1F01];
 	static readonly Dictionary<int, int> unsuited = new Dictionary<int, int>();
 	static readonly Dictionary<int, int> threeCards = new Dictionary<int, int>();
+	static readonly Dictionary<int, int> topCodes = new Dictionary<int, int>();
 
 	const int LastStraightFlush = 10;
 	const int LastQuads = 166;
 	const int LastFullHouse = 322;
 	const int LastFlush = 1599;
-	const int LastStraight = 1609;
-	const int LastTrips = 2467;
-	const int LastTwoPair = 3325;
-	const int LastPair = 6185;
+	static readonly int LastStraight, LastTrips, LastTwoPair, LastPair;
 
 	static PokerLib()
 	{
@@ -44,44 +44,43 @@ public static class PokerLib
 		foreach (int[] s in straights)
 			unsuited[Product(s)] = v++;
 
-		int firstTrips = v;
+		LastStraight = v - 1;
 		List<int[]> trips = new List<int[]>();
+		List<int[]> tripTops = new List<int[]>();
 		for (int t = 12; t >= 0; t--)
 		{
+			tripTops.Add(new int[] { t, t, t });
 			foreach (int[] k in Ranks(2, t))
-			{
-				trips.Add(new int[] { t, k[0], k[1] });
-				unsuited[Product(t, t, t, k[0], k[1])] = v++;
-			}
+				trips.Add(new int[] { t, t, t, k[0], k[1] });
 		}
+		v = Place(trips, tripTops, v);
+		LastTrips = v - 1;
 
 		foreach (int[] hl in Ranks(2))
 			foreach (int[] k in Ranks(1, hl[0], hl[1]))
 				unsuited[Product(hl[0], hl[0], hl[1], hl[1], k[0])] = v++;
+		LastTwoPair = v - 1;
 
-		int firstPair = v;
 		List<int[]> pairs = new List<int[]>();
+		List<int[]> pairTops = new List<int[]>();
 		for (int p = 12; p >= 0; p--)
 		{
-			foreach (int[] k in Ranks(3, p))
-			{
-				pairs.Add(new int[] { p, k[0], k[1], k[2] });
-				unsuited[Product(p, p, k[0], k[1], k[2])] = v++;
-			}
-		}
-
-		int firstHigh = v;
-		foreach (int[] h in noStraight)
-			unsuited[Product(h)] = v++;
-
-		// A 3-card row takes the value of the weakest 5-card hand of its kind that beats it (missing kickers count as nothing).
-		for (int t = 12; t >= 0; t--)
-			threeCards[Product(t, t, t)] = WeakestBeating(trips, firstTrips, new int[] { t });
-		for (int p = 12; p >= 0; p--)
 			foreach (int[] k in Ranks(1, p))
-				threeCards[Product(p, p, k[0])] = WeakestBeating(pairs, firstPair, new int[] { p, k[0] });
-		foreach (int[] h in Ranks(3))
-			threeCards[Product(h)] = WeakestBeating(noStraight, firstHigh, h);
+				pairTops.Add(new int[] { p, p, k[0] });
+			foreach (int[] k in Ranks(3, p))
+				pairs.Add(new int[] { p, p, k[0], k[1], k[2] });
+		}
+		v = Place(pairs, pairTops, v);
+		LastPair = v - 1;
+
+		Place(noStraight, Ranks(3), v);
+
+		for (int r = 12; r >= 0; r--)
+		{
+			topCodes[threeCards[Product(r, r, r)]] = 23 + r;
+			foreach (int[] k in Ranks(1, r))
+				topCodes[threeCards[Product(r, r, k[0])]] = 10 + r;
+		}
 	}
 
 	// Every set of `count` different ranks outside `skip`, best first.
@@ -129,13 +128,20 @@ public static class PokerLib
 		return product;
 	}
 
-	// `hands` is best first, so the hands that beat `made` come first.
-	static int WeakestBeating(List<int[]> hands, int firstValue, int[] made)
+	// Both lists are best first. A 3-card row goes just below the 5-card hands of its kind that it does not beat
+	// (missing kickers count as nothing), so every row has a value of its own; returns the next free value.
+	static int Place(List<int[]> fives, List<int[]> threes, int v)
 	{
-		int beating = 0;
-		while (beating < hands.Count && !Below(hands[beating], made))
-			beating++;
-		return firstValue + beating - 1;
+		int i = 0;
+		foreach (int[] three in threes)
+		{
+			while (i < fives.Count && !Below(fives[i], three))
+				unsuited[Product(fives[i++])] = v++;
+			threeCards[Product(three)] = v++;
+		}
+		while (i < fives.Count)
+			unsuited[Product(fives[i++])] = v++;
+		return v;
 	}
 
 	static bool Below(int[] hand, int[] made)
@@ -192,10 +198,7 @@ public static class PokerLib
 	// For a top-row value: 10..22 pair 22..AA, 23..35 trips 222..AAA, 9 high card.
 	public static int hand_rank3(int value)
 	{
-		if (value > LastStraight && value <= LastTrips)
-			return 35 - (value - LastStraight - 1) / 66;
-		if (value > LastTwoPair && value <= LastPair)
-			return 22 - (value - LastTwoPair - 1) / 220;
-		return 9;
+		int code;
+		return topCodes.TryGetValue(value, out code) ? code : 9;
 	}
 }

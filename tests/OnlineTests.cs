@@ -342,6 +342,28 @@ public class OnlineTests
 		Assert.Empty(EngineHost.errors);
 	}
 
+	// A table loaded from the lobby takes its state from the server's gameFinished: a game that
+	// everyone accepted is not over; the same entry, finished, is.
+	[Fact]
+	public void LoadedTableIsOverOnlyWhenTheGameFinished()
+	{
+		Start("alice", "bob");
+		new OnlinePeer().Login("alice").CreateGame("alice", "bob");
+		OnlinePeer bob = new OnlinePeer().Login("bob");
+		bob.AnswerInvitation(true);
+		bob.Logout();
+		LogIn("alice");
+		Click(Tile(Lobby.Page1, 0));
+		Do("wait 1");
+		Assert.Equal("Round 0/10", Shown(T2D.Data.RoundsLabel));
+		Assert.Null(Shown(Part(Table2D.Instance, "GameOver")));
+		Assert.NotEqual(PokerGame.EState.GameOver, HandlerGames.GetGame().CurrentGameState);
+
+		ISFSObject listed = new OnlinePeer().Login("bob").Ask("game.list", new SFSObject()).GetSFSArray("games").GetSFSObject(0);
+		listed.GetSFSObject("info").PutBool("gameFinished", true);
+		Assert.Equal(PokerGame.EState.GameOver, new PokerGame(new GameList.GameNode(listed)).CurrentGameState);
+	}
+
 	// Issue 7, job 5: the table chat, from the table's Chat button, loads its history (chh), shows the other player's messages,
 	// sends one (chm) that the other reads, and marks what was read (cmr).
 	[Fact]

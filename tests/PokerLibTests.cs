@@ -32,7 +32,7 @@ public class PokerLibTests
 		Assert.Equal(11, quads);
 		Assert.Equal(323, flush);
 		Assert.Equal(1609, wheel);
-		Assert.Equal(7462, worst);
+		Assert.Equal(7917, PokerLib.eval_3hand_fast(C(2, Spades), C(1, Hearts), C(0, Clubs)));
 		int[] order = { royal, straightFlush, quads, fullHouse, flush, wheel, trips, twoPair, pair, worst };
 		for (int i = 0; i < order.Length; i++)
 			Assert.Equal(i, PokerLib.hand_rank(order[i]));

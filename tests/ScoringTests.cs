@@ -104,4 +104,35 @@ public class ScoringTests
 
 		Assert.True(wrong.Count == 0, string.Join("\n", wrong));
 	}
+
+	// The top rows are compared card by card, and each with its own middle, as the game scores them.
+	[Fact]
+	public void TopRowsRankCardByCardAndAgainstTheMiddle()
+	{
+		GameSettings rules = new GameSettings();
+		rules.POINTS_PER_LINE = 1;
+		const string rest = " | 2s 2h 2d 5c 6c | 9s 9h 9d 9c Ks";
+		string[][] tops =
+		{
+			new[] { "7h 4c 2c", "5c 4d 2h", "1" },
+			new[] { "Qs 8h 4c", "Qd 8c 3h", "1" },
+			new[] { "As Ad 4c", "Ah Ac 2d", "1" },
+			new[] { "Qs 8h 4c", "Qd 8c 4h", "0" },
+		};
+		List<string> wrong = new List<string>();
+		foreach (string[] top in tops)
+		{
+			List<PokerPlayer> players = new List<PokerPlayer> { Player(top[0] + rest), Player(top[1] + rest) };
+			Check(wrong, top[0] + " against " + top[1], int.Parse(top[2]), new GamePointsEvaluator().getPointsEvaluator(rules, players, false)[0].points.TOP_LINE);
+		}
+		List<PokerPlayer> missets = new List<PokerPlayer>
+		{
+			Player("Qs 5h 4c | Qd 5c 4h 3s 2d | 9s 9h 9d 9c Ks"),
+			Player("Ks Kd 3c | Qs Qh 7d 5c 4s | 9s 9h 9d 9c Ks"),
+		};
+		List<Scoring> result = new GamePointsEvaluator().getPointsEvaluator(rules, missets, false);
+		Check(wrong, "Q-5-4 over Q-5-4-3-2 misset", false, result[0].points.IS_MISSET);
+		Check(wrong, "KK over QQ misset", true, result[1].points.IS_MISSET);
+		Assert.True(wrong.Count == 0, string.Join("\n", wrong));
+	}
 }

@@ -125,11 +125,19 @@ public static class ConsoleDevice
 		return null;
 	}
 
+	// A finger reaches only what `screen` lists as clickable: an object with an enabled collider.
+	static GameObject Touchable(string path)
+	{
+		GameObject go = Find(path);
+		Collider collider = go == null ? null : go.GetComponent<Collider>();
+		return collider != null && collider.enabled ? go : null;
+	}
+
 	static string Click(string path)
 	{
 		if (path.StartsWith("gui:"))
 			return EngineHost.ClickGUI(path.Substring(4)) ? string.Empty : "no button " + path + "\n";
-		GameObject go = Find(path);
+		GameObject go = Touchable(path);
 		if (go == null)
 			return "nothing at " + path + "\n";
 		go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);
@@ -153,11 +161,11 @@ public static class ConsoleDevice
 	static string Drag(string rest)
 	{
 		string[] paths = rest.Split(' ');
-		GameObject from = paths.Length == 2 ? Find(paths[0]) : null;
+		GameObject from = paths.Length == 2 ? Touchable(paths[0]) : null;
 		GameObject to = paths.Length == 2 ? Find(paths[1]) : null;
-		if (from == null || to == null)
+		// The drop target's collider is looked at mid-drag, as the code turns the rows on when a card is picked up.
+		if (from == null || to == null || !UICamera.Drag(from, to))
 			return "nothing at " + rest + "\n";
-		UICamera.Drag(from, to);
 		return string.Empty;
 	}
 }

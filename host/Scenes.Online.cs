@@ -193,7 +193,7 @@ public static partial class Scenes
 		invites.InRoomInvitePrefab = EngineHost.MakePrefab(OnlineInviteRow());
 
 		SettleScoreController settle = holder.AddComponent<SettleScoreController>();
-		settle.grid = Child(tabs.contents[1], "Settle").AddComponent<SoftUIGrid>();
+		settle.grid = invites.Grid;
 		settle.ssPrefab = EngineHost.MakePrefab(OnlineSettleRow());
 		settle.ssNotifyPrefab = EngineHost.MakePrefab(OnlineSettleNotice());
 
@@ -337,7 +337,7 @@ public static partial class Scenes
 		UserProfileController profile = Get<UserProfileController>(root);
 		if (profile.gameTypeScreen != null)
 			return;
-		GameObject page = profile.gameObject;
+		GameObject page = Get<AndroidButtonBack>(root).userProfile = profile.gameObject;
 		page.SetActive(false);
 		page.AddComponent<UIPanel>();
 		Button(Get<GameViewManager>(root).gameObject, "MyProfile", "My profile", Get<GameViewManager>(root).gameObject.AddComponent<CallMyProfile>(), "callMyStatistics");
@@ -349,7 +349,7 @@ public static partial class Scenes
 		profile.avatar = Child(profile.avatarGroup, "Avatar").AddComponent<SpriteRenderer>();
 		profile.templateAvatar = Child(profile.avatarGroup, "TemplateAvatar").AddComponent<SpriteRenderer>();
 
-		GameObject types = profile.gameTypeScreen = Child(holder, "Types");
+		GameObject types = profile.gameTypeScreen = Get<AndroidButtonBack>(root).userProfileSelect = Child(holder, "Types");
 		types.SetActive(false);
 		string[] names = { "Standard", "Open Face", "Pineapple" };
 		profile.threeButton = new UserProfileGameType[3];

@@ -276,7 +276,6 @@ public static partial class Scenes
 		GameObject items = menu.offset.gameObject;
 		RightMenuTabController tabs = items.AddComponent<RightMenuTabController>();
 		string[] names = { "Buddies", "Invites", "Search" };
-		string[] empty = { "TAB_BUDDIES_EMPTY", "TAB_INVITES_EMPTY", "TAB_SEARCH_HINT" };
 		tabs.buttons = new GameObject[names.Length];
 		tabs.contents = new GameObject[names.Length];
 		tabs.dragPanels = new UIDraggablePanel[names.Length];
@@ -296,7 +295,8 @@ public static partial class Scenes
 
 			GameObject content = Child(items, names[i]);
 			tabs.dragPanels[i] = content.AddComponent<UIDraggablePanel>();
-			Text(content, "Empty", empty[i]);
+			if (i == 1)
+				Text(content, "Empty", "TAB_INVITES_EMPTY");
 			tabs.contents[i] = content;
 		}
 		tabs.commonBack = Child(items, "Back").AddComponent<UIDragPanelContents>();
@@ -477,11 +477,6 @@ public static partial class Scenes
 		back.gameSettings = settings.transform.Find("Panel").gameObject;
 		back.menuLeft = left;
 		back.menuRight = right;
-		back.feltColor = Inactive(back.gameObject, "feltColor");
-		back.selectDeck = Inactive(back.gameObject, "selectDeck");
-		back.userProfile = Inactive(back.gameObject, "userProfile");
-		back.userProfileSelect = Inactive(back.gameObject, "userProfileSelect");
-		back.bankPanel = Child(back.gameObject, "bankPanel");
 	}
 
 	// "N min ago": the largest unit below its next step; under a minute reads "just now".

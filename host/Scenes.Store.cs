@@ -29,7 +29,7 @@ public static partial class Scenes
 	static void StoreWindow(GameObject root)
 	{
 		BankPanelManager bank = Get<BankPanelManager>(root);
-		bank.bankWindowParent = bank.gameObject;
+		bank.bankWindowParent = Get<AndroidButtonBack>(root).bankPanel = bank.gameObject;
 
 		GameObject item = new GameObject("BankItem");
 		item.AddComponent<BoxCollider>();
@@ -95,7 +95,7 @@ public static partial class Scenes
 		screen.Preview = EngineHost.MakePrefab(preview);
 
 		GameObject show = Child(screen.gameObject, "GOCamera");
-		screen.GOCamera = show;
+		screen.GOCamera = Get<AndroidButtonBack>(root).selectDeck = show;
 		screen.GOScreen = show;
 		TextChild(show, "Title", "Card decks");
 		screen.SelectedName = TextChild(show, "SelectedName", "");
@@ -117,7 +117,7 @@ public static partial class Scenes
 		string[] names = { "Red", "Black", "Purple", "Brown" };
 
 		GameObject show = Child(felt.gameObject, "GOCamera");
-		felt.GOCamera = show;
+		felt.GOCamera = Get<AndroidButtonBack>(root).feltColor = show;
 		TextChild(show, "Title", "Felt colour");
 		GameObject byDefault = Child(show, "Default");
 		byDefault.AddComponent<BoxCollider>();

@@ -9,7 +9,7 @@ using UnityEngine;
 // console device's commands.
 public static class Harness
 {
-	public static void Start(string prefsFolder = null)
+	public static void Start(string prefsFolder = null, string level = "0")
 	{
 		Fresh();
 		Startup.Close();
@@ -19,7 +19,7 @@ public static class Harness
 		typeof(Engine.Wrapper.WrapperManager).GetField("m_wrapperManagerInstance", statics).SetValue(null, null);
 		typeof(NetworkEngine).GetField("m_networkEngine", statics).SetValue(null, null);
 		Application.persistentDataPath = prefsFolder ?? Directory.CreateTempSubdirectory("ofc-test").FullName;
-		Startup.Open();
+		Startup.Open(level);
 		EngineHost.Run(3f);
 	}
 

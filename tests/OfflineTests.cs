@@ -66,10 +66,15 @@ public class OfflineTests
 		return SetCards();
 	}
 
-	static void Place(string card, string row, string zone = "Zone1")
+	static string Drag(string card, string row, string zone)
 	{
 		string from = Regex.Match(Harness.Screen(), Table + @"/ZoneSetCards/set/place\d+/" + card + @"\b").Value;
-		Assert.Equal(string.Empty, Harness.Do("drag " + from + " " + Table + "/" + zone + "/" + row));
+		return Harness.Do("drag " + from + " " + Table + "/" + zone + "/" + row);
+	}
+
+	static void Place(string card, string row, string zone = "Zone1")
+	{
+		Assert.Equal(string.Empty, Drag(card, row, zone));
 	}
 
 	// Plays each deal until the round ends: each card goes to the row chosen for it, or is
@@ -262,7 +267,11 @@ public class OfflineTests
 		{
 			turns.Add(Regex.Match(Harness.Screen(), @"Main/Table2D/Id: (Player \d)").Groups[1].Value);
 			int zone = turns.Last() == "Player 2" ? 0 : 1;
-			foreach (string card in Open())
+			List<string> dealt = Open();
+			// The other player's rows are switched off: a drag onto them moves nothing.
+			Assert.StartsWith("nothing at", Drag(dealt[0], "top", "Zone" + (1 - zone)));
+			Assert.Equal(dealt.OrderBy(c => c), SetCards().OrderBy(c => c));
+			foreach (string card in SetCards())
 				Place(card, FirstFree(zone), "Zone" + zone);
 			Click("Main/Table2D/Done");
 			Harness.Do("wait 3");

@@ -550,6 +550,7 @@ public class OnlineTests
 		SoftUIGrid grid = SettleScoreController.instance.grid;
 		Assert.Equal("Score with Bob | has been settled.", Shown(grid.GetComponentInChildren<SSNotification>().label));
 		Assert.Equal("1", Shown(RoomInvitesInMenu.Instance.notificationText));
+		Assert.Null(Shown(RoomInvitesInMenu.Instance.noInvitesGO.transform));
 
 		ISFSObject send = new SFSObject();
 		send.PutUtfString("opp", "alice");

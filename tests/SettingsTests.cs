@@ -130,11 +130,9 @@ public class SettingsTests
 		Assert.Equal(-870f, right.transform.localPosition.x, 3);
 
 		string tabs = "Main/RightMenuAnchor/RightMenu/Offset/";
-		Assert.Contains(tabs + "Buddies/Empty: Your buddies show here", Harness.Screen());
+		Assert.DoesNotContain(tabs + "Invites/Empty", Harness.Screen());
 		Harness.Do("click " + tabs + "InvitesTab");
-		string screen = Harness.Screen();
-		Assert.Contains(tabs + "Invites/Empty: No invitations yet", screen);
-		Assert.DoesNotContain(tabs + "Buddies/Empty", screen);
+		Assert.Contains(tabs + "Invites/Empty: No invitations yet", Harness.Screen());
 		Assert.Equal(1, RightMenuTabController.instance.activeTab);
 
 		Harness.Do("click Main/TopBar/BuddiesButton");
@@ -418,10 +416,7 @@ public class SettingsTests
 	[Fact]
 	public void TestScenesLoadAsFurtherLevelsAndTheirButtonsClick()
 	{
-		Harness.Start();
-		EngineHost.errors.Clear();
-		Application.LoadLevel(2);
-		Harness.Do("wait 0.1");
+		Harness.Start(level: "2");
 		Assert.Contains("gui:SDK_INT", Harness.Screen());
 		Harness.Do("click gui:SDK_INT");
 		Assert.Contains("gui: VERSION: 0", Harness.Screen());

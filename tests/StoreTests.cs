@@ -211,6 +211,35 @@ public class StoreTests
 		Assert.DoesNotContain(Felt + "Grid/Purple", Harness.Screen());
 	}
 
+	// Escape closes the felt colour, card decks, store and profile screens, one press each.
+	[Fact]
+	public void BackKeyClosesTheFeltDecksStoreAndProfileScreens()
+	{
+		LogIn("hana");
+		foreach (string[] screen in new[]
+		{
+			new[] { "FeltColour", Felt + "Title" },
+			new[] { "Decks", "Main/HandlerDeckScreenControl/GOCamera/Title" },
+			new[] { "Shop", "Main/BankPanelManager/BankWindow(Clone)/Title" },
+		})
+		{
+			Click(screen[0]);
+			Harness.Do("wait 1");
+			Assert.Contains(screen[1], Harness.Screen());
+			Harness.Do("key Escape");
+			Harness.Do("wait 2");
+			Assert.DoesNotContain(screen[1], Harness.Screen());
+		}
+		Harness.Do("click Main/GameViewManager/MyProfile");
+		Harness.Do("click Main/Profile/Types/Standard");
+		Assert.Contains("Main/UserProfileController/Back", Harness.Screen());
+		Harness.Do("key Escape");
+		Assert.DoesNotContain("Main/UserProfileController/Back", Harness.Screen());
+		Assert.Contains("Main/Profile/Types/Back", Harness.Screen());
+		Harness.Do("key Escape");
+		Assert.DoesNotContain("Main/Profile/Types/Back", Harness.Screen());
+	}
+
 	[Fact]
 	public void AnInterstitialIsCachedFromTheFourthNewOnlineGame()
 	{

@@ -86,25 +86,29 @@ public class UICamera : MonoBehaviour
         currentTouch.pressed = null;
     }
 
-    // Press on from, OnDrag in a few steps towards to, release (OnPress(false)), then OnDrop(from) on to.
-    public static void Drag(GameObject from, GameObject to)
+    // Press on from, OnDrag in a few steps towards to, release (OnPress(false)), then OnDrop(from) on to
+    // when the pointer reaches it: only an enabled collider is hit at the end of the drag. False when it is not.
+    public static bool Drag(GameObject from, GameObject to)
     {
         Press(from);
         Vector2 start = currentTouch.pos;
         Vector2 end = ScreenPosition(to);
+        bool reached = false;
         for (int i = 1; i <= DragSteps; ++i)
         {
             Vector2 p = Vector2.Lerp(start, end, (float)i / DragSteps);
             currentTouch.delta = p - currentTouch.pos;
             currentTouch.pos = p;
             lastTouchPosition = p;
-            if (i == DragSteps)
+            if (i == DragSteps && (reached = to.GetComponent<Collider>() != null && to.GetComponent<Collider>().enabled))
                 Hover(to);
             Notify(from, "OnDrag", currentTouch.delta);
         }
         Notify(from, "OnPress", false);
-        Notify(to, "OnDrop", from);
+        if (reached)
+            Notify(to, "OnDrop", from);
         currentTouch.pressed = null;
+        return reached;
     }
 
     // Focuses the input on go (or its children) and sets its text.

@@ -81,12 +81,11 @@ namespace UnityEngine
         }
     }
 
-    // Seeded so that runs repeat; set seed to start the sequence again.
+    // Seeded from the clock, as the engine is, so each run deals afresh; set seed to start a known sequence.
     public static class Random
     {
-        const int DefaultSeed = 12345;
-        static int mSeed = DefaultSeed;
-        static System.Random mRng = new System.Random(DefaultSeed);
+        static int mSeed = Environment.TickCount;
+        static System.Random mRng = new System.Random(mSeed);
 
         public static int seed
         {

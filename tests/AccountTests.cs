@@ -152,7 +152,8 @@ public class AccountTests
 		Harness.Start();
 		Register("erin", "erin@example.com");
 
-		Harness.Restart();
+		// A new process on the same folder, with a newly opened server that reads its file there.
+		Harness.Start(Application.persistentDataPath);
 		Assert.False(Wrapper.Instance.LOGGED);
 		Run("click Main/AISelectGameMode/Online", "wait 1");
 		Assert.Equal("erin", Wrapper.currentUser.Name);

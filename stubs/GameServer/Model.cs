@@ -1,5 +1,6 @@
-// Stand-in for the game's server (SmartFoxServer 2X zone "OFC" with its extension): the records it keeps in memory.
+// Stand-in for the game's server (SmartFoxServer 2X zone "OFC" with its extension): the records it keeps.
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 
@@ -86,6 +87,7 @@ namespace GameServer
         public long FinishedAt;
         // Accounts the game belongs to (creator, accepted invitees, joiners), until they surrender.
         public readonly HashSet<string> Members = new HashSet<string>();
+        [JsonIgnore]
         public readonly List<Player> Joined = new List<Player>();
         public readonly HashSet<string> Ready = new HashSet<string>();
         public readonly HashSet<string> ReadyContinue = new HashSet<string>();
@@ -208,28 +210,33 @@ namespace GameServer
             SFSObject dst = new SFSObject();
             foreach (string key in src.GetKeys())
             {
-                object v = Value(src.GetClass(key));
-                switch (v)
-                {
-                    case null: dst.PutNull(key); break;
-                    case bool b: dst.PutBool(key, b); break;
-                    case byte b: dst.PutByte(key, b); break;
-                    case short s: dst.PutShort(key, s); break;
-                    case int i: dst.PutInt(key, i); break;
-                    case long l: dst.PutLong(key, l); break;
-                    case float f: dst.PutFloat(key, f); break;
-                    case double d: dst.PutDouble(key, d); break;
-                    case string s: dst.PutUtfString(key, s); break;
-                    case bool[] ba: dst.PutBoolArray(key, ba); break;
-                    case int[] ia: dst.PutIntArray(key, ia); break;
-                    case long[] la: dst.PutLongArray(key, la); break;
-                    case string[] sa: dst.PutUtfStringArray(key, sa); break;
-                    case ISFSObject so: dst.PutSFSObject(key, so); break;
-                    case ISFSArray sa: dst.PutSFSArray(key, sa); break;
-                    default: dst.PutClass(key, v); break;
-                }
+                Put(dst, key, Value(src.GetClass(key)));
             }
             return dst;
+        }
+
+        // Puts v under key with the SFS type of its .NET type.
+        public static void Put(ISFSObject dst, string key, object v)
+        {
+            switch (v)
+            {
+                case null: dst.PutNull(key); break;
+                case bool b: dst.PutBool(key, b); break;
+                case byte b: dst.PutByte(key, b); break;
+                case short s: dst.PutShort(key, s); break;
+                case int i: dst.PutInt(key, i); break;
+                case long l: dst.PutLong(key, l); break;
+                case float f: dst.PutFloat(key, f); break;
+                case double d: dst.PutDouble(key, d); break;
+                case string s: dst.PutUtfString(key, s); break;
+                case bool[] ba: dst.PutBoolArray(key, ba); break;
+                case int[] ia: dst.PutIntArray(key, ia); break;
+                case long[] la: dst.PutLongArray(key, la); break;
+                case string[] sa: dst.PutUtfStringArray(key, sa); break;
+                case ISFSObject so: dst.PutSFSObject(key, so); break;
+                case ISFSArray sa: dst.PutSFSArray(key, sa); break;
+                default: dst.PutClass(key, v); break;
+            }
         }
 
         public static ISFSArray Array(ISFSArray src)
@@ -237,21 +244,25 @@ namespace GameServer
             SFSArray dst = new SFSArray();
             for (int i = 0; i < src.Size(); i++)
             {
-                object v = Value(src.GetClass(i));
-                switch (v)
-                {
-                    case bool b: dst.AddBool(b); break;
-                    case short s: dst.AddShort(s); break;
-                    case int n: dst.AddInt(n); break;
-                    case long l: dst.AddLong(l); break;
-                    case float f: dst.AddFloat(f); break;
-                    case string s: dst.AddUtfString(s); break;
-                    case ISFSObject so: dst.AddSFSObject(so); break;
-                    case ISFSArray sa: dst.AddSFSArray(sa); break;
-                    default: dst.AddClass(v); break;
-                }
+                Add(dst, Value(src.GetClass(i)));
             }
             return dst;
+        }
+
+        public static void Add(ISFSArray dst, object v)
+        {
+            switch (v)
+            {
+                case bool b: dst.AddBool(b); break;
+                case short s: dst.AddShort(s); break;
+                case int n: dst.AddInt(n); break;
+                case long l: dst.AddLong(l); break;
+                case float f: dst.AddFloat(f); break;
+                case string s: dst.AddUtfString(s); break;
+                case ISFSObject so: dst.AddSFSObject(so); break;
+                case ISFSArray sa: dst.AddSFSArray(sa); break;
+                default: dst.AddClass(v); break;
+            }
         }
     }
 }

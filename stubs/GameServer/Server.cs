@@ -12,7 +12,8 @@ using Sfs2X.Requests.Buddylist;
 namespace GameServer
 {
     // An in-process server reached through Sfs2X.Core.LocalNetwork. It keeps accounts, buddies,
-    // rooms, invitations, chat, settle-score offers and the store in memory. It answers requests
+    // rooms, invitations, chat, settle-score offers and the store in GameServer.json beside the
+    // PlayerPrefs file, read when it opens and written when they change. It answers requests
     // but does not deal or score online tables. Billing is a stand-in: nothing is owned, the
     // balance is 0 and real-money credits are refused; only SetBalance / GrantFeature change that.
     public partial class Server : IServerEndpoint
@@ -24,6 +25,7 @@ namespace GameServer
         private readonly object gate = new object();
         private readonly string host;
         private readonly int port;
+        private readonly string file;
         private readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>(StringComparer.OrdinalIgnoreCase);
         private readonly List<Player> online = new List<Player>();
         private readonly List<GameRoom> rooms = new List<GameRoom>();
@@ -41,6 +43,8 @@ namespace GameServer
         {
             this.host = host;
             this.port = port;
+            file = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "GameServer.json");
+            Load();
         }
 
         // Starts listening on this machine's address; the client reaches it with SmartFox.Connect(host, port).
@@ -75,6 +79,7 @@ namespace GameServer
             lock (gate)
             {
                 RequireAccount(userName).Diamonds = diamonds;
+                Save();
             }
         }
 
@@ -92,6 +97,7 @@ namespace GameServer
                     throw new ArgumentException("No such feature: " + feature);
                 }
                 acc.Features.Add(key);
+                Save();
             }
         }
 
@@ -130,6 +136,7 @@ namespace GameServer
                 if (request is LoginRequest login)
                 {
                     Login(session, login);
+                    Save();
                     return;
                 }
                 Player p = session.Tag as Player;
@@ -173,6 +180,7 @@ namespace GameServer
                         SetBuddyVariables(p, r.BuddyVariables);
                         break;
                 }
+                Save();
             }
         }
 

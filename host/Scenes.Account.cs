@@ -100,13 +100,14 @@ public static partial class Scenes
 		AISelectGameMode mode = Get<AISelectGameMode>(root);
 		GameObject noConnect = new GameObject("NoConnect");
 		noConnect.transform.parent = mode.transform;
-		noConnect.AddComponent<TextMesh>().text = "No connection";
+		noConnect.AddComponent<TextMesh>().text = "POP_UP_TITLE_NO_CONNECT";
+		Localize(noConnect, "POP_UP_TITLE_NO_CONNECT");
 		Set(mode, "NoConnectItem", noConnect);
 		Set(mode, "NoConnectItemCollider", noConnect.AddComponent<BoxCollider>());
 
 		// The lobby's way back to the mode screen (keeping the saved login).
 		GameViewManager lobby = Get<GameViewManager>(root);
-		Button(lobby.gameObject, "GameMode", "Game mode", lobby, "UIGamesModeChange");
+		Localize(Button(lobby.gameObject, "GameMode", "POP_UP_BUTTON_SELECT_GMODE", lobby, "UIGamesModeChange"), "POP_UP_BUTTON_SELECT_GMODE");
 
 		// The console's keys for the game-server stand-in.
 		root.AddComponent<ServerSwitch>();

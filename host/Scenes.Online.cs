@@ -65,7 +65,7 @@ public static partial class Scenes
 			lobby.IconGames = Child(go, "IconGames");
 		if (lobby.IconHistory == null)
 			lobby.IconHistory = Child(go, "IconHistory");
-		Button(go, "History", "Games / history", lobby, "GamesWatch");
+		Localize(Button(go, "History", "LOBBY_GAMES_HISTORY", lobby, "GamesWatch"), "LOBBY_GAMES_HISTORY");
 		Child(go, "Drag").AddComponent<BoxCollider>().gameObject.AddComponent<DragPages>();
 		if (lobby.elements == null)
 		{
@@ -340,7 +340,7 @@ public static partial class Scenes
 		GameObject page = profile.gameObject;
 		page.SetActive(false);
 		page.AddComponent<UIPanel>();
-		Button(Get<GameViewManager>(root).gameObject, "MyProfile", "My profile", Get<GameViewManager>(root).gameObject.AddComponent<CallMyProfile>(), "callMyStatistics");
+		Localize(Button(Get<GameViewManager>(root).gameObject, "MyProfile", "LOBBY_MY_PROFILE", Get<GameViewManager>(root).gameObject.AddComponent<CallMyProfile>(), "callMyStatistics"), "LOBBY_MY_PROFILE");
 
 		GameObject holder = Child(root, "Profile");
 		profile.avatarGroup = Child(holder, "Header");

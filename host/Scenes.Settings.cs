@@ -255,7 +255,7 @@ public static partial class Scenes
 		facebook.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(buttons, "ButtonFacebookLoginOrLogout"));
 		buttons.loginOrLogoutLabel = Child(facebook, "Label").AddComponent<TextMesh>();
 		buttons.loginOrLogoutLabel.text = "Connect";
-		Button(items, "Logout", "Log out", buttons, "ButtonLogout");
+		Localize(Button(items, "Logout", "POP_UP_TITLE_LOGOUT", buttons, "ButtonLogout"), "POP_UP_TITLE_LOGOUT");
 
 		// The diagonal sets the size of the menu's text: large tablets, small tablets, phones.
 		LayoutByDiagonalRange byDiagonal = items.AddComponent<LayoutByDiagonalRange>();

@@ -21,7 +21,7 @@ public static partial class Scenes
 	static LeftMenuButtons StoreLeftMenu(GameObject root)
 	{
 		LeftMenuButtons menu = (LeftMenuButtons)Shared(root, typeof(LeftMenuButtons));
-		Button(menu.gameObject, "Shop", "Shop", menu, "ButtonShop");
+		Localize(Button(menu.gameObject, "Shop", "POP_UP_TITLE_GAME_SHOP", menu, "ButtonShop"), "POP_UP_TITLE_GAME_SHOP");
 		return menu;
 	}
 
@@ -105,7 +105,7 @@ public static partial class Scenes
 		Button(show, "Change", "Use this deck", screen, "ChangeDeckScreen");
 		Button(show, "Back", "Back", screen, "HideScreen");
 		show.SetActive(false);
-		Button(menu.gameObject, "Decks", "Card decks", screen, "ShowScreen");
+		Localize(Button(menu.gameObject, "Decks", "MENU_DECKS", screen, "ShowScreen"), "MENU_DECKS");
 	}
 
 	// The felt colour picker: the free default colour, the paid swatches, and the unlock button.
@@ -151,7 +151,7 @@ public static partial class Scenes
 		Button(show, "Save", "Save", felt, "SaveFeltColor");
 		Button(show, "Cancel", "Cancel", felt, "Cancel");
 		show.SetActive(false);
-		Button(menu.gameObject, "FeltColour", "Felt colour", felt, "Show");
+		Localize(Button(menu.gameObject, "FeltColour", "MENU_FELT_COLOUR", felt, "Show"), "MENU_FELT_COLOUR");
 	}
 
 	// Install and registration tracking (the tracker itself is the account part's), the push token
@@ -184,7 +184,7 @@ public static partial class Scenes
 		}
 
 		FBFriendsReciever friends = (FBFriendsReciever)Shared(root, typeof(FBFriendsReciever));
-		friends.pleaseLogin = TextChild(friends.gameObject, "PleaseLogin", "Connect to Facebook to invite your friends").gameObject;
+		friends.pleaseLogin = Text(friends.gameObject, "PleaseLogin", "FB_PLEASE_LOGIN").gameObject;
 		friends.loading = TextChild(friends.gameObject, "Loading", "Loading...").gameObject;
 		friends.inviteFBFriend = Button(friends.gameObject, "Invite", "Invite", friends, "UIAddToBuddies");
 		friends.grid = Child(friends.gameObject, "Grid").AddComponent<UIGrid>();

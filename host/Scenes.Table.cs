@@ -246,10 +246,10 @@ public static partial class Scenes
 	static void TableLobby(GameObject root)
 	{
 		GameViewManager lobby = Get<GameViewManager>(root);
-		lobby.CPUText = "Games against the computer";
-		lobby.PAPText = "Pass and play";
-		lobby.HeaderText = "Games";
-		lobby.HistoryText = "History";
+		lobby.CPUText = "LOBBY_GAMES_AI";
+		lobby.PAPText = "MODE_PASS_AND_PLAY";
+		lobby.HeaderText = "LOBBY_GAMES";
+		lobby.HistoryText = "LOBBY_HISTORY";
 		foreach (string name in new[] { "Page1", "Page2" })
 		{
 			GridChangeSize page = TableNode(lobby.gameObject, name, Vector3.zero).AddComponent<GridChangeSize>();
@@ -261,7 +261,7 @@ public static partial class Scenes
 			else
 				lobby.Page2 = page;
 		}
-		GameObject newGame = Button(lobby.gameObject, "btnNewGame", "New game", lobby, "OnNewGame");
+		GameObject newGame = Localize(Button(lobby.gameObject, "btnNewGame", "LOBBY_NEW_GAME", lobby, "OnNewGame"), "LOBBY_NEW_GAME").gameObject;
 		lobby.btnNewGame = newGame.AddComponent<ButtonCombined>();
 		Set(lobby.btnNewGame, "ItemCollider", newGame.GetComponent<BoxCollider>());
 		Set(lobby.btnNewGame, "Label", newGame.GetComponent<TextMesh>());
@@ -270,9 +270,9 @@ public static partial class Scenes
 		TableBox(tile, new Vector3(300f, 180f, 1f));
 		GameViewElement element = tile.AddComponent<GameViewElement>();
 		tile.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(element, "TableClick"));
-		element.gameViewEvent = "Even";
-		element.gameViewAhead = "Ahead";
-		element.gameViewBehind = "Behind";
+		element.gameViewEvent = "GAME_VIEW_EVEN";
+		element.gameViewAhead = "GAME_VIEW_AHEAD";
+		element.gameViewBehind = "GAME_VIEW_BEHIND";
 		element.PlTempAvas = new SpriteRenderer[3];
 		element.PlFBAvas = new SpriteRenderer[3];
 		for (int i = 0; i < 3; i++)

@@ -130,11 +130,11 @@ public static partial class Scenes
 	static void MainLinks(GameObject root)
 	{
 		AISelectGameMode mode = Get<AISelectGameMode>(root);
-		GameObject online = Button(mode.gameObject, "Online", "Play online", mode, "SelectOnlineFromUI");
+		GameObject online = Localize(Button(mode.gameObject, "Online", "MODE_ONLINE", mode, "SelectOnlineFromUI"), "MODE_ONLINE").gameObject;
 		Set(mode, "OnlineButton", online.AddComponent<SpriteRenderer>());
 		Set(mode, "NoConnectItemCollider", online.GetComponent<BoxCollider>());
-		Button(mode.gameObject, "OfflineAI", "Play against the computer", mode, "SelectOfflineAIFromUI");
-		Button(mode.gameObject, "PassAndPlay", "Pass and play", mode, "SelesctOfflinePAPFromUI");
+		Localize(Button(mode.gameObject, "OfflineAI", "MODE_OFFLINE_AI", mode, "SelectOfflineAIFromUI"), "MODE_OFFLINE_AI");
+		Localize(Button(mode.gameObject, "PassAndPlay", "MODE_PASS_AND_PLAY", mode, "SelesctOfflinePAPFromUI"), "MODE_PASS_AND_PLAY");
 		Get<CreateGame_set_controller>(root).MovingCamera = Get<CreateGame_CameraControl>(root).gameObject;
 		Get<CreateGame>(root).transform.parent = Get<CreateGame_set_controller>(root).transform;
 		Get<FindFriends>(root).gameObject.AddComponent<Sprite2D_Collect>();

@@ -26,8 +26,8 @@ public class LeftMenuButtons : MonoBehaviour
     public delegate void shopButtonWasPushed();
     public GameObject buddiesSetup;
     public TextMesh loginOrLogoutLabel;
-    private const string FBLOGIN_TEXT = "Connect";
-    private const string FBLOGOUT_TEXT = "Disconnect";
+    private const string FBLOGIN_TEXT = "POP_UP_BUTTON_CONNECT";
+    private const string FBLOGOUT_TEXT = "POP_UP_BUTTON_DISCONNECT";
     /// <summary>
     /// The static lists outlive scenes, so handlers must be removed when their owners go away or
     /// they will still be called.
@@ -231,7 +231,7 @@ public class LeftMenuButtons : MonoBehaviour
                     loginOrLogoutLabel.transform.parent.gameObject.SetActive(false);
                 }
 
-                loginOrLogoutLabel.text = FBLOGOUT_TEXT;
+                loginOrLogoutLabel.text = getString(FBLOGOUT_TEXT);
             }
         }
         else
@@ -243,7 +243,7 @@ public class LeftMenuButtons : MonoBehaviour
                     loginOrLogoutLabel.transform.parent.gameObject.SetActive(true);
                 }
 
-                loginOrLogoutLabel.text = FBLOGIN_TEXT;
+                loginOrLogoutLabel.text = getString(FBLOGIN_TEXT);
             }
         }
     }

@@ -116,7 +116,7 @@ public class AccountTests
 
 		screen = SignUp("carol", "Carol C", "carol@example.com", "secret1", "secret1");
 		Assert.DoesNotContain("Errors/", screen);
-		Assert.Contains(Popup("POP_UP_TITLE_THANKS_REG"), screen);
+		Assert.Contains("Main/Popups/Popup1/Title: Thanks for signing up, carol", screen);
 		screen = Run("click Main/Popups/Popup1/Button0", "wait 1");
 		Assert.True(Wrapper.Instance.LOGGED);
 		Assert.Equal("carol", Wrapper.currentUser.Name);

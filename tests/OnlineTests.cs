@@ -428,6 +428,7 @@ public class OnlineTests
 		Click(search.addButton);
 		Do("wait 1");
 		Assert.Equal(L("POP_UP_TITLE_BUDDY_ADD"), Popup().title.text);
+		Assert.Equal("Bob is added to your buddies.", Popup().label.text);
 		Assert.Equal((short)0, ((ISFSObject)bob.Wait(SFSBuddyEvent.BUDDY_MESSAGE).Params["data"]).GetShort("cmd"));
 		Answer(0);
 		Click(Tabs.buttons[0].transform);
@@ -439,7 +440,7 @@ public class OnlineTests
 		request.PutShort("cmd", 0);
 		carol.Sfs.Send(new BuddyMessageRequest("#_", carol.Sfs.BuddyManager.GetBuddyByName("alice"), request));
 		Do("wait 1");
-		Assert.Equal(L("POP_UP_TEXT_QUEST_ADD_TO_FRIEND"), Popup().label.text);
+		Assert.Equal("Carol added you as a buddy. Add Carol to your buddies?", Popup().label.text);
 		Answer(0);
 		Answer(0);
 		Assert.Equal("Carol", Shown(BuddyRow(0).nameLabel2));
@@ -495,6 +496,7 @@ public class OnlineTests
 
 		Click(UnityEngine.Object.FindObjectOfType<UserProfileBuyInfo>().GetComponentInChildren<UIButtonEvent>());
 		Do("wait 1");
+		Assert.Equal("Buy statistics for 100 diamonds?", Popup().label.text);
 		Answer(0);
 		Assert.Equal(L("POP_UP_TITLE_PURCHASE_ERR"), Popup().title.text);
 		Assert.Equal(L("NOT_ENOUGHT_FOUNDS"), Popup().label.text);
@@ -516,6 +518,7 @@ public class OnlineTests
 		Do("wait 1");
 		Click(Part(UserProfileController.Instance.bottomElements, "SettleScore"));
 		Do("wait 1");
+		Assert.Equal("Settle the score with Bob?", Popup().label.text);
 		Answer(0);
 		ISFSObject offer = bob.Pushed("user.ss").GetSFSArray("offers").GetSFSObject(0);
 		Assert.Equal("alice", offer.GetUtfString("name"));

@@ -93,6 +93,28 @@ public class SettingsTests
 		Assert.Equal(0, LocalizationManager.instance.getIndexLang());
 	}
 
+	// Issue 15: after the switch the mode screen, the lobby and the left menu show no text of the
+	// English file.
+	[Fact]
+	public void LanguageSwitchReachesTheModeScreenLobbyAndLeftMenu()
+	{
+		Harness.Start();
+		Harness.Do("click " + Menu + "Options");
+		Harness.Do("click " + Panel + "Language");
+		Harness.Do("click " + Panel + "Language");
+		Harness.Do("click " + Panel + "Close");
+		string[] english = ((TextAsset)Resources.Load("English", typeof(TextAsset))).text.Split('\n')
+			.Where(l => l.Contains(" = ")).Select(l => l.Substring(l.IndexOf(" = ") + 3).Trim()).ToArray();
+		string[] screens = { "Main/AISelectGameMode/", "Main/GameViewManager/", Menu, "Main/FBFriendsReciever/" };
+		foreach (string command in new[] { "wait 0.1", "click Main/AISelectGameMode/OfflineAI" })
+		{
+			Harness.Do(command);
+			string[] texts = ConsoleDevice.Texts().Where(t => screens.Any(t.StartsWith)).ToArray();
+			Assert.Contains(texts, t => t.StartsWith("Main/GameViewManager/MainText: Игры"));
+			Assert.DoesNotContain(texts, t => english.Contains(t.Substring(t.IndexOf(": ") + 2).Split(" (")[0]));
+		}
+	}
+
 	[Fact]
 	public void TutorialHintShowsOnceAndAClickDismissesItForGood()
 	{

@@ -134,6 +134,7 @@ public class StoreTests
 
 		Harness.Do("click " + Items + "android_INAPP_UPGRADE_CRISSCROSS");
 		Assert.Equal(Text("POP_UP_TITLE_GAME_SHOP"), Popup().title.text);
+		Assert.Equal("Would you like to buy android_INAPP_UPGRADE_CRISSCROSS for 100 diamonds?", Popup().label.text);
 		Answer(1);
 		Refused();
 		Assert.False(Wrapper.Instance.BOUGHT.crisscross);

@@ -295,6 +295,7 @@ public static partial class Scenes
 
 			GameObject content = Child(items, names[i]);
 			tabs.dragPanels[i] = content.AddComponent<UIDraggablePanel>();
+			// Only the invites tab's empty text is read by the code (RoomInvitesInMenu.noInvitesGO).
 			if (i == 1)
 				Text(content, "Empty", "TAB_INVITES_EMPTY");
 			tabs.contents[i] = content;

@@ -93,6 +93,7 @@ public class UICamera : MonoBehaviour
         Press(from);
         Vector2 start = currentTouch.pos;
         Vector2 end = ScreenPosition(to);
+        Collider target = to.GetComponent<Collider>();
         bool reached = false;
         for (int i = 1; i <= DragSteps; ++i)
         {
@@ -100,7 +101,7 @@ public class UICamera : MonoBehaviour
             currentTouch.delta = p - currentTouch.pos;
             currentTouch.pos = p;
             lastTouchPosition = p;
-            if (i == DragSteps && (reached = to.GetComponent<Collider>() != null && to.GetComponent<Collider>().enabled))
+            if (i == DragSteps && (reached = target != null && target.enabled))
                 Hover(to);
             Notify(from, "OnDrag", currentTouch.delta);
         }

@@ -74,7 +74,7 @@ public static class ConsoleDevice
 			int n;
 			seen[path] = n = seen.TryGetValue(path, out n) ? n + 1 : 1;
 			Collider collider = go.GetComponent<Collider>();
-			if (collider != null && collider.enabled)
+			if (collider != null && collider.enabled && Shade(go) == 0)
 				clicks.AppendLine("  " + path + (n > 1 ? "#" + n : string.Empty));
 		}
 		foreach (GUIRecord r in EngineHost.guiRecords)
@@ -88,7 +88,7 @@ public static class ConsoleDevice
 		List<string> texts = new List<string>();
 		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			string text = go.activeInHierarchy ? Text(go) : null;
+			string text = go.activeInHierarchy && Shade(go) < 2 ? Text(go) : null;
 			if (!string.IsNullOrEmpty(text))
 				texts.Add(EngineHost.GetPath(go) + ": " + text.Replace("\n", " | "));
 		}
@@ -112,6 +112,22 @@ public static class ConsoleDevice
 		return null;
 	}
 
+	// How the display shows an object: 0 shown; 1 dimmed by a popup over it (its texts stay listed,
+	// the finger does not reach it); 2 hidden, in a closed side menu or under a screen that covers it.
+	static int Shade(GameObject go)
+	{
+		OpenSideMenu menu = go.GetComponentInParent<OpenSideMenu>();
+		if (menu != null && !menu.menuOpened)
+			return 2;
+		Cover own = go.GetComponentInParent<Cover>();
+		int shade = 0;
+		foreach (Cover cover in UnityEngine.Object.FindObjectsOfType<Cover>())
+			if (cover.layer > (own == null ? 0 : own.layer) && !Array.Exists(cover.keeps, k => go.transform.IsChildOf(k.transform)))
+				shade = Math.Max(shade, cover.dims ? 1 : 2);
+		return shade;
+	}
+
+	// The object at a path that the finger reaches: shown, and neither dimmed nor covered.
 	static GameObject Find(string path)
 	{
 		int mark = path.LastIndexOf('#'), n;
@@ -121,11 +137,11 @@ public static class ConsoleDevice
 			path = path.Substring(0, mark);
 		foreach (GameObject go in EngineHost.AllObjects())
 			if (go.activeInHierarchy && EngineHost.GetPath(go) == path && --n == 0)
-				return go;
+				return Shade(go) == 0 ? go : null;
 		return null;
 	}
 
-	// A finger reaches only what `screen` lists as clickable: an object with an enabled collider.
+	// A finger reaches only what `screen` lists as clickable: an object with an enabled collider, in sight.
 	static GameObject Touchable(string path)
 	{
 		GameObject go = Find(path);
@@ -167,5 +183,22 @@ public static class ConsoleDevice
 		if (from == null || to == null || !UICamera.Drag(from, to))
 			return "nothing at " + rest + "\n";
 		return string.Empty;
+	}
+}
+
+// A builder's mark on a screen: while it is shown, what lies in a lower layer is out of the finger's
+// reach, and out of `screen` too unless the screen only dims it; what lies under `keeps` stays.
+public class Cover : MonoBehaviour
+{
+	public int layer;
+	public bool dims;
+	public GameObject[] keeps;
+
+	public static void Mark(GameObject screen, int layer, bool dims, params GameObject[] keeps)
+	{
+		Cover cover = screen.AddComponent<Cover>();
+		cover.layer = layer;
+		cover.dims = dims;
+		cover.keeps = keeps;
 	}
 }

@@ -107,7 +107,10 @@ public static partial class Scenes
 
 		// The lobby's way back to the mode screen (keeping the saved login).
 		GameViewManager lobby = Get<GameViewManager>(root);
-		Localize(Button(lobby.gameObject, "GameMode", "POP_UP_BUTTON_SELECT_GMODE", lobby, "UIGamesModeChange"), "POP_UP_BUTTON_SELECT_GMODE");
+		GameObject gameMode = Localize(Button(lobby.gameObject, "GameMode", "POP_UP_BUTTON_SELECT_GMODE", lobby, "UIGamesModeChange"), "POP_UP_BUTTON_SELECT_GMODE").gameObject;
+		// The account screens cover the lobby and the top bar, all but that way back.
+		foreach (Component screen in new Component[] { login, signup, password })
+			Cover.Mark(screen.gameObject, 1, false, gameMode);
 
 		// The console's keys for the game-server stand-in.
 		root.AddComponent<ServerSwitch>();

@@ -424,6 +424,8 @@ public static partial class Scenes
 		GameObject go = new GameObject(name);
 		go.AddComponent<UIPanel>();
 		NGUI_PopupWindow window = go.AddComponent<NGUI_PopupWindow>();
+		// An open popup dims what lies under it.
+		Cover.Mark(go, 2, true);
 		window.background = Part<UISprite>(go, "Background");
 		window.title = Part<UILabel>(go, "Title");
 		window.image = Part<UITexture>(go, "Image");

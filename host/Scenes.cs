@@ -135,6 +135,8 @@ public static partial class Scenes
 		Set(mode, "NoConnectItemCollider", online.GetComponent<BoxCollider>());
 		Localize(Button(mode.gameObject, "OfflineAI", "MODE_OFFLINE_AI", mode, "SelectOfflineAIFromUI"), "MODE_OFFLINE_AI");
 		Localize(Button(mode.gameObject, "PassAndPlay", "MODE_PASS_AND_PLAY", mode, "SelesctOfflinePAPFromUI"), "MODE_PASS_AND_PLAY");
+		// The mode screen covers all else.
+		Cover.Mark(mode.gameObject, 1, false);
 		Get<CreateGame_set_controller>(root).MovingCamera = Get<CreateGame_CameraControl>(root).gameObject;
 		Get<CreateGame>(root).transform.parent = Get<CreateGame_set_controller>(root).transform;
 		Get<FindFriends>(root).gameObject.AddComponent<Sprite2D_Collect>();

@@ -129,6 +129,7 @@ public class AccountTests
 	{
 		Harness.Start();
 		Register("dave", "dave@example.com");
+		Harness.OpenMenu();
 		Run("click Main/LeftMenuAnchor/LeftMenu/Offset/Logout", "wait 1");
 		Assert.False(Wrapper.Instance.LOGGED);
 		Assert.True(WindowMaster.Instance.Screens.SCSelectMode);
@@ -166,6 +167,7 @@ public class AccountTests
 	{
 		Harness.Start();
 		Register("fay", "fay@example.com");
+		Harness.OpenMenu();
 		Run("click Main/LeftMenuAnchor/LeftMenu/Offset/Logout", "wait 1", "click Main/AISelectGameMode/Online", "click Main/LoginScreen/ForgotPassword");
 		ISFSObject reply = null;
 		NetworkEngine.Instance.SFServer.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e =>

@@ -80,6 +80,20 @@ public static class Harness
 		return ConsoleDevice.Execute(command);
 	}
 
+	// As a user would: a button in a closed side menu is reached by opening that menu from the top
+	// bar first (Menu opens the left one, Buddies the right one).
+	public static void OpenMenuOf(GameObject button)
+	{
+		OpenSideMenu menu = button.GetComponentInParent<OpenSideMenu>();
+		if (menu != null && !menu.menuOpened)
+			Do("click Main/TopBar/" + (menu.itIsLeftMenu ? "MenuButton" : "BuddiesButton"));
+	}
+
+	public static void OpenMenu()
+	{
+		OpenMenuOf(GameObject.Find("Main/LeftMenuAnchor/LeftMenu"));
+	}
+
 	public static string Screen()
 	{
 		return ConsoleDevice.Screen();

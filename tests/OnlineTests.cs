@@ -34,17 +34,20 @@ public class OnlineTests
 
 	static void Click(Component c)
 	{
+		Harness.OpenMenuOf(c.gameObject);
 		Do("click " + PathOf(c.gameObject));
 	}
 
 	static void Type(Component input, string text)
 	{
+		Harness.OpenMenuOf(input.gameObject);
 		Do("type " + PathOf(input.gameObject) + " " + text);
 	}
 
 	// The text the screen shows for the object, or null when it shows none.
 	static string Shown(Component c)
 	{
+		Harness.OpenMenuOf(c.gameObject);
 		string path = EngineHost.GetPath(c.gameObject) + ": ";
 		string line = ConsoleDevice.Texts().FirstOrDefault(t => t.StartsWith(path));
 		return line == null ? null : line.Substring(path.Length);

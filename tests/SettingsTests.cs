@@ -14,10 +14,17 @@ public class SettingsTests
 	const string Menu = "Main/LeftMenuAnchor/LeftMenu/Offset/";
 	const string Panel = "Main/Settings/Panel/";
 
-	static void LoginGuest()
+	// Past the mode screen, which covers all else: Play against the computer.
+	static void Offline()
 	{
-		Wrapper.Instance.LoginGuest(null);
-		Harness.Do("wait 1");
+		Harness.Do("click Main/AISelectGameMode/OfflineAI");
+	}
+
+	// A button of the left menu, as a user reaches it: the menu opened first.
+	static void FromMenu(string button)
+	{
+		Harness.OpenMenu();
+		Harness.Do("click " + Menu + button);
 	}
 
 	// A click on one object where several share a path (the rows of a list).
@@ -49,16 +56,16 @@ public class SettingsTests
 	{
 		string prefs = Directory.CreateTempSubdirectory("ofc-sound").FullName;
 		Harness.Start(prefs);
-		LoginGuest();
+		StoreTests.Register("sam");
 		string key = Wrapper.currentUser.Name + "ofc_setting_sound_mute";
-		Harness.Do("click " + Menu + "Options");
+		FromMenu("Options");
 		Assert.Contains(Panel + "Sound/On: On", Harness.Screen());
 
 		Harness.Do("click " + Panel + "Sound");
 		Assert.Contains(Panel + "Sound/Off: Off", Harness.Screen());
 		Assert.Equal(0f, AudioListener.volume);
 		Harness.Do("click " + Panel + "Close");
-		Harness.Do("click " + Menu + "Options");
+		FromMenu("Options");
 		Assert.Contains(Panel + "Sound/Off: Off", Harness.Screen());
 		Harness.Do("click " + Panel + "Sound");
 		Harness.Do("click " + Panel + "Sound");
@@ -74,7 +81,8 @@ public class SettingsTests
 	public void LanguageSwitchReloadsTheTextsAndHelpShowsTheRules()
 	{
 		Harness.Start();
-		Harness.Do("click " + Menu + "Options");
+		Offline();
+		FromMenu("Options");
 		Harness.Do("click " + Panel + "Language");
 		string screen = Harness.Screen();
 		Assert.Contains(Panel + "Language/Current: 中文", screen);
@@ -99,7 +107,8 @@ public class SettingsTests
 	public void LanguageSwitchReachesTheModeScreenLobbyAndLeftMenu()
 	{
 		Harness.Start();
-		Harness.Do("click " + Menu + "Options");
+		Offline();
+		FromMenu("Options");
 		Harness.Do("click " + Panel + "Language");
 		Harness.Do("click " + Panel + "Language");
 		Harness.Do("click " + Panel + "Close");
@@ -120,6 +129,7 @@ public class SettingsTests
 	{
 		string prefs = Directory.CreateTempSubdirectory("ofc-hint").FullName;
 		Harness.Start(prefs);
+		Offline();
 		Harness.Do("click Main/TopBar/MenuButton");
 		Assert.DoesNotContain("BuddiesHint", Harness.Screen());
 		Harness.Do("click Main/TopBar/MenuButton");
@@ -129,6 +139,7 @@ public class SettingsTests
 		Assert.DoesNotContain("BuddiesHint", Harness.Screen());
 
 		Harness.Start(prefs);
+		Offline();
 		Harness.Do("click Main/TopBar/MenuButton");
 		Harness.Do("click Main/TopBar/MenuButton");
 		Assert.DoesNotContain("BuddiesHint", Harness.Screen());
@@ -138,6 +149,7 @@ public class SettingsTests
 	public void SideMenusSlideOpenAndClosedAndTheRightMenuTabsSwitch()
 	{
 		Harness.Start();
+		Offline();
 		OpenSideMenu left = GameObject.Find("Main/LeftMenuAnchor/LeftMenu").GetComponent<OpenSideMenu>();
 		OpenSideMenu right = GameObject.Find("Main/RightMenuAnchor/RightMenu").GetComponent<OpenSideMenu>();
 
@@ -176,7 +188,8 @@ public class SettingsTests
 		Assert.Equal(220, MenuParameters.sLeftMenuWidth);
 		Assert.Equal(-568f, GameObject.Find("Main/LeftMenuAnchor").transform.localPosition.x, 3);
 		Assert.Equal(new Vector3(0.9f, 0.9f, 1f), GameObject.Find("Main/LeftMenuAnchor").transform.localScale);
-		Harness.Do("click " + Menu + "Options");
+		Offline();
+		FromMenu("Options");
 		Assert.Equal(new Vector3(0.9f, 0.9f, 1f), GameObject.Find(Panel.TrimEnd('/')).transform.localScale);
 		Assert.Equal(new Vector3(2f, 2f, 1f), GameObject.Find("Main/Popups").transform.localScale);
 		Assert.Equal(new Vector3(0.8f, 0.8f, 1f), GameObject.Find(Menu.TrimEnd('/')).transform.localScale);
@@ -274,6 +287,7 @@ public class SettingsTests
 	public void ChipsAndCardsAreBuiltFromTheirSkins()
 	{
 		Harness.Start();
+		Offline();
 		PlayingChipSetup chips = PlayingChipSetup.intstance;
 		GameObject won = chips.CreateSkinnedChip(chips.basePrefab, EChipType.earn, EChipColor.green);
 		GameObject lost = chips.CreateSkinnedChip(chips.basePrefab, EChipType.lose, EChipColor.black);
@@ -308,6 +322,7 @@ public class SettingsTests
 	public void PopupsQueueShowTheirButtonsRunTheClickedCallbackAndCountDown()
 	{
 		Harness.Start();
+		Offline();
 		string clicked = string.Empty;
 		NGUI_CreatePopup.instance.CreatePopup("Wait", "Closing soon", new[] { "OK" }, new[] { 3f }, new Action[] { () => clicked += "auto " });
 		Harness.Do("wait 0.1");
@@ -324,7 +339,7 @@ public class SettingsTests
 
 		Harness.Do("click Main/Popups/Popup2/Button1");
 		Assert.Equal("auto no ", clicked);
-		Harness.Do("click " + Menu + "Share");
+		FromMenu("Share");
 		Assert.Contains("Main/Popups/Popup1/Text: Log in with Facebook to share.", Harness.Screen());
 		Harness.Do("click Main/Popups/Popup1/Button0");
 		Assert.DoesNotContain("Popup", Harness.Screen());
@@ -334,7 +349,7 @@ public class SettingsTests
 	public void RulesEditorSavesRoyaltiesAndFantasylandThresholdsIntoTheProfile()
 	{
 		Harness.Start();
-		LoginGuest();
+		Offline();
 		GameSettings profile = Logic.Instance.GamePlayerSettings.gameProfiles[0];
 		CreateGame_set_controller.instance.gameObject.SetActive(true);
 		GameProfileController editor = CreateGame_set_controller.instance.GetComponentInChildren<GameProfileController>(true);
@@ -376,13 +391,14 @@ public class SettingsTests
 	public void TimesAgoReadInTheLanguage()
 	{
 		Harness.Start();
+		Offline();
 		TimeElapsedConverter times = TimeElapsedConverter.Instance;
 		Assert.Equal("just now", times.GetTextTime(DateTime.Now.AddSeconds(-20)));
 		Assert.Equal("17 min ago", times.GetTextTime(DateTime.Now.AddMinutes(-17)));
 		Assert.Equal("3 h ago", times.GetTextTime(DateTime.Now.AddHours(-3)));
 		Assert.Equal("2 wk ago", times.GetTextTime(DateTime.Now.AddDays(-15)));
 		Assert.Equal("long ago", times.GetTextTime(DateTime.Now.AddDays(-400)));
-		Harness.Do("click " + Menu + "Options");
+		FromMenu("Options");
 		Harness.Do("click " + Panel + "Language");
 		Assert.Equal("17 分钟 前", times.GetTextTime(DateTime.Now.AddMinutes(-17)));
 	}
@@ -391,15 +407,15 @@ public class SettingsTests
 	public void BackKeyClosesTheTopmostScreenFirst()
 	{
 		Harness.Start();
+		Offline();
 		// The lobby's state: the table and the friends search closed, the create-game set hidden
 		// with CreateGame inside it (the base scene builds CreateGame beside its set).
 		Table2D.Instance.Hide();
 		FindFriends.Instance.gameObject.SetActive(false);
 		CreateGame.Instance.transform.parent = CreateGame_set_controller.instance.transform;
 		CreateGame_set_controller.instance.HideSet();
-		Harness.Do("click Main/TopBar/MenuButton");
-		Harness.Do("click " + Menu + "Options");
-		Harness.Do("click " + Menu + "Rules");
+		FromMenu("Options");
+		FromMenu("Rules");
 		Assert.Contains("Main/CallGameRules/Rules/Title", Harness.Screen());
 
 		Harness.Do("key Escape");
@@ -417,6 +433,7 @@ public class SettingsTests
 	public void KeyboardHelpersBlinkTheCaretAndKeepTheLoginInputSelected()
 	{
 		Harness.Start();
+		Offline();
 		CreateGame_set_controller.instance.gameObject.SetActive(true);
 		string name = "Main/CreateGame_set_controller/GameProfile/Name";
 		Harness.Do("type " + name + " Pineapple rules");
@@ -431,6 +448,7 @@ public class SettingsTests
 		Assert.Contains(".|", blink + blink);
 
 		Assert.True(UIInput.useAutoDeselect);
+		Harness.Do("click Main/GameViewManager/GameMode");
 		Harness.Do("click Main/AISelectGameMode/Online");
 		Assert.False(UIInput.useAutoDeselect);
 	}

@@ -20,7 +20,7 @@ public class StoreTests
 		Register(name, owned);
 	}
 
-	static void Register(string name, params string[] owned)
+	internal static void Register(string name, params string[] owned)
 	{
 		Harness.Do("click Main/AISelectGameMode/Online");
 		Harness.Do("click Main/LoginScreen/SignUp");
@@ -59,6 +59,7 @@ public class StoreTests
 	static void Click(params string[] names)
 	{
 		GameObject button = Find(go => names.Contains(go.name) && go.GetComponent<Collider>() != null);
+		Harness.OpenMenuOf(button);
 		Harness.Do("click " + EngineHost.GetPath(button));
 	}
 

@@ -26,19 +26,22 @@ public static partial class Scenes
 		login.password = password;
 
 		// Login: name and password, the buttons to log in, sign up or recover the password, and the
-		// errors of the two fields.
+		// errors of the two fields. An input keeps as its hint the text it holds when first used, so
+		// the hints start in words rather than keys; the language switch rewrites the text shown.
 		login.userLogin = Input(login.gameObject, "userLogin", "Login name", false);
+		Localize(login.userLogin.meshLabel.gameObject, "LOGIN_NAME");
 		login.userPass = Input(login.gameObject, "userPass", "Password", true);
-		Button(login.gameObject, "Login", "Log in", login, "OnClickLogin");
-		Button(login.gameObject, "SignUp", "Create an account", login, "SignUp");
-		Button(login.gameObject, "ForgotPassword", "Forgot your password?", login, "ForgotPass");
+		Localize(login.userPass.meshLabel.gameObject, "LOGIN_PASSWORD");
+		Localize(Button(login.gameObject, "Login", "LOGIN_BUTTON", login, "OnClickLogin"), "LOGIN_BUTTON");
+		Localize(Button(login.gameObject, "SignUp", "LOGIN_SIGN_UP", login, "SignUp"), "LOGIN_SIGN_UP");
+		Localize(Button(login.gameObject, "ForgotPassword", "LOGIN_FORGOT_PASSWORD", login, "ForgotPass"), "LOGIN_FORGOT_PASSWORD");
 		Set(login, "errorLabels", Errors(login.gameObject, new TextMessages
 		{
-			USER_ALREDY_LOGGED = "This account is already logged in",
-			USER_NAME_NOT_RECOGNIZED = "No account with this name",
-			USER_NAME_IS_EMPTY = "Enter your login name",
-			WRONG_PASSWORD = "Wrong password",
-			PASSWORD_IS_EMPTY = "Enter your password",
+			USER_ALREDY_LOGGED = "LOGIN_ERR_ALREADY_LOGGED",
+			USER_NAME_NOT_RECOGNIZED = "LOGIN_ERR_NO_ACCOUNT",
+			USER_NAME_IS_EMPTY = "LOGIN_ERR_NAME_EMPTY",
+			WRONG_PASSWORD = "LOGIN_ERR_WRONG_PASSWORD",
+			PASSWORD_IS_EMPTY = "LOGIN_ERR_PASSWORD_EMPTY",
 		}, "UserName", "Password"));
 		Set(login, "errorEffects", Effects(login.gameObject));
 
@@ -48,11 +51,11 @@ public static partial class Scenes
 		signup.Input3 = Field(signup.gameObject, "Input3", false);
 		signup.Input4 = Field(signup.gameObject, "Input4", true);
 		signup.Input5 = Field(signup.gameObject, "Input5", true);
-		signup.defName = "Login name";
-		signup.defUsername = "Display name";
-		signup.defEmail = "E-mail";
-		signup.defPassword = "Password";
-		signup.defCPassword = "Confirm password";
+		signup.defName = "LOGIN_NAME";
+		signup.defUsername = "SIGN_UP_DISPLAY_NAME";
+		signup.defEmail = "SIGN_UP_EMAIL";
+		signup.defPassword = "LOGIN_PASSWORD";
+		signup.defCPassword = "SIGN_UP_CONFIRM_PASSWORD";
 		signup.Create = BaseButton(signup.gameObject, "Create");
 		signup.Cancel = BaseButton(signup.gameObject, "Cancel");
 		signup.FaceBook = BaseButton(signup.gameObject, "FaceBook");
@@ -61,23 +64,24 @@ public static partial class Scenes
 		signup.textFaceBook = "Sign up with Facebook";
 		Set(signup, "errorLabels", Errors(signup.gameObject, new TextMessages
 		{
-			USER_NAME_IS_EMPTY = "Enter a login name",
-			BAD_USER_NAME = "A letter, then 2 to 14 letters, digits or _",
-			DUPLICATE_USER_NAME = "This login name is taken",
-			USER_IS_EMPTY = "Enter a display name",
-			INCORECT_USER = "Letters, digits, spaces and _ only",
-			EMAIL_IS_EMPTY = "Enter your e-mail",
-			BAD_USER_EMAIL = "Not a valid e-mail address",
-			DUPLICATE_USER_EMAIL = "This e-mail already has an account",
-			PASSWORD_IS_EMPTY = "Enter a password",
-			WRONG_PASSWORD = "3 to 20 characters",
-			CONFIRM_PASSWORD_IS_EMPTY = "Repeat the password",
-			WRONG_CONFIRM_PASSWORD = "3 to 20 characters",
-			CONFIRM_PASSWORD_IS_NOT_EQUALS_PASSWORD = "The passwords do not match",
+			USER_NAME_IS_EMPTY = "SIGN_UP_ERR_NAME_EMPTY",
+			BAD_USER_NAME = "SIGN_UP_ERR_BAD_NAME",
+			DUPLICATE_USER_NAME = "SIGN_UP_ERR_NAME_TAKEN",
+			USER_IS_EMPTY = "SIGN_UP_ERR_USER_EMPTY",
+			INCORECT_USER = "SIGN_UP_ERR_BAD_USER",
+			EMAIL_IS_EMPTY = "SIGN_UP_ERR_EMAIL_EMPTY",
+			BAD_USER_EMAIL = "SIGN_UP_ERR_BAD_EMAIL",
+			DUPLICATE_USER_EMAIL = "SIGN_UP_ERR_EMAIL_TAKEN",
+			PASSWORD_IS_EMPTY = "SIGN_UP_ERR_PASSWORD_EMPTY",
+			WRONG_PASSWORD = "SIGN_UP_ERR_PASSWORD_LENGTH",
+			CONFIRM_PASSWORD_IS_EMPTY = "SIGN_UP_ERR_CONFIRM_EMPTY",
+			WRONG_CONFIRM_PASSWORD = "SIGN_UP_ERR_PASSWORD_LENGTH",
+			CONFIRM_PASSWORD_IS_NOT_EQUALS_PASSWORD = "SIGN_UP_ERR_PASSWORDS_DIFFER",
 		}, "UserName", "User", "Email", "Password", "ConfimPassword"));
 		Set(signup, "errorEffects", Effects(signup.gameObject));
 
-		// Password recovery: the e-mail; its errors are written to the UserName label.
+		// Password recovery: the e-mail, whose hint the screen writes as it is; its errors are written
+		// to the UserName label.
 		password.Input1 = Field(password.gameObject, "Input1", false);
 		password.Send = BaseButton(password.gameObject, "Send");
 		password.Cancel = BaseButton(password.gameObject, "Cancel");
@@ -88,8 +92,8 @@ public static partial class Scenes
 		password.sc.rootObjectToSearch = password.gameObject;
 		Set(password, "errorLabels", Errors(password.gameObject, new TextMessages
 		{
-			EMAIL_IS_EMPTY = "Enter your e-mail",
-			BAD_USER_EMAIL = "Not a valid e-mail address",
+			EMAIL_IS_EMPTY = "SIGN_UP_ERR_EMAIL_EMPTY",
+			BAD_USER_EMAIL = "SIGN_UP_ERR_BAD_EMAIL",
 		}, "UserName"));
 		Set(password, "errorEffects", Effects(password.gameObject));
 		signup.gameObject.SetActive(false);

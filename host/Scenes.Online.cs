@@ -21,33 +21,16 @@ public static partial class Scenes
 		OnlineProfile(root);
 	}
 
-	// The project's own button: a click runs Work, which calls what the code handed it.
-	static NGUI_BaseButton OnlineBaseButton(GameObject parent, string name, string label)
-	{
-		return OnlineBaseButton(Child(parent, name), label);
-	}
-
-	static NGUI_BaseButton OnlineBaseButton(GameObject go, string label)
-	{
-		go.AddComponent<BoxCollider>();
-		NGUI_BaseButton button = go.AddComponent<NGUI_BaseButton>();
-		button.label = go.AddComponent<UILabel>();
-		button.textMesh = go.AddComponent<TextMesh>();
-		button.SetText(label);
-		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(button, "Work"));
-		return button;
-	}
-
-	// The message texts the code reads by index (MsgText.masks); plain English,
-	// which the localization hands back as it is.
+	// The message texts the code reads by index (MsgText.masks): keys of the language files.
 	static void OnlineTexts(GameObject root)
 	{
 		MsgText texts = Get<MsgText>(root);
 		if (texts.masks == null || texts.masks.Length == 0)
 			texts.masks = new[]
 			{
-				"No free game slot.", "A slot costs one diamond.", "Facebook permission denied.",
-				"Facebook login cancelled.", "Tables for 3-4 players are an upgrade. Buy it?", "No", "Buy", "No", "Buy",
+				"POP_UP_TEXT_NO_FREE_SLOT", "POP_UP_TEXT_SLOT_ONE_DIAMOND", "POP_UP_TEXT_FB_PERMISSION_DENIED",
+				"POP_UP_TEXT_FB_LOGIN_CANCELLED", "POP_UP_TEXT_BUY_MULTIPLAYER", "POP_UP_BUTTON_NO", "POP_UP_BUTTON_BUY",
+				"POP_UP_BUTTON_NO", "POP_UP_BUTTON_BUY",
 			};
 	}
 
@@ -98,7 +81,10 @@ public static partial class Scenes
 		CreateGame_set_controller set = Get<CreateGame_set_controller>(root);
 		CreateGame create = Get<CreateGame>(root);
 		if (set.LeaveMenuButton == null)
-			set.LeaveMenuButton = OnlineBaseButton(create.gameObject, "Close", "Close");
+		{
+			set.LeaveMenuButton = TableBaseButton(create.gameObject, "Close", "SETTINGS_CLOSE");
+			Localize(set.LeaveMenuButton.gameObject, "SETTINGS_CLOSE");
+		}
 		if (create.CenterOfTweenPosition == null)
 			create.CenterOfTweenPosition = Child(create.gameObject, "Center").transform;
 		// The set fades out while the buddy picker is up, and back in after.
@@ -125,7 +111,7 @@ public static partial class Scenes
 		click.number = number;
 		go.AddComponent<UIButtonEvent>().onClick.Add(new EventDelegate(click, "OnClick_callback"));
 		CreateGame_AvatarControl slot = go.AddComponent<CreateGame_AvatarControl>();
-		slot.plus = TextChild(go, "plus", "+ invite").gameObject;
+		slot.plus = Text(go, "plus", "CREATE_GAME_INVITE").gameObject;
 		slot.green = Child(go, "green");
 		slot.nameLabel = TextChild(go, "nameLabel");
 		slot.avatarFB = Child(go, "avatarFB").AddComponent<SpriteRenderer>();
@@ -147,8 +133,8 @@ public static partial class Scenes
 		find.ItemsList.AddComponent<UIGrid>();
 		find.GoYToZero = find.ItemsList;
 		find.scroll = find.ItemsList.AddComponent<DragPanelResetScroll>();
-		Button(go, "Done", "Done", find, "AddFriend");
-		Button(go, "Cancel", "Cancel", find, "onCancel");
+		Localize(Button(go, "Done", "TABLE_DONE", find, "AddFriend"), "TABLE_DONE");
+		Localize(Button(go, "Cancel", "POP_UP_BUTTON_CANCEL", find, "onCancel"), "POP_UP_BUTTON_CANCEL");
 
 		GameObject row = new GameObject("Buddy");
 		row.AddComponent<BoxCollider>();
@@ -190,24 +176,24 @@ public static partial class Scenes
 		invites.notificationObject = invites.notificationText.gameObject;
 		invites.notificationTextInvites = invites.notificationText;
 		invites.notificationObjectInvites = invites.notificationObject;
-		invites.InRoomInvitePrefab = EngineHost.MakePrefab(OnlineInviteRow());
+		invites.InRoomInvitePrefab = Template(root, OnlineInviteRow());
 
 		SettleScoreController settle = holder.AddComponent<SettleScoreController>();
 		settle.grid = invites.Grid;
-		settle.ssPrefab = EngineHost.MakePrefab(OnlineSettleRow());
-		settle.ssNotifyPrefab = EngineHost.MakePrefab(OnlineSettleNotice());
+		settle.ssPrefab = Template(root, OnlineSettleRow());
+		settle.ssNotifyPrefab = Template(root, OnlineSettleNotice());
 
 		FriendsSearch search = tabs.contents[2].AddComponent<FriendsSearch>();
 		GameObject go = search.gameObject;
 		search.input = Child(go, "Name").AddComponent<UIInput>();
 		search.input.meshLabel = TextChild(search.input.gameObject, "Text");
-		Button(go, "Find", "Find", search, "Search");
+		Localize(Button(go, "Find", "SEARCH_FIND", search, "Search"), "SEARCH_FIND");
 		search.ItemsList = Child(go, "Found");
 		search.ItemsList.AddComponent<UIGrid>();
-		search.addButton = Button(go, "Add", "Add as buddy", search, "AddFriend").AddComponent<BottomButton>();
+		search.addButton = Localize(Button(go, "Add", "SEARCH_ADD_BUDDY", search, "AddFriend"), "SEARCH_ADD_BUDDY").gameObject.AddComponent<BottomButton>();
 		search.addButton.buttonEvent = search.addButton.GetComponent<UIButtonEvent>();
 		search.zoomglass = Child(go, "Glass");
-		search.searchingRotor = TextChild(go, "Searching", "Searching...").gameObject;
+		search.searchingRotor = Text(go, "Searching", "SEARCH_SEARCHING").gameObject;
 		search.PrefabItem = EngineHost.MakePrefab(OnlineSearchRow());
 
 		// Times ago (a buddy's last game, a table's last move), as the settings part sets them.
@@ -252,8 +238,8 @@ public static partial class Scenes
 		item.mul = TextChild(go, "Multiplier");
 		item.rounds = TextChild(go, "Rounds");
 		item.Separator = Child(go, "Separator");
-		item.acceptBtn = Button(go, "Accept", "Accept", item, "AcceptWasPressed");
-		item.declineBtn = Button(go, "Decline", "Decline", item, "DeclineWasPressed");
+		item.acceptBtn = Localize(Button(go, "Accept", "INVITES_ACCEPT", item, "AcceptWasPressed"), "INVITES_ACCEPT").gameObject;
+		item.declineBtn = Localize(Button(go, "Decline", "INVITES_DECLINE", item, "DeclineWasPressed"), "INVITES_DECLINE").gameObject;
 		item.btnText = item.declineBtn.GetComponent<TextMesh>();
 		return go;
 	}
@@ -264,8 +250,8 @@ public static partial class Scenes
 		go.AddComponent<SoftGridPos>();
 		RMSettleScoreItem item = go.AddComponent<RMSettleScoreItem>();
 		item.title = TextChild(go, "Title");
-		item.acceptBtn = Button(go, "Accept", "Accept", item, "AcceptWasPressed");
-		item.declineBtn = Button(go, "Decline", "Decline", item, "DeclineWasPressed");
+		item.acceptBtn = Localize(Button(go, "Accept", "INVITES_ACCEPT", item, "AcceptWasPressed"), "INVITES_ACCEPT").gameObject;
+		item.declineBtn = Localize(Button(go, "Decline", "INVITES_DECLINE", item, "DeclineWasPressed"), "INVITES_DECLINE").gameObject;
 		return go;
 	}
 
@@ -275,7 +261,7 @@ public static partial class Scenes
 		go.AddComponent<SoftGridPos>();
 		SSNotification notice = go.AddComponent<SSNotification>();
 		notice.label = TextChild(go, "Text");
-		Button(go, "OK", "OK", notice, "onOk");
+		Localize(Button(go, "OK", "OK", notice, "onOk"), "OK");
 		return go;
 	}
 
@@ -306,8 +292,8 @@ public static partial class Scenes
 		UIInput input = Child(go, "Message").AddComponent<UIInput>();
 		input.meshLabel = TextChild(input.gameObject, "Text");
 		Set(screen, "InputLabel", input);
-		Button(go, "Send", "Send", screen, "SendMessage");
-		Button(go, "Close", "Close", screen, "Hide");
+		Localize(Button(go, "Send", "CHAT_SEND", screen, "SendMessage"), "CHAT_SEND");
+		Localize(Button(go, "Close", "SETTINGS_CLOSE", screen, "Hide"), "SETTINGS_CLOSE");
 		GameObject messages = Child(go, "Messages");
 		messages.AddComponent<SpringPanel>();
 		Set(screen, "ToCenterDrag", messages);
@@ -364,10 +350,12 @@ public static partial class Scenes
 		}
 		profile.normalStatistic = OnlineStatisticKind(types, "Normal", 0, names, labels, profile.threeButton);
 		profile.versusStatistic = OnlineStatisticKind(types, "Versus", 1, names, labels, profile.threeButton);
-		Button(types, "Back", "Back", profile, "HideStatistic");
+		// The language switch writes the type names again, with the prefix in the new language.
+		Get<LocalizationManager>(root).userProfile = profile.versusStatistic.GetComponent<UserProfileGameType>();
+		Localize(Button(types, "Back", "RULES_CLOSE", profile, "HideStatistic"), "RULES_CLOSE");
 		profile.bottomElements = Child(types, "Buddy");
-		Button(profile.bottomElements, "SettleScore", "Settle score", profile, "settleScore");
-		Button(profile.bottomElements, "Challenge", "Challenge", Get<GameViewManager>(root), "challengePlayer");
+		Localize(Button(profile.bottomElements, "SettleScore", "POP_UP_TITLE_SETTLE_SCORE", profile, "settleScore"), "POP_UP_TITLE_SETTLE_SCORE");
+		Localize(Button(profile.bottomElements, "Challenge", "PROFILE_CHALLENGE", Get<GameViewManager>(root), "challengePlayer"), "PROFILE_CHALLENGE");
 
 		foreach (string field in new[] { "HandsPlayed", "HandsWon", "HandsWonPercent", "TotalPoints", "AveragePointsPerHand",
 			"FouledHands", "FouledHandsPercent", "Scoops", "ScoopsPercent", "Scooped", "ScoopedPercent", "FantasyLand",
@@ -389,14 +377,14 @@ public static partial class Scenes
 				places.places.Add(Child(chip, "Place" + i).AddComponent<SpriteRenderer>().gameObject);
 			profile.zone.Add(places);
 		}
-		profile.lockList = new List<GameObject> { TextChild(page, "Locked", "Details locked").gameObject };
+		profile.lockList = new List<GameObject> { Text(page, "Locked", "PROFILE_LOCKED").gameObject };
 		profile.dragPanelResetScroll = page.AddComponent<DragPanelResetScroll>();
-		Button(page, "Back", "Back", profile, "Hide");
+		Localize(Button(page, "Back", "RULES_CLOSE", profile, "Hide"), "RULES_CLOSE");
 		if (Get<UserProfileBuyInfo>(root) == null)
 		{
 			UserProfileBuyInfo buy = Child(page, "BuyInfo").AddComponent<UserProfileBuyInfo>();
 			buy.userProfileController = profile;
-			Button(buy.gameObject, "BuyStatistics", "Buy opponent statistics", buy, "buyPlayerStatistic");
+			Localize(Button(buy.gameObject, "BuyStatistics", "PROFILE_BUY_STATISTICS", buy, "buyPlayerStatistic"), "PROFILE_BUY_STATISTICS");
 		}
 	}
 
@@ -404,10 +392,11 @@ public static partial class Scenes
 	// versus prefix) and tells the type buttons which statistics to ask for.
 	static GameObject OnlineStatisticKind(GameObject types, string name, int kind, string[] names, TextMesh[] labels, UserProfileGameType[] buttons)
 	{
-		GameObject go = Button(types, name, name, null, "ChangeTypePlayerStatistic");
+		string mask = "PROFILE_" + name.ToUpperInvariant();
+		GameObject go = Localize(Button(types, name, mask, null, "ChangeTypePlayerStatistic"), mask).gameObject;
 		UserProfileGameType switcher = go.AddComponent<UserProfileGameType>();
 		switcher.gameType = kind;
-		switcher.prefix = "Versus";
+		switcher.prefix = "PROFILE_VERSUS";
 		switcher.stringsList = names;
 		switcher.textMeshList = labels;
 		switcher.userProfileList = buttons;

@@ -125,6 +125,15 @@ public static partial class Scenes
 		return m;
 	}
 
+	// An object the code copies: the scene holds it under the hidden Templates, where the language
+	// switch reaches its labels as it reaches the rest of the scene's.
+	static GameObject Template(GameObject root, GameObject go)
+	{
+		Transform templates = root.transform.Find("Templates");
+		go.transform.parent = templates != null ? templates : Inactive(root, "Templates").transform;
+		return go;
+	}
+
 	static UILabel Label(GameObject parent, string name)
 	{
 		return Child(parent, name).AddComponent<UILabel>();
@@ -640,10 +649,9 @@ public static partial class Scenes
 		GameObject save = Child(table.gameObject, "Save");
 		save.AddComponent<BoxCollider>();
 		NGUI_BaseButton saveButton = save.AddComponent<NGUI_BaseButton>();
-		saveButton.label = Label(save, "Label");
-		saveButton.label.text = "Save";
+		saveButton.label = Unset<UILabel>();
 		saveButton.background = Unset<UISprite>();
-		saveButton.textMesh = Unset<TextMesh>();
+		saveButton.textMesh = Text(save, "Label", "CREATE_GAME_SAVE");
 		UIButtonEvent click = save.AddComponent<UIButtonEvent>();
 		click.onClick.Add(new EventDelegate(profile, "OnSaveInput"));
 		click.onClick.Add(new EventDelegate(saveButton, "Work"));

@@ -50,16 +50,16 @@ public static partial class Scenes
 		GameObject window = new GameObject("BankWindow");
 		window.AddComponent<AlphaFaderNG>();
 		BankPanelWindow panel = window.AddComponent<BankPanelWindow>();
-		TextChild(window, "Title", "Store");
-		TextChild(window, "DiamondsTitle", "Diamonds:");
+		panel.titleBank = Text(window, "Title", "STORE_TITLE").GetComponent<MaskLocalization>();
+		Text(window, "DiamondsTitle", "STORE_DIAMONDS");
 		panel.totalDiamondsLabel = TextChild(window, "Diamonds", "");
-		panel.loadingLabel = TextChild(window, "Loading", "Loading...").gameObject;
+		panel.loadingLabel = Text(window, "Loading", "STORE_LOADING").gameObject;
 		panel.buttonParent = Child(window, "Items");
 		panel.buttonParent.AddComponent<UIGrid>().maxPerLine = 4;
 		panel.buttonParent.AddComponent<UIDraggablePanel>();
 		panel.buttonPrefab = EngineHost.MakePrefab(item);
-		Button(window, "Close", "Close", panel, "close");
-		bank.bankWindowPrefab = EngineHost.MakePrefab(window);
+		Localize(Button(window, "Close", "SETTINGS_CLOSE", panel, "close"), "SETTINGS_CLOSE");
+		bank.bankWindowPrefab = Template(root, window);
 
 		// Icons: a blank picture per product (the art is not here); the sold badge says so.
 		foreach (string field in new[] { "pic10Dimes", "pic50Dimes", "pic200Dimes", "pic500Dimes", "pic2000Dimes", "pic10000Dimes",

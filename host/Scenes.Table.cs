@@ -38,10 +38,10 @@ public static partial class Scenes
 		Get<HandlerAI>(root).AutoNextAction = true;
 		Get<Messages>(root).masks = new[]
 		{
-			"Placing cards", "Left the room", "Joined the room", "Ready", "I am ready", "Accepted the invitation",
-			"I accepted", "Waiting for an answer", "Wants to play on", "Left the game", "Round over", "YOUR TURN",
-			"Not started yet", "Press next round", "Completed", "Completed", "You left", "Opponent left", "Me",
-			"Player 1", "Player 2",
+			"PM_INSTALLING_CARDS", "PM_USER_LEAVE", "PM_USER_JOIN", "PM_PLAYER_READY", "PM_IM_READY", "PM_ACCEPT_INVITE",
+			"PM_I_ACCEPT_INVITE", "PM_WAIT_ANSWER", "PM_WANT_PLAY", "PM_PLAYER_LEFT", "PR_END_ROUND", "PR_YOUR_TURN",
+			"PR_GAME_NOT_STARTED", "PR_NEW_ROUND_CLICK", "PR_COMPLETED", "PR_COMPLETED", "HS_YOU_LEFT", "HS_OPPONENT_LEFT", "PR_ME",
+			"NM_PLAYER_1", "NM_PLAYER_2",
 		};
 	}
 
@@ -162,8 +162,8 @@ public static partial class Scenes
 			TableNode(zone.BoxScoring, name, Vector3.zero).AddComponent<BaseObject>();
 		zone.BoxScoring.SetActive(false);
 		zone.LabelInfo = TableText(go, "LabelInfo", string.Empty, new Vector3(0f, 160f, 0f)).gameObject;
-		zone.FoulTexture = TableText(go, "FoulTexture", "Foul", new Vector3(-200f, 0f, 0f)).gameObject;
-		zone.FantTexture = TableText(go, "FantTexture", "Fantasyland", new Vector3(200f, 0f, 0f)).gameObject;
+		zone.FoulTexture = Localize(TableText(go, "FoulTexture", "TABLE_FOUL", new Vector3(-200f, 0f, 0f)).gameObject, "TABLE_FOUL").gameObject;
+		zone.FantTexture = Localize(TableText(go, "FantTexture", "TABLE_FANTASYLAND", new Vector3(200f, 0f, 0f)).gameObject, "TABLE_FANTASYLAND").gameObject;
 		Sprite2D_Collect mark = zone.FantTexture.AddComponent<Sprite2D_Collect>();
 		mark.sprites = new[] { zone.FantTexture.AddComponent<SpriteRenderer>() };
 		zone.FoulTexture.SetActive(false);
@@ -203,19 +203,19 @@ public static partial class Scenes
 		Table2D screen = Get<Table2D>(root);
 		AldeMexButtonPanel panel = Get<AldeMexButtonPanel>(root);
 		GameObject go = screen.gameObject;
-		screen.maskRound = "Round";
+		screen.maskRound = "TABLE_ROUND";
 		T2D data = Get<T2D>(root);
-		data.BtnCardSet = Button(go, "Done", "Done", panel, "OnClickSet");
-		data.BtnNewRound = Button(go, "NextRound", "Next round", panel, "OnClickNewRound");
-		data.BtnGameOver = Button(go, "GameOver", "Game over", panel, "OnClickGameOver");
-		data.BtnSorting = Button(go, "Sort", "Sort", Get<CardsSort>(root), "SortClick");
-		data.BtnFillRefreshZone = Button(go, "Fill", "Fill / return", panel, "OnClickCardsAction");
-		data.BtnNextTable = Button(go, "NextTable", "Next table", panel, "OnClickNextTable");
-		data.BtnRoundsEnd = Button(go, "RoundsEnd", "Play on?", panel, "OnRoundsEndAction");
-		data.BtnChat = Button(go, "Chat", "Chat", panel, "OnChatClick");
-		data.BtnChatNotification = TableText(go, "ChatNotification", "new", Vector3.zero).gameObject;
-		Button(go, "Leave", "Leave the game", screen, "LeaveFromTheGame");
-		GameObject games = Button(go, "Games", "Games", screen, "OnShowGameList");
+		data.BtnCardSet = Localize(Button(go, "Done", "TABLE_DONE", panel, "OnClickSet"), "TABLE_DONE").gameObject;
+		data.BtnNewRound = Localize(Button(go, "NextRound", "TABLE_NEXT_ROUND", panel, "OnClickNewRound"), "TABLE_NEXT_ROUND").gameObject;
+		data.BtnGameOver = Localize(Button(go, "GameOver", "TABLE_GAME_OVER", panel, "OnClickGameOver"), "TABLE_GAME_OVER").gameObject;
+		data.BtnSorting = Localize(Button(go, "Sort", "TABLE_SORT", Get<CardsSort>(root), "SortClick"), "TABLE_SORT").gameObject;
+		data.BtnFillRefreshZone = Localize(Button(go, "Fill", "TABLE_FILL", panel, "OnClickCardsAction"), "TABLE_FILL").gameObject;
+		data.BtnNextTable = Localize(Button(go, "NextTable", "TABLE_NEXT_TABLE", panel, "OnClickNextTable"), "TABLE_NEXT_TABLE").gameObject;
+		data.BtnRoundsEnd = Localize(Button(go, "RoundsEnd", "TABLE_PLAY_ON", panel, "OnRoundsEndAction"), "TABLE_PLAY_ON").gameObject;
+		data.BtnChat = Localize(Button(go, "Chat", "TABLE_CHAT", panel, "OnChatClick"), "TABLE_CHAT").gameObject;
+		data.BtnChatNotification = Localize(TableText(go, "ChatNotification", "TABLE_CHAT_NEW", Vector3.zero).gameObject, "TABLE_CHAT_NEW").gameObject;
+		Localize(Button(go, "Leave", "TABLE_LEAVE", screen, "LeaveFromTheGame"), "TABLE_LEAVE");
+		GameObject games = Localize(Button(go, "Games", "LOBBY_GAMES", screen, "OnShowGameList"), "LOBBY_GAMES").gameObject;
 		// The badge on the games button counts the games waiting for the player.
 		screen.NotifyGo = TableNode(games, "Badge", Vector3.zero);
 		screen.NotifyMesh = TableText(screen.NotifyGo, "Count", string.Empty, Vector3.zero);
@@ -233,7 +233,7 @@ public static partial class Scenes
 			vp.LabelUserName = TableText(main, "Name", string.Empty, Vector3.zero);
 			vp.LabelScore = TableText(main, "Score", string.Empty, new Vector3(100f, 0f, 0f));
 			vp.ScoreTexture = TableNode(main, "ScoreBack", Vector3.zero).AddComponent<SpriteRenderer>();
-			vp.Dealer = TableText(main, "Dealer", "Dealer", new Vector3(-100f, 0f, 0f)).gameObject;
+			vp.Dealer = Localize(TableText(main, "Dealer", "TABLE_DEALER", new Vector3(-100f, 0f, 0f)).gameObject, "TABLE_DEALER").gameObject;
 			vp.DealerPos = TableNode(main, "DealerPos", new Vector3(-100f, 0f, 0f));
 			vp.DealerPosNo = TableNode(main, "DealerPosNo", new Vector3(200f, 0f, 0f));
 			main.SetActive(false);
@@ -294,10 +294,10 @@ public static partial class Scenes
 		GameObject go = window.gameObject;
 		window.nt_mark = string.Empty;
 		create.settingGame = window;
-		create.setting1_numberOfTables_c = window.setting1 = TableSetting(go, "Tables", "Tables", new Vector3(0f, 100f, 0f));
-		create.setting2_numberOfRound_c = window.setting2 = TableSetting(go, "Rounds", "Rounds", Vector3.zero);
-		create.setting3_scoringMultiplier_c = window.setting3 = TableSetting(go, "Multiplier", "Score multiplier", new Vector3(0f, -100f, 0f));
-		create.setting4_gameMode_c = window.setting4 = TableSetting(go, "Mode", "Game mode", new Vector3(0f, -200f, 0f));
+		create.setting1_numberOfTables_c = window.setting1 = TableSetting(go, "Tables", "CREATE_GAME_TABLES", new Vector3(0f, 100f, 0f));
+		create.setting2_numberOfRound_c = window.setting2 = TableSetting(go, "Rounds", "CREATE_GAME_ROUNDS", Vector3.zero);
+		create.setting3_scoringMultiplier_c = window.setting3 = TableSetting(go, "Multiplier", "CREATE_GAME_MULTIPLIER", new Vector3(0f, -100f, 0f));
+		create.setting4_gameMode_c = window.setting4 = TableSetting(go, "Mode", "POP_UP_BUTTON_SELECT_GMODE", new Vector3(0f, -200f, 0f));
 
 		GameObject item = new GameObject("Item");
 		TableBox(item, new Vector3(155f, 60f, 1f));
@@ -318,16 +318,19 @@ public static partial class Scenes
 		multipliers.grid = TableNode(multipliers.gameObject, "grid", Vector3.zero).AddComponent<UIGrid>();
 		window.scoreMultipliers = multipliers;
 
-		create.Create = TableBaseButton(create.gameObject, "Create", "Create game");
-		create.Cancel = TableBaseButton(create.gameObject, "Cancel", "Cancel");
+		create.Create = TableBaseButton(create.gameObject, "Create", "POP_UP_TITLE_CREATE_GAME");
+		Localize(create.Create.gameObject, "POP_UP_TITLE_CREATE_GAME");
+		create.Cancel = TableBaseButton(create.gameObject, "Cancel", "POP_UP_BUTTON_CANCEL");
+		Localize(create.Cancel.gameObject, "POP_UP_BUTTON_CANCEL");
 	}
 
-	static CreateGameItem_non_ngui_c TableSetting(GameObject parent, string name, string title, Vector3 position)
+	static CreateGameItem_non_ngui_c TableSetting(GameObject parent, string name, string mask, Vector3 position)
 	{
 		GameObject go = TableNode(parent, name, position);
 		CreateGameItem_non_ngui_c row = go.AddComponent<CreateGameItem_non_ngui_c>();
 		row.boxCollider = go.AddComponent<BoxCollider>();
-		row.leftLabel = TableText(go, "Title", title, Vector3.zero);
+		row.leftLabel = TableText(go, "Title", mask, Vector3.zero);
+		Localize(row.leftLabel.gameObject, mask);
 		row.leftSmallLabel = TableText(go, "Number", string.Empty, Vector3.zero);
 		row.rightLabel = TableText(go, "Value", string.Empty, Vector3.zero);
 		row.arrowButton = TableBaseButton(go, "Open", ">");

@@ -93,24 +93,38 @@ public class SettingsTests
 		Assert.Equal(0, LocalizationManager.instance.getIndexLang());
 	}
 
-	// Issue 15: after the switch the mode screen, the lobby and the left menu show no text of the
-	// English file.
+	// Issues 15 and 19: after the switch, reached as a user would, the create-game window, the lobby,
+	// the left menu, the table, the mode screen and the login screen show no text of the English file.
 	[Fact]
-	public void LanguageSwitchReachesTheModeScreenLobbyAndLeftMenu()
+	public void LanguageSwitchReachesTheModeScreenLobbyLeftMenuTableAndLogin()
 	{
 		Harness.Start();
+		Harness.Do("click Main/AISelectGameMode/OfflineAI");
+		Harness.Do("click Main/TopBar/MenuButton");
 		Harness.Do("click " + Menu + "Options");
 		Harness.Do("click " + Panel + "Language");
 		Harness.Do("click " + Panel + "Language");
 		Harness.Do("click " + Panel + "Close");
+		Harness.Do("click Main/TopBar/MenuButton");
+		Harness.Do("click Main/Tutorials/BuddiesHint/Background");
 		string[] english = ((TextAsset)Resources.Load("English", typeof(TextAsset))).text.Split('\n')
 			.Where(l => l.Contains(" = ")).Select(l => l.Substring(l.IndexOf(" = ") + 3).Trim()).ToArray();
-		string[] screens = { "Main/AISelectGameMode/", "Main/GameViewManager/", Menu, "Main/FBFriendsReciever/" };
-		foreach (string command in new[] { "wait 0.1", "click Main/AISelectGameMode/OfflineAI" })
+		string[] screens = { "Main/AISelectGameMode/", "Main/GameViewManager/", Menu, "Main/FBFriendsReciever/",
+			"Main/CreateGame_set_controller/", "Main/Table2D/", "Main/LoginScreen/" };
+		string[][] steps =
 		{
-			Harness.Do(command);
+			new[] { "wait 0.1", "Main/CreateGame_set_controller/CreateGame/Create: Создать игру" },
+			new[] { "click Main/CreateGame_set_controller/CreateGame/Create", "Main/GameViewManager/MainText: Игры" },
+			new[] { "click Main/GameViewManager/Page1/Place0/Tile(Clone)", "Main/Table2D/Player1/Name: Я" },
+			new[] { "click Main/Table2D/Games", "Main/GameViewManager/GameMode: Режим игры" },
+			new[] { "click Main/GameViewManager/GameMode", "Main/AISelectGameMode/Online: Играть онлайн" },
+			new[] { "click Main/AISelectGameMode/Online", "Main/LoginScreen/userPass/Text: Пароль" },
+		};
+		foreach (string[] step in steps)
+		{
+			Harness.Do(step[0]);
 			string[] texts = ConsoleDevice.Texts().Where(t => screens.Any(t.StartsWith)).ToArray();
-			Assert.Contains(texts, t => t.StartsWith("Main/GameViewManager/MainText: Игры"));
+			Assert.Contains(texts, t => t.StartsWith(step[1]));
 			Assert.DoesNotContain(texts, t => english.Contains(t.Substring(t.IndexOf(": ") + 2).Split(" (")[0]));
 		}
 	}

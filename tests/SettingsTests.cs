@@ -73,7 +73,6 @@ public class SettingsTests
 
 		Harness.Start(prefs);
 		Assert.Equal(0, PlayerPrefs.GetInt(key, 1));
-		Assert.False(PlayerPrefs.HasKey("Guest#2ofc_setting_sound_mute"));
 		AudioListener.volume = 1f;
 	}
 

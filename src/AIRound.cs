@@ -211,7 +211,7 @@ public class AIRound:BaseObject
 		foreach(var str in _ai.Users){
 			// In bot mode each other player is marked ready after a delay, except after the last
 			// round.
-			if (AISelectGameMode.Instance.IsBot && str.Name != Wrapper.currentUser.Name && _ai.RoundInfo.NumberRound!=_ai.GameSettingsAI.ROUNDS) {
+			if (AISelectGameMode.Instance.IsBot && str.Name != Wrapper.currentUser.Name && _ai.RoundInfo.NumberRound!=_ai.GameSettingsAI.ROUNDS * _ai.RoundInfo.RoundsCount) {
 				StartCoroutine(COURPlayerReady(str.Name));
 			}
 			
@@ -222,7 +222,7 @@ public class AIRound:BaseObject
 					PokerGame game = HandlerGames.GetGame();
 					if(game!=null) {
 						if(game.Participants!=null){
-							PokerPlayer Player = game.Participants.FirstOrDefault(pa=>pa.Name==Wrapper.currentUser.Name);
+							PokerPlayer Player = game.Participants.FirstOrDefault(pa=>pa.Name==str.Name);
 							if(Player!=null) Player.Fantasy=true;
 						}
 						else Debug.Log("paticipants in game is null");

@@ -525,6 +525,7 @@ public class AldeMexTable : BaseObject
 			}
 			// FirstSet stays true only when nothing matched, so the next SetCards state retries
 			// the full deal instead of restoring from inset and inzone.
+			this.cardsCountToSet = num;
 			HandlerGames.GetGame().TableAce.FirstSet = (num == 0);
 			HandlerGames.GetGame().TableAce.CardsOpened = false;
 			this.aso.clip = AAGP.Instance.CardsAnimation.GetAudioDeal(this.innerCount);

@@ -12,12 +12,24 @@ public class BackgroundGroup : BaseObject
     private UnityEngine.UI.Image lighti;
 
     /// <summary>
-    /// Reads from the NGUI back sprite only, which throws if it is unset, while the setter skips
+    /// Reads from the first assigned target, preferring the NGUI back sprite, while the setter skips
     /// any unset target.
     /// </summary>
     public Color ColorBackground {
         get{
-            return back.color;
+            if(back != null)
+            {
+                return back.color;
+            }
+            if(backi != null)
+            {
+                return backi.color;
+            }
+            if(light != null)
+            {
+                return light.color;
+            }
+            return lighti != null ? lighti.color : default(Color);
         }
         set{
             if(back != null)

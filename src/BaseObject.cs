@@ -245,6 +245,9 @@ public class BaseObject : MonoBehaviour, IBaseExport
 	}
 	public void DestroyInEditor(GameObject go)
 	{
-		UnityEngine.Object.Destroy(go);
+		if (Application.isPlaying)
+			UnityEngine.Object.Destroy(go);
+		else
+			UnityEngine.Object.DestroyImmediate(go);
 	}
 }

@@ -209,7 +209,10 @@ public class BuddiesMenuSetup : MonoBehaviour
             if (bi.username != name) continue;
             Wrapper.Instance.PROFILES[name].GetUserInfo((ErrorWrapper error, UserBuddyInfo userBuddyInfo) =>
             {
-                bi.Set(userBuddyInfo);
+                if (error.IsSuccess)
+                {
+                    bi.Set(userBuddyInfo);
+                }
             }, false);
             break;
 

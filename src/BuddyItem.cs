@@ -181,7 +181,10 @@ public class BuddyItem : MonoBehaviour
                     {
                         Wrapper.Instance.PROFILES[username].GetUserInfo(delegate(ErrorWrapper error, UserBuddyInfo userBuddyInfo)
                         {
-                            Set(userBuddyInfo);
+                            if (error.IsSuccess)
+                            {
+                                Set(userBuddyInfo);
+                            }
                         }, false);
                     }
                 }

@@ -162,7 +162,7 @@ public class FindFriends : BaseObject {
 			for (int i = 0; i < Buddies.Count; i++) {
 				int numer = i;
 				Wrapper.Instance.PROFILES[Buddies[i].Name].GetUserInfo((error, user) => {
-					arrayTime[numer] = user.last;
+					if (error.IsSuccess) arrayTime[numer] = user.last;
 				}, false);
 			}
 

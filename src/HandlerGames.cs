@@ -1182,7 +1182,7 @@ public class HandlerGames : BaseObject
                         Engine.Wrapper.Wrapper.Instance.PROFILES[scoring[i].userName].GetUserInfo(
                             (_error, userBuddyInfo) =>
                             {
-                                if (BuddiesMenuSetup.Instance != null)
+                                if (_error.IsSuccess && BuddiesMenuSetup.Instance != null)
                                 {
                                     BuddiesMenuSetup.Instance.UpdateBuddy(userBuddyInfo.name);
                                 }

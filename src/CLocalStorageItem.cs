@@ -156,6 +156,7 @@ public class CInternalTexture : CLocalStorageItem
 		texture = new Texture2D(temporaryTexture.width, temporaryTexture.height, TextureFormat.ARGB32, true);
 		this.texture.SetPixels(temporaryTexture.GetPixels());
 		this.texture.Apply(true, true);
+		UnityEngine.Object.Destroy(temporaryTexture);
 	}
 
 	public override void CreateData(byte[] bytes)
@@ -168,6 +169,7 @@ public class CInternalTexture : CLocalStorageItem
 		texture = new Texture2D(temporaryTexture.width, temporaryTexture.height, TextureFormat.ARGB32, true);
 		this.texture.SetPixels(temporaryTexture.GetPixels());
 		this.texture.Apply(true, true);
+		UnityEngine.Object.Destroy(temporaryTexture);
 	}
 }
 

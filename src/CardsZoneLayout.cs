@@ -610,15 +610,15 @@ public class CardsZoneLayout : BaseObject
 		if (!Hand.IsFree())
 		{
 			PokerCard cardInHand = Hand.GetCard();
-			// With ||, a null card in the slot throws at the isBackOnly check rather than being
-			// skipped.
-			if (cardInHand != null || cardInHand.isBackOnly)
+			// A null card in the slot is skipped; a displaced card goes back to its own pool.
+			if (cardInHand != null)
 			{
 				
 				cardInHand.gameObject.SetActive(false);
 				cardInHand.trans.parent = null;
 				
-				table.Backs.Add(cardInHand);
+				if (cardInHand.isBackOnly) table.Backs.Add(cardInHand);
+				else table.Cards.Add(cardInHand);
 			}
 		}
 		
@@ -657,6 +657,8 @@ public class CardsZoneLayout : BaseObject
 				{
 					cardInHand.gameObject.SetActive(false);
 					cardInHand.trans.parent = null;
+					if (cardInHand.isBackOnly) table.Backs.Add(cardInHand);
+					else table.Cards.Add(cardInHand);
 				}		
 			}
 			if (send)
@@ -786,10 +788,12 @@ public class CardsZoneLayout : BaseObject
 		if (!Hand.IsFree())
 		{
 			PokerCard cardInHand = Hand.GetCard();
-			if (cardInHand != null || cardInHand.isBackOnly)
+			if (cardInHand != null)
 			{
 				cardInHand.gameObject.SetActive(false);
 				cardInHand.trans.parent = null;
+				if (cardInHand.isBackOnly) table.Backs.Add(cardInHand);
+				else table.Cards.Add(cardInHand);
 			}
 		}
 		
@@ -827,6 +831,8 @@ public class CardsZoneLayout : BaseObject
 				{
 					cardInHand.gameObject.SetActive(false);
 					cardInHand.trans.parent = null;
+					if (cardInHand.isBackOnly) table.Backs.Add(cardInHand);
+					else table.Cards.Add(cardInHand);
 				}
 			}
 			card.SetCard(SCard);

@@ -183,6 +183,7 @@ public class CreateGame : BaseObject
                             () => {
                                 PlayerCount = 3;
                                 Users.Names[2].Reset();
+                                ChangePlayerCount(PlayerCount);
                             },
                             () => { 
                                 // Cancel puts the previous count back and the mode label back to
@@ -201,8 +202,7 @@ public class CreateGame : BaseObject
                 }
                 break;
         }
-		// Runs at once, before the popup is answered, so the layout can show three slots until the
-		// user picks.
+		// Runs at once, before the popup is answered; the popup's answer lays out its own count.
 		ChangePlayerCount (PlayerCount);
 		return true;
     }
@@ -454,6 +454,7 @@ public class CreateGame : BaseObject
             }
             else
             {                
+                ShowCreateButton();
                 NGUI_CreatePopup.instance.CreatePopup(getString("POP_UP_TITLE_CG_GETSLOT_ERR"), error.ErrorMessage, getString("POP_UP_BUTTON_OK"));     
             }
         });

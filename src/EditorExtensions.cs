@@ -457,8 +457,10 @@ public static class EditorExtensions
 	{
 		if (mesh != null)
 		{
-			Color[] colors = new Color[mesh.vertexCount];
-			// Fresh colours start at zero, so RGB becomes black; only alpha takes the given value.
+			Color[] colors = mesh.colors;
+			if (colors.Length != mesh.vertexCount)
+				colors = new Color[mesh.vertexCount];
+			// Existing RGB is kept; a mesh without colours starts at black. Only alpha takes the given value.
 			for (int i = 0; i < mesh.vertexCount; i++)
 				colors[i].a = a;
 			mesh.colors = colors;

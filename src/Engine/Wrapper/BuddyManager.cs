@@ -379,8 +379,8 @@ namespace Engine.Wrapper
         }
 
         /// <summary>
-        /// Removes only the first matching record, and only from the local list; no request is
-        /// sent, so the server copy stays.
+        /// Removes only the first matching record, from the local list and from the server by
+        /// setting its variable to null.
         /// </summary>
         public void RemoveRecord_JOIN_ROOM_REQUEST(string buddyName, string roomName)
         {
@@ -394,6 +394,7 @@ namespace Engine.Wrapper
                 {
                     BuddyVariable bv = NetworkEngine.Instance.SFServer.BuddyManager.GetMyVariable(varName);
                     NetworkEngine.Instance.SFServer.BuddyManager.MyVariables.Remove(bv);
+                    SetVariable(varName, null);
                     break;
                 }
             }

@@ -277,15 +277,23 @@ namespace Engine.Wrapper
 	
 			Instance.GetUserProfileShort(NetworkEngine.Instance.SFServer.MySelf.Name, delegate(ErrorWrapper _error, UserProfileShort _profile) 
 			{
-				m_dict_userprofile.Add(_profile.name, new GreatProfile(_profile));
-
-				m_dict_userprofile[_profile.name].GetAvatar(delegate(ErrorWrapper errorAA, UnityEngine.Texture2D textureAA)
+				if (_profile != null)
 				{
-				});
+					if (!m_dict_userprofile.ContainsKey(_profile.name))
+						m_dict_userprofile.Add(_profile.name, new GreatProfile(_profile));
 
-				m_dict_userprofile[_profile.name].GetUserInfo(delegate(ErrorWrapper errorAB, UserBuddyInfo userBuddyInfoAB)
+					m_dict_userprofile[_profile.name].GetAvatar(delegate(ErrorWrapper errorAA, UnityEngine.Texture2D textureAA)
+					{
+					});
+
+					m_dict_userprofile[_profile.name].GetUserInfo(delegate(ErrorWrapper errorAB, UserBuddyInfo userBuddyInfoAB)
+					{
+					}, false);
+				}
+				else
 				{
-				}, false);
+					Debug.LogError("(error,profile) 1 => " + _error.ErrorMessage);
+				}
 
 				if (count == count_completed && m_callback_profileupdate != null)
 					m_callback_profileupdate(new ErrorWrapper(), true);
@@ -960,7 +968,7 @@ namespace Engine.Wrapper
                 }
                 else
                 {
-                    ((CallbackWrapper.DelRoomListScoringHand)callback.DelegateBoxed)(new ErrorWrapper(data.GetInt_Debug("errorCode")), room, null);
+                    ((CallbackWrapper.DelRoomListUser)callback.DelegateBoxed)(new ErrorWrapper(data.GetInt_Debug("errorCode")), room, null);
                 }
             }
             catch (SystemException ex)

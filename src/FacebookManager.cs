@@ -142,11 +142,13 @@ public class FacebookManager
         wwwForm.AddBinaryData("image", screenshot, "OpenFace_" + screen_time + ".png");
         wwwForm.AddField("message", "Check it out!\n#OpenFace #AldeMex");
 		
-		// The success popup is shown whatever the result, and res.Error is only logged.
+		// The success popup is shown only when no error came back; res.Error is logged.
 		FB.API("me/photos", HttpMethod.POST, (FBResult res) => {
 			Debug.Log("FB screenshot posed :" + res.Error);
 			
-			NGUI_CreatePopup.instance.CreatePopup(getString("POP_UP_TITLE_SUCCESS"), getString("POP_UP_TEXT_SCREENSHOT_POSTED"), getString("POP_UP_BUTTON_OK"));
+			if (string.IsNullOrEmpty(res.Error)) {
+				NGUI_CreatePopup.instance.CreatePopup(getString("POP_UP_TITLE_SUCCESS"), getString("POP_UP_TEXT_SCREENSHOT_POSTED"), getString("POP_UP_BUTTON_OK"));
+			}
 			
 		}, wwwForm);
 	}
@@ -159,9 +161,9 @@ public class FacebookManager
 	/// Gets the avatar. Used queue.
 	/// </summary>
 	public void GetAvatar(FacebookUser user, CallbackWrapper.DelTexture callback) {
-		// The queued request is given a null callback, so the avatar is only written onto the user
-		// object.
-		m_queue_avatar_request.Enqueue(new AvatarRequest(user, null));
+		// The queued request keeps the caller's callback, and the avatar is also written onto the
+		// user object.
+		m_queue_avatar_request.Enqueue(new AvatarRequest(user, callback));
 	}
 	
 	protected Queue<AvatarRequest> m_queue_avatar_request = new Queue<AvatarRequest>();

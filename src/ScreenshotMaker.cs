@@ -130,10 +130,13 @@ public class ScreenshotMaker : MonoBehaviour
             FB.API("me/photos", Facebook.HttpMethod.POST, (res) =>
             {
                 Debug.Log("FB screenshot posted :" + res.Error);
-                NGUI_CreatePopup.instance.CreatePopup(
+                if (string.IsNullOrEmpty(res.Error))
+                {
+                    NGUI_CreatePopup.instance.CreatePopup(
 					getString("POP_UP_TITLE_SUCCESS"),
 					getString("POP_UP_TEXT_SCREENSHOT"),
-					getString("POP_UP_BUTTON_OK"));		
+					getString("POP_UP_BUTTON_OK"));
+                }
 			}, wwwForm);
 
             // Cleared before the request finishes, so CleanUp destroys the texture straight away,

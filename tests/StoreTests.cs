@@ -416,6 +416,10 @@ public class StoreTests
 			Assert.Contains("Kontagent: CLICK [] LEFT_MENU/MAIN/SCREENSHOT", Output(() => Click("Share")));
 			Harness.Do("wait 2");
 			Assert.Contains("Main/ScreenshotMaker/Preview/Post", Harness.Screen());
+			// The graph refuses the upload, so no success is claimed.
+			Harness.Do("click Main/ScreenshotMaker/Preview/Post");
+			Harness.Do("wait 1");
+			Assert.Null(Popup());
 		}
 		finally
 		{

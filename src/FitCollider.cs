@@ -22,6 +22,8 @@ public class FitCollider : MonoBehaviour
 
     void Start()
     {
+        if (fitSetup == null)
+            fitSetup = FitMenuSetup.getRootFitSetup(gameObject);
         collider = GetComponent<BoxCollider>();
 
         if (collider == null)

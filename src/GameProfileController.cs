@@ -115,11 +115,12 @@ public class GameProfileController : MonoBehaviour {
 	/// at least 15 entries.
 	/// </summary>
 	private void Init() {
-		// Destroy is deferred to frame end, so old children still count during Reposition and
-		// sorting below.
+		// Destroy is deferred to frame end, so old children are detached to keep them out of
+		// Reposition and sorting below.
 		for (int i = 0; i < GridObject.transform.childCount; i++) {
 			Destroy (GridObject.transform.GetChild (i).gameObject);
 		}
+		GridObject.transform.DetachChildren ();
 
 		// Reset so a save before any arrow click copies nothing.
 		_lastClicked = LastArrowClicked.NONE;

@@ -314,11 +314,13 @@ public class RoyaltyFantasylandController : MonoBehaviour
 		MBroyalties = null;
 
 		// Destroy is deferred until the end of the frame, so the old children are still counted
-		// here and the loop sees every one of them.
+		// here and the loop sees every one of them; then they are detached so Reposition lays out
+		// only the new rows.
 		for (int i = 0; i < GridObject.transform.childCount; i++)
 		{
 			Destroy(GridObject.transform.GetChild(i).gameObject);
 		}
+		GridObject.transform.DetachChildren();
 		items.Clear();
 		
 		Action generateElement = () => {

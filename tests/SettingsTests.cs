@@ -390,8 +390,11 @@ public class SettingsTests
 		Harness.Do("click Main/CreateGame_set_controller/Royalties/Save");
 		Assert.Equal(12, profile.TOP_LINE_ROYALTIES.ROYALTY_KK);
 
+		// Set again, the list is laid out afresh where it stood.
+		float firstRow = rows("GameProfile")[0].localPosition.y;
 		editor.gameSettings = profile;
 		Harness.Do("wait 0.1");
+		Assert.Equal(firstRow, rows("GameProfile")[0].localPosition.y);
 		Assert.Equal("KK", rows("GameProfile")[11].Find("Right").GetComponent<UILabel>().text);
 		Assert.Equal("Four of Kind", rows("GameProfile")[14].Find("Right").GetComponent<UILabel>().text);
 	}

@@ -271,6 +271,7 @@ public class GameViewElement : BaseObject
 
                 SetPlayerCount();
 
+                SetGameName();
                 ShowYourTurnEffect( this.Turn.text );
 
                 SetId();
@@ -449,6 +450,9 @@ public class GameViewElement : BaseObject
                         break;
                 }
 
+            }
+            else if (PreviewNameCorrect( list[i].Dname ) != Messages.Instance.pr_ItIsMe) {
+                aI++;
             }
             lastDisplayName[i] = list[i].Dname;
         }

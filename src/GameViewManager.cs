@@ -142,13 +142,15 @@ public class GameViewManager : BaseObject {
     }
 
     /// <summary>
-    /// Static so Logaut can call it. It needs Instance to be set.
+    /// Static so Logaut can call it. Without an Instance only the flag is reset.
     /// </summary>
     public static void GamesWatchLogout() {
         HandlerGames.Instance.WatchHistory = false;
 
-        Instance.IconGames.SetActive(!HandlerGames.Instance.WatchHistory);
-        Instance.IconHistory.SetActive(HandlerGames.Instance.WatchHistory);
+        if (Instance != null) {
+            Instance.IconGames.SetActive(!HandlerGames.Instance.WatchHistory);
+            Instance.IconHistory.SetActive(HandlerGames.Instance.WatchHistory);
+        }
     }
 
     public void ForceShowGames() {
@@ -400,6 +402,11 @@ public class GameViewManager : BaseObject {
             Pull[PullNumber].ResetLastNumber();
 		
     	   start++;PageNumber++;PullNumber++;
+        }
+
+        for (; PageNumber < BoxOnPage; PageNumber++, PullNumber++) {
+            Pull[PullNumber].UpdateNumber = -1;
+            Pull[PullNumber].gameObject.SetActive(false);
         }
 
         hideNow = false;

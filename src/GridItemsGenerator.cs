@@ -27,11 +27,12 @@ public class GridItemsGenerator : MonoBehaviour {
 				GameObject go = Instantiate (Prefab) as GameObject;
 				go.transform.parent = this.transform;
 				go.transform.localScale = new Vector3 (1, 1, 1);
-				// Flags the grid to relayout; the sort below reads positions before that layout
-				// runs.
+				// Flags the grid to relayout; the grid is also laid out directly before the sort
+				// below.
 				this.gameObject.GetComponent<UIGrid> ().repositionNow = true;
 				elements.Add (go);
 			}
+			this.gameObject.GetComponent<UIGrid> ().Reposition ();
 			// Ordered top to bottom by world y so list index matches on-screen row.
 			elements.Sort(new System.Comparison<GameObject>( (x, y) => {
 				float xy = x.transform.position.y;

@@ -148,8 +148,7 @@ public class HandEvaluator
     }
 
     /// <summary>
-    /// A positive bonus is charged only to opponents at later positions. Unlike the line totals,
-    /// nothing is added when the earlier player of a pair holds the natural.
+    /// A positive bonus is charged to every other opponent, whether seated earlier or later.
     /// </summary>
     private int[] calculateNaturalScores()
     {
@@ -162,11 +161,11 @@ public class HandEvaluator
                 int naturalBonus = naturalsBonusForPlayer(player);
                 if (naturalBonus > 0)
                 {
-                    for (int opponent = player + 1; opponent < hands.Count; opponent++)
+                    for (int opponent = 0; opponent < hands.Count; opponent++)
                     {
                         // shouldEvaluate is checked here, so with it off, natural scores stay zero
                         // just like the line scores.
-                        if (shouldEvaluate && shouldEvaluatePlayersInCrissCross(player, opponent))
+                        if (opponent != player && shouldEvaluate && shouldEvaluatePlayersInCrissCross(player, opponent))
                         {
                             naturalHands[player] += naturalBonus;
                             naturalHands[opponent] -= naturalBonus;

@@ -135,4 +135,22 @@ public class ScoringTests
 		Check(wrong, "KK over QQ misset", true, result[1].points.IS_MISSET);
 		Assert.True(wrong.Count == 0, string.Join("\n", wrong));
 	}
+
+	// A natural is paid by every opponent, whichever seat holds it: here the second seat's hand
+	// without a queen, king or ace.
+	[Fact]
+	public void ANaturalIsPaidWhateverTheSeat()
+	{
+		GameSettings rules = new GameSettings();
+		rules.NATURALS_ALLOWED = true;
+		rules.NATURALS_BONUS_NO_BROADWAY = 3;
+		List<PokerPlayer> players = new List<PokerPlayer>
+		{
+			Player("Ks Kh 3d | Ac Ad 2c 7s 6h | 8c 8d 8h Tc Td"),
+			Player("2s 3h 4c | 5s 5h 6c 7d 8s | 9s 9h 9c 4s 4d"),
+		};
+		List<Scoring> result = new GamePointsEvaluator().getPointsEvaluator(rules, players, false);
+		Assert.Equal(-3, result[0].points.NATURAL_POINTS);
+		Assert.Equal(3, result[1].points.NATURAL_POINTS);
+	}
 }

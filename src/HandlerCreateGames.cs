@@ -38,6 +38,15 @@ public class HandlerCreateGames : BaseObject
 		this._gs = null;
 	}
 
+	private void EndBatch()
+	{
+		this.Refresh();
+
+		this.InProgress = false;
+
+		StartGame.Instance.SetActive_btnNewGame(true, true);
+	}
+
 	private void CreateRoom()
 	{
 		Debug.Log("call CreateRoom");
@@ -77,6 +86,8 @@ public class HandlerCreateGames : BaseObject
 			{
 				Debug.LogError("room is null");
 
+				this.EndBatch();
+
 				return;
 			}
 			_roomName = room.Name;
@@ -86,6 +97,8 @@ public class HandlerCreateGames : BaseObject
 		else
 		{
 			Debug.LogError(error.ErrorMessage);
+
+			this.EndBatch();
 		}
 	}
 

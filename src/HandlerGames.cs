@@ -295,7 +295,7 @@ public class HandlerGames : BaseObject
                 }
                 else
                 {
-                    PokerGame pgFind = GetGame(gameList.ListGames[i].RoomName);
+                    PokerGame pgFind = Games.Find(pg => pg.RoomName == gameList.ListGames[i].RoomName);
                     if (pgFind != null)
                     {
                         pgFind.ReJoinInfoUpdateWithoutJoin();
@@ -578,7 +578,7 @@ public class HandlerGames : BaseObject
     public static void RemoveGame(string name)
     {
         Instance.SelectedGameS = string.Empty;
-        var pg = GetGame(name);
+        var pg = Instance.Games.FirstOrDefault(g => g != null && g.RoomName == name);
         pg.ToHistory();
         Instance.Games.Remove(pg);
         Instance.GamesHistory.Add(pg);
@@ -590,7 +590,7 @@ public class HandlerGames : BaseObject
     public static void RemoveGameFinish(string name)
     {
         Instance.SelectedGameS = string.Empty;
-        var pg = GetGame(name);
+        var pg = Instance.Games.FirstOrDefault(g => g != null && g.RoomName == name);
         Instance.Games.Remove(pg);
         if (GameViewManager.Instance == null)
         {

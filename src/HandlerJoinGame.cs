@@ -170,9 +170,10 @@ public class HandlerJoinGame : BaseObject
 			}
 			else
 			{
-				// A missing game returns without restarting the timer, which stalls both queues
-				// until something calls Start again.
+				// A missing game is skipped; the timer is restarted so the remaining queue still drains.
 				Debug.LogError("GAMES JOIN ERROR");
+
+				this._timer.Start(this.TimePerJoin);
 
 				return;
 			}
@@ -206,6 +207,8 @@ public class HandlerJoinGame : BaseObject
 				else
 				{
 					Debug.LogError("GAMES REJOIN ERROR");
+
+					this._timer.Start(this.TimePerJoin);
 
 					return;
 				}

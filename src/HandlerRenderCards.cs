@@ -142,8 +142,9 @@ public class HandlerRenderCards : BaseObject
                     RenderCamera.enabled = true;
                     // Jobs run oldest first, one per interval; the camera is switched off while
                     // the queue is empty.
-                    _fifo[0].Invoke();
+                    var job = _fifo[0];
                     _fifo.RemoveAt(0);
+                    job.Invoke();
                 }
                 else
                     RenderCamera.enabled = false;

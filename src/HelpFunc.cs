@@ -97,13 +97,12 @@ public class HelpFunc : BaseObject
         float g = color.g * 255;
         float b = color.b * 255;
 
-        // Upper digit floors and lower digit rounds, so a channel of 255 gives "FF" and 0.5 gives
-        // "00" and "01".
-        string r0 = GetHex(Mathf.FloorToInt(r / 16f));
+        // Both digits come from the rounded channel value, so a channel of 255 gives "FF".
+        string r0 = GetHex(Mathf.RoundToInt(r) / 16);
         string r1 = GetHex(Mathf.RoundToInt(r) % 16);
-        string g0 = GetHex(Mathf.FloorToInt(g / 16f));
+        string g0 = GetHex(Mathf.RoundToInt(g) / 16);
         string g1 = GetHex(Mathf.RoundToInt(g) % 16);
-        string b0 = GetHex(Mathf.FloorToInt(b / 16f));
+        string b0 = GetHex(Mathf.RoundToInt(b) / 16);
         string b1 = GetHex(Mathf.RoundToInt(b) % 16);
         return r0 + r1 + g0 + g1 + b0 + b1;
     }

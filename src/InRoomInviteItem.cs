@@ -54,13 +54,14 @@ public class InRoomInviteItem : MonoBehaviour
 	
 	public void SetUpReject(string _t)
 	{ 
-		// The name lookup runs asynchronously, so SetTitle below may show the title from before
-		// the callback sets it.
+		// The name lookup runs asynchronously, so the title is shown again once the callback
+		// sets it.
 		WrapperManager.Instance.BUDDY_MANAGER.GetProfileShort(_t, (error, profile) =>
 		{
 			if(error.IsSuccess) 
 			{
 				data.title = profile.dname + "<i><size=40>\n" + getString("INVITES_REJECT") + "</size></i>";
+				SetTitle(data.title);
 			}
 			else
 			{
@@ -77,7 +78,10 @@ public class InRoomInviteItem : MonoBehaviour
 
 		WrapperManager.Instance.BUDDY_MANAGER.GetProfileShort(_t, (error, profile) =>
 		{
-			dname = profile.dname;
+			if (error.IsSuccess)
+			{
+				dname = profile.dname;
+			}
 			updateInfo();
 		});
 	}

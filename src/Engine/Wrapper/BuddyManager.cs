@@ -76,11 +76,10 @@ namespace Engine.Wrapper
 
         public void GetBuddyName(string buddy_username, CallbackWrapper.DelStr callback)
         {
-            // Goes through the shared manager instance, not this one; profile is read without a
-            // null check, even on an error.
+            // Goes through the shared manager instance, not this one; an error gives an empty name.
             WrapperManager.Instance.BUDDY_MANAGER.GetProfileShort(buddy_username, (ErrorWrapper error, UserProfileShort profile) =>
             {
-                callback(error, profile.dname);
+                callback(error, profile != null ? profile.dname : string.Empty);
             });
         }
 

@@ -81,8 +81,8 @@ public class CLayoutAdvanced : CLayoutBase {
 			node["overrideMaterial"].AsBool = overrideMaterial;
 			node["useSharedMaterial"].AsBool = useSharedMaterial;
 
-			// The material name is written without a null check, unlike the mesh and audio clip.
-			node["material"] = (material.name);
+			// A material not loaded yet is written by the name ParseJSON read, or empty when there is none.
+			node["material"] = (material != null ? material.name : (materialName ?? string.Empty));
 		}
 
 		if (overrideMeshTextFontSize)
@@ -287,12 +287,6 @@ public class CLayoutAdvanced : CLayoutBase {
 			}
 		}
 
-		// Deactivation comes after all other overrides so they still reach the object.
-		if (isGameObjectDisabled)
-		{
-			o.gameObject.SetActive(false);
-		}
-
 		if (!string.IsNullOrEmpty(onNotify) && Application.isPlaying)
 		{
 			// Zero means no argument, so zero itself can never be sent as a value.
@@ -304,6 +298,12 @@ public class CLayoutAdvanced : CLayoutBase {
 			{
 				o.gameObject.SendMessage(onNotify, SendMessageOptions.DontRequireReceiver);
 			}
+		}
+
+		// Deactivation comes after all other overrides so they still reach the object.
+		if (isGameObjectDisabled)
+		{
+			o.gameObject.SetActive(false);
 		}
 	}
 }

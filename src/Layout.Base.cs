@@ -465,8 +465,9 @@ public class CLayoutBase : CBaseExport {
 	/// </summary>
 	Vector3 ApplyPivot(Vector3 p)
 	{
-		float width = Camera.main.pixelWidth;
-		float height = Camera.main.pixelHeight;
+		Camera camera = Camera.main != null ? Camera.main : LayoutManager.instance.defaultCamera;
+		float width = camera.pixelWidth;
+		float height = camera.pixelHeight;
 
 		// A pivot camera, when present, takes over the whole offset calculation.
 		if (LayoutCameraPivot.PivotCamera != null)

@@ -372,6 +372,54 @@ public class LayoutManager : BaseObject
 				aspectRatios.Add(newElem);
 			}
 		}
+
+		nodes = node["resolutionRanges"];
+		if (nodes.Count > 0)
+		{
+			resolutionRanges = new List<CLayoutResolutionRangeParam>();
+			for (int i=0; i<node["resolutionRanges"].Count; ++i)
+			{
+				CLayoutResolutionRangeParam newElem = new CLayoutResolutionRangeParam();
+				newElem.ParseJSON(node["resolutionRanges"][i]);
+				resolutionRanges.Add(newElem);
+			}
+		}
+
+		nodes = node["dpiRanges"];
+		if (nodes.Count > 0)
+		{
+			dpiRanges = new List<CLayoutDpiRangeParam>();
+			for (int i=0; i<node["dpiRanges"].Count; ++i)
+			{
+				CLayoutDpiRangeParam newElem = new CLayoutDpiRangeParam();
+				newElem.ParseJSON(node["dpiRanges"][i]);
+				dpiRanges.Add(newElem);
+			}
+		}
+
+		nodes = node["diagonalRanges"];
+		if (nodes.Count > 0)
+		{
+			diagonalRanges = new List<CLayoutDiagonalRangeParam>();
+			for (int i=0; i<node["diagonalRanges"].Count; ++i)
+			{
+				CLayoutDiagonalRangeParam newElem = new CLayoutDiagonalRangeParam();
+				newElem.ParseJSON(node["diagonalRanges"][i]);
+				diagonalRanges.Add(newElem);
+			}
+		}
+
+		nodes = node["diagonalRangesAndAspectRatio"];
+		if (nodes.Count > 0)
+		{
+			diagonalRangesAndAspectRatio = new List<CLayoutDiagonalRangeAndAspectRatioParam>();
+			for (int i=0; i<node["diagonalRangesAndAspectRatio"].Count; ++i)
+			{
+				CLayoutDiagonalRangeAndAspectRatioParam newElem = new CLayoutDiagonalRangeAndAspectRatioParam();
+				newElem.ParseJSON(node["diagonalRangesAndAspectRatio"][i]);
+				diagonalRangesAndAspectRatio.Add(newElem);
+			}
+		}
 	}
 
 	//ASPECT RATIO
@@ -630,11 +678,13 @@ public class LayoutManager : BaseObject
 		if (defaultCamera == null) defaultCamera = Camera.main;
 		if (defaultCamera == null) return;
 
-		// Pixel sizes are read from Camera.main, not from defaultCamera, even when defaultCamera
-		// was assigned separately.
-		float newW = (float)Camera.main.pixelWidth;
-		float newH = (float)Camera.main.pixelHeight;
+		// Pixel sizes are read from Camera.main when one exists, even when defaultCamera
+		// was assigned separately; otherwise from defaultCamera.
+		Camera sizeCamera = Camera.main != null ? Camera.main : defaultCamera;
+		float newW = (float)sizeCamera.pixelWidth;
+		float newH = (float)sizeCamera.pixelHeight;
 		float newDpi = (float)Screen.dpi;
+		if (newDpi <= 0f) newDpi = defaultDpi;
 
 		resolutionChanged = !sw.Approximately(newW) || !sh.Approximately(newH) || !dpi.Approximately(newDpi);
 
@@ -643,8 +693,8 @@ public class LayoutManager : BaseObject
 		dpi = newDpi;
 
 		// The sizes are converted to inches and the diagonal follows from them. For example,
-		// 2048x1536 at 264 dpi gives 7.76 by 5.82 inches and a diagonal of 9.70. A dpi of 0 makes
-		// all three infinite.
+		// 2048x1536 at 264 dpi gives 7.76 by 5.82 inches and a diagonal of 9.70. A reported dpi of 0
+		// falls back to defaultDpi.
 		sw_inch = sw * 1f / dpi;
 		sh_inch = sh * 1f / dpi;
 

@@ -207,14 +207,17 @@ public class LocalStorage : MonoBehaviour
 		
 		yield return www_server;
 		
-		// An empty server reply completes nothing, so queued callbacks are never invoked and the
-		// queue entry stays.
+		// An empty server reply drops the queue entry without calling back, so a later request
+		// loads the file again.
 		if (www_server.size > 0) {
 			item.name = file_url_with_ext;
 			item.CreateData (www_server.bytes);
 			WriteToCache (file_url_with_ext, www_server);
 			www_server.Dispose ();
 			MoveQueueToRuntimeCache(file_url_with_ext, item);
+		} else {
+			www_server.Dispose ();
+			cacheQueue.Remove (GetCacheQueue (file_url_with_ext));
 		}
 	}
 

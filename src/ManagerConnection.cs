@@ -111,6 +111,7 @@ public class ManagerConnection : BaseObject {
 
     bool _checkNet = true;
     bool _firstRun = true;
+    bool _firstUpdateDone;
     List<Action> _connectionLost = new List<Action>();
     List<Action> _connectionRecovered = new List<Action>();
 
@@ -120,12 +121,13 @@ public class ManagerConnection : BaseObject {
             callUrii = false;
             urii();
         }
-        // _startTime is zero only before the first Update, so this auto-reconnect runs at most
-        // once, and only with the pref set to 1.
-        if (_startTime == 0f && !IsConnecting && !IsConnected && NetworkAvailable && PlayerPrefs.GetInt("ofc.only.first.connect", -1) == 1 )
+        // This auto-reconnect runs at most once, on the first Update, and only with the pref
+        // set to 1.
+        if (!_firstUpdateDone && _startTime == 0f && !IsConnecting && !IsConnected && NetworkAvailable && PlayerPrefs.GetInt("ofc.only.first.connect", -1) == 1 )
         {
             AlwaysTryRaconnect();
         }
+        _firstUpdateDone = true;
 
         _startTime += Time.deltaTime;
 

@@ -92,8 +92,7 @@ public class PlayingCardSetup : BaseObject {
 		int i = 0;
 		cardSkins.All(skin => {
 			parts[i] = skin.CreateSkinnedCardPart(card.transform, skin.name, rank, suit);
-			// Count only covers non-null parts, but the combine loop reads parts[skip..skip+count)
-			// in order, so a null part inside that range is read as well.
+			// Count only covers non-null parts, and the combine loop skips null parts.
 			if(i >= skip && parts[i] != null){
 				count++;
 			}
@@ -104,17 +103,27 @@ public class PlayingCardSetup : BaseObject {
 		CardRenderer cardRenderer = card.GetComponent<CardRenderer>();
 		if(optimize){
 			CombineInstance[] combine = new CombineInstance[count];
-			for(i = 0; i < combine.Length; i++){
-				combine[i].mesh = parts[i + skip].mf.sharedMesh;
-				combine[i].transform = parts[i + skip].trans.localToWorldMatrix;
+			int c = 0;
+			for(i = skip; i < parts.Length; i++){
+				if(parts[i] == null)
+					continue;
+				combine[c].mesh = parts[i].mf.sharedMesh;
+				combine[c].transform = parts[i].trans.localToWorldMatrix;
+				c++;
 			}
-			// The merged mesh replaces the mesh on parts[2], which is zeroed in place; the other
-			// merged parts are destroyed after.
-			parts[skip].mf.mesh = new Mesh();
-			parts[skip].mf.mesh.CombineMeshes(combine);
-			parts[skip].trans.localPosition = Vector3.zero;
+			// The merged mesh replaces the mesh on the first non-null part from index 2, which is
+			// zeroed in place; the other merged parts are destroyed after.
+			int target = skip;
+			while(target < parts.Length && parts[target] == null){
+				target++;
+			}
+			if(target < parts.Length){
+				parts[target].mf.mesh = new Mesh();
+				parts[target].mf.mesh.CombineMeshes(combine);
+				parts[target].trans.localPosition = Vector3.zero;
+			}
 
-			for(i = skip + 1; i < parts.Length; i++){
+			for(i = target + 1; i < parts.Length; i++){
 				if(parts[i] != null){
 					Destroy(parts[i].gameObject);
 				}
@@ -125,9 +134,11 @@ public class PlayingCardSetup : BaseObject {
 				if(cardRenderer == null){
 					cardRenderer = card.AddComponent<CardRenderer>();
 				}
-				cardRenderer.AddPart(parts[0].GetComponent<SpriteRenderer>(), false);
-				cardRenderer.AddPart(parts[1].GetComponent<SpriteRenderer>(), true);
-				cardRenderer.AddPart(parts[2].GetComponent<SpriteRenderer>(), false);
+				for(int p = 0; p <= skip; p++){
+					if(parts[p] != null){
+						cardRenderer.AddPart(parts[p].GetComponent<SpriteRenderer>(), p == 1);
+					}
+				}
 			}
 			pokerCard.cardRender = cardRenderer;
 		}

@@ -56,6 +56,7 @@ public class RawItem {
 			string price = _price.Replace( digitsOnly.Replace(_price, string.Empty).Trim(), string.Empty);
 			price = price.Replace(" ", string.Empty);
 			price = price.Replace('\u00A0'.ToString(), string.Empty);
+			price = price.TrimEnd('.');
 
 			string floatPart = string.Empty;
 
@@ -93,9 +94,9 @@ public class RawItem {
 			// 99.
 			price = HelpFunc.Reverse(tmp)+"."+floatPart;
 	
-            // float.Parse follows the current culture, so the dot written above is read as a
-            // decimal point only where the culture uses one.
-            itemPrice = float.Parse(price);
+            // float.Parse uses the invariant culture, so the dot written above is always read as a
+            // decimal point.
+            itemPrice = float.Parse(price, System.Globalization.CultureInfo.InvariantCulture);
 			
 			// Removes a leading store prefix so objectID matches the bare StoreKeys constants,
 			// then upper-cases it because store ids can come back lower-cased.

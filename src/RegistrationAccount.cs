@@ -491,6 +491,7 @@ public class RegistrationAccount : BaseObject
         if (!error.IsSuccess)
         {
             KontagentBinding.customEvent("SignUp: " + error.ErrorMessage);
+            HelpFunc.SetActiveCollider(true, _collider, _widget);
 
             #region Error messages
             if (!errorLabels)

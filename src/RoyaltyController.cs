@@ -168,7 +168,8 @@ public class RoyaltyController : BaseObject
 		BottomLineRoyalties[7] = GameSettingsObject.BOTTOM_LINE_ROYALTIES.ROYALTY_STRAIGHT_FLUSH;
 		BottomLineRoyalties[8] = GameSettingsObject.BOTTOM_LINE_ROYALTIES.ROYALTY_ROYAL_FLUSH;
 
-		// Appends to RoyaltiesList rather than replacing its entries.
+		// Replaces the entries of RoyaltiesList rather than appending to them.
+		RoyaltiesList.Clear();
 		RoyaltiesList.Add(TopLineRoyalties);
 		RoyaltiesList.Add(MiddleLineRoyalties);
 		RoyaltiesList.Add(BottomLineRoyalties);

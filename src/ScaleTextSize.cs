@@ -50,6 +50,7 @@ public class ScaleTextSize : MonoBehaviour {
             {
                 this.max_character = this.defaul_max_character;
                 this.text.fontSize = this.defaultSize;
+                this.countScale = 1;
             }
             else
             {

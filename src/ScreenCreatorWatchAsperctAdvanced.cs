@@ -47,6 +47,7 @@ public class ScreenCreatorWatchAsperctAdvanced : MonoBehaviour
 			clearly = _price.Replace(clearlyReg.Replace(_price, string.Empty).Trim (), string.Empty);
 			clearly = clearly.Replace(" ", string.Empty);
 			clearly = clearly.Replace (((char)160).ToString(), string.Empty);
+			clearly = clearly.TrimEnd('.');
 
 			string digit=string.Empty;
 			bool fl=false;
@@ -71,7 +72,7 @@ public class ScreenCreatorWatchAsperctAdvanced : MonoBehaviour
 				}
 			}
 			clearly = HelpFunc.Reverse(fractional) + "." + digit;
-			itemPrice=float.Parse(clearly).ToString();
+			itemPrice=float.Parse(clearly, System.Globalization.CultureInfo.InvariantCulture).ToString();
 		}
 
         if (addIfEmpty)

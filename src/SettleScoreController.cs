@@ -65,6 +65,7 @@ public class SettleScoreController : MonoBehaviour {
     void onSSDeclined(ErrorWrapper error, string name, string dname) {
         if(error.IsSuccess) {
             GameObject tmpGO = NGUITools.AddChild(this.grid.gameObject, ssNotifyPrefab);
+            tmpGO.SetActive(true);
             ssInvitesList.Add(tmpGO);
 
             tmpGO.GetComponent<SSNotification>().setText("Settle score with " + dname + 

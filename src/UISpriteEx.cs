@@ -21,9 +21,10 @@ public class UISpriteEx : UISprite
             verts.Add(useMesh.vertices[i]);
         for (int i = 0; i < useMesh.vertexCount; ++i)
             uvs.Add(useMesh.uv[i]);
-        // Colours are added only if the mesh has them, so the colour count can be lower than the
-        // vertex count.
-        for (int i = 0; i < useMesh.colors.Length; ++i)
-            cols.Add(useMesh.colors[i]);
+        // Colours come from the mesh where it has them; any remaining vertices take the widget
+        // colour, so the colour count matches the vertex count.
+        Color[] meshColors = useMesh.colors;
+        for (int i = 0; i < useMesh.vertexCount; ++i)
+            cols.Add(i < meshColors.Length ? (Color32)meshColors[i] : (Color32)color);
     }
 }

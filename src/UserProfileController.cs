@@ -266,11 +266,13 @@ public class UserProfileController:BaseObject
 			return true;
 		});
 		
-		// The BestRoyalty texts must hold integers; after clearValueTextMesh they are "-", and
-		// int.Parse throws a FormatException on that.
-		int numBonus1 = int.Parse(BestRoyalty[0].text);
-		int numBonus2 = int.Parse(BestRoyalty[1].text);
-		int numBonus3 = int.Parse(BestRoyalty[2].text);
+		// The BestRoyalty texts may hold "-" after clearValueTextMesh; such a value counts as 0.
+		int numBonus1;
+		int numBonus2;
+		int numBonus3;
+		int.TryParse(BestRoyalty[0].text, out numBonus1);
+		int.TryParse(BestRoyalty[1].text, out numBonus2);
+		int.TryParse(BestRoyalty[2].text, out numBonus3);
 
 		BestChip[0].SetActive(!(numBonus1 <= 0));
 		BestChip[1].SetActive(!(numBonus2 <= 0));

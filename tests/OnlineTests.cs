@@ -526,6 +526,15 @@ public class OnlineTests
 		Assert.Equal(L("POP_UP_TITLE_PURCHASE_ERR"), Popup().title.text);
 		Assert.Equal(L("NOT_ENOUGHT_FOUNDS"), Popup().label.text);
 		Assert.Null(Shown(profile.TotalPoints));
+
+		// With the diamonds the purchase unlocks the figures, though Bob has no best hand yet.
+		Answer(0);
+		Startup.Server.SetBalance("alice", 500);
+		Click(UnityEngine.Object.FindObjectOfType<UserProfileBuyInfo>().GetComponentInChildren<UIButtonEvent>());
+		Do("wait 1");
+		Answer(0);
+		Do("wait 1");
+		Assert.False(profile.lockList[0].activeInHierarchy);
 	}
 
 	// Issue 8, job 4: settle score: the offer goes out (user.ss.send), the other accepts it and the

@@ -255,7 +255,7 @@ public class ArtificialIntelligence
                 ///other commands
                 if (last)
                 {
-                    // In the final call, after the first pass only the last pass still adds waits.
+                    // In the final call, every pass but the last still adds waits.
                     if (i != Users.Count - 1)
                     {
                         Users[j].QueueAction.Add(new AIQueueParameter { Owner = Users[j].Name, TypeAction = AIQueueAction.WaitUser, Parametr = Users[PrevPos(j)].Name });

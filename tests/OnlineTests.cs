@@ -172,7 +172,7 @@ public class OnlineTests
 		return row == null ? null : row.GetComponent<BuddyItem>();
 	}
 
-	// Issue 7, job 1: after login the lobby lists the games (game.list) with the slots header, the
+	// After login the lobby lists the games (game.list) with the slots header, the
 	// history (game.hsry) in its own view, and pages of six tiles.
 	[Fact]
 	public void LobbyShowsGamesHistorySlotsAndPages()
@@ -213,7 +213,7 @@ public class OnlineTests
 		Assert.Null(TileText(Lobby.Page2, 1, "Turn"));
 	}
 
-	// Issue 7, job 2: settings and an invited buddy; two tables at once (game.create,
+	// Settings and an invited buddy; two tables at once (game.create,
 	// SetGameSetting, game.inv.send for each); too few free slots (game.slots) offers a slot for
 	// diamonds, which answers unpaid; inviting two buddies offers the 3-4 player upgrade, unpaid too.
 	[Fact]
@@ -256,7 +256,7 @@ public class OnlineTests
 		Assert.Equal("Games (2/3)", Shown(Lobby.MainText));
 	}
 
-	// Issue 7, job 3: the invited player sees the invitations in the right menu (game.invs),
+	// The invited player sees the invitations in the right menu (game.invs),
 	// accepts one (game.inv.resp, game.info: the game joins the lobby) and declines the other,
 	// which the inviter is told of (game.inv.decl).
 	[Fact]
@@ -309,7 +309,7 @@ public class OnlineTests
 		Assert.Equal("Games (0/3)", Shown(Lobby.MainText));
 	}
 
-	// Issue 7, job 4: a tile opens its game: the room is joined (game.join) and the state from
+	// A tile opens its game: the room is joined (game.join) and the state from
 	// game.info is installed and shown on the table; its Leave button surrenders it (game.srnd) and the game
 	// leaves the lobby for the history.
 	[Fact]
@@ -367,7 +367,7 @@ public class OnlineTests
 		Assert.Equal(PokerGame.EState.GameOver, new PokerGame(new GameList.GameNode(listed)).CurrentGameState);
 	}
 
-	// Issue 7, job 5: the table chat, from the table's Chat button, loads its history (chh), shows the other player's messages,
+	// The table chat, from the table's Chat button, loads its history (chh), shows the other player's messages,
 	// sends one (chm) that the other reads, and marks what was read (cmr).
 	[Fact]
 	public void TableChatLoadsSendsReceivesAndMarksRead()
@@ -409,7 +409,7 @@ public class OnlineTests
 		Assert.Empty(EngineHost.errors);
 	}
 
-	// Issue 8, job 1: the buddy list in the right menu: display names (user.profile.short), online
+	// The buddy list in the right menu: display names (user.profile.short), online
 	// state, score and last game (user.buddy.info); online buddies first, then by name, Z to A.
 	[Fact]
 	public void BuddyListShowsNamesOnlineStateScoreInTheCodesOrder()
@@ -434,7 +434,7 @@ public class OnlineTests
 		Assert.False(BuddyRow(1).isOnlineObject.activeInHierarchy);
 	}
 
-	// Issue 8, job 2: search (user.find) and add a buddy, who gets the friend request; a friend
+	// Search (user.find) and add a buddy, who gets the friend request; a friend
 	// request from another player is accepted; a buddy is blocked, then removed.
 	[Fact]
 	public void SearchAddAcceptRequestBlockAndRemoveBuddies()
@@ -487,7 +487,7 @@ public class OnlineTests
 		Assert.Null(BuddyRow(1));
 	}
 
-	// Issue 8, job 3: profiles by game type: your own (user.stat, every figure), a buddy's (the
+	// Profiles by game type: your own (user.stat, every figure), a buddy's (the
 	// details locked), the versus view (uvst); buying the details answers unpaid.
 	[Fact]
 	public void ProfilesOwnBuddyAndVersusWithLockedDetails()
@@ -537,7 +537,7 @@ public class OnlineTests
 		Assert.False(profile.lockList[0].activeInHierarchy);
 	}
 
-	// Issue 8, job 4: settle score: the offer goes out (user.ss.send), the other accepts it and the
+	// Settle score: the offer goes out (user.ss.send), the other accepts it and the
 	// sender gets the notice (user.ss.acpt); an offer that comes in (user.ss) is listed and
 	// declined (user.ss.cfm), which its sender is told (user.ss.decl).
 	[Fact]

@@ -25,7 +25,7 @@ public class StartTests
 		return screen.Substring(screen.IndexOf("clickable:")).Split('\n').Skip(1).Select(l => l.Trim()).Where(l => l.Length > 0).ToArray();
 	}
 
-	// Issue 18: the finger reaches only what the screen shows: the mode and account screens cover
+	// The finger reaches only what the screen shows: the mode and account screens cover
 	// what lies under them, a popup dims it, and a closed side menu is off the screen.
 	[Fact]
 	public void ScreensCoverWhatLiesUnderThemAndClosedMenusAreOutOfReach()

@@ -5,7 +5,7 @@ using Engine.Wrapper;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the store, decks, felt colour, ads, tracking and Facebook, driven as a player would.
+// The store, decks, felt colour, ads, tracking and Facebook, driven as a player would.
 // Buttons other areas also build (left menu, popups, decks) are found by name or component.
 public class StoreTests
 {

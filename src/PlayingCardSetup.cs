@@ -1,201 +1,306 @@
-using System;
-using System.Linq;
 using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using SimpleJSON;
 
+[System.Serializable]
+public class PlayingCardSetup : BaseObject {
 
-/// <summary>
-/// Layout layer used when the card rank matches cardRankFilter.
-/// </summary>
-[Serializable]
-public class CPlayingCardRankSkin : CLayoutAdvanced
-{
-	public ECardRank cardRankFilter;
+	public GameObject basePrefab;
+	public CPlayingCardSkin[] cardSkins;
+	public List<PokerCard> cards;
+	public List<PokerCard> temporaryBacks;
+	public bool createRandomCard;
+	public UILabel label;
+	public System.Action CreateDeck;
+	public int cardBackSkin = 3;
+	public bool optimize = true;
 
-	public override void ComposeJSON(ref SimpleJSON.JSONClass node)
-	{
-		base.ComposeJSON(ref node);
+	private Vector3 createPos = new Vector3(-5f, -5f, 0f);
+	private int createCountX = -6;
+	private int createCountY = 1;
+	public int maxCreateCount = 66;
+	public float timeCreation = 0.25f;
+	private int cardR = 1;
+	private int cardS = 1;
 
-		node["cardRankFilter"] = cardRankFilter.Name();
-	}
-
-	public override void ParseJSON(SimpleJSON.JSONNode node)
-	{
-		base.ParseJSON(node);
-
-		cardRankFilter = node["cardRankFilter"].Value.GetECardRank();
-	}
-}
-
-/// <summary>
-/// Layout layer used when the card suit matches cardSuitFilter.
-/// </summary>
-[Serializable]
-public class CPlayingCardSuitSkin : CLayoutAdvanced
-{
-	public ECardSuit cardSuitFilter;
-
-	public override void ComposeJSON(ref SimpleJSON.JSONClass node)
-	{
-		base.ComposeJSON(ref node);
-		
-		node["cardSuitFilter"] = cardSuitFilter.Name();
-	}
-
-	public override void ParseJSON(SimpleJSON.JSONNode node)
-	{
-		base.ParseJSON(node);
-		
-		cardSuitFilter = node["cardSuitFilter"].Value.GetECardSuit();
-	}
-}
-
-/// <summary>
-/// One named layer of a card, picked by rank and suit and saved to and from JSON.
-/// </summary>
-[Serializable]
-public class CPlayingCardSkin : CBaseExport
-{
-	public string						name;
-	public ECardSkinApplyCondition		applyCondition;
-	public CLayoutAdvanced				transformSkin;
-	public CPlayingCardRankSkin[]		rankSkin;
-	public CPlayingCardSuitSkin[]		suitSkin;
-
-	public override void ComposeJSON(ref SimpleJSON.JSONClass node)
-	{
-		base.ComposeJSON(ref node);
-
-		node["name"] = name;
-		node["applyCondition"] = applyCondition.Name();
-
-		node["transformSkin"].Add(transformSkin.ExportToJSON());
-
-		foreach (var child in rankSkin) {
-			node["rankSkin"].Add(child.ExportToJSON());
-		}
-
-		foreach (var child in suitSkin) {
-			node["suitSkin"].Add(child.ExportToJSON());
+	public void Action_SetPlayingCardPrefab(CLocalStorageItem item){
+		if(item.GetType() == typeof(CInternalPrefab)){
+			basePrefab = ((CInternalPrefab)item).GetData();
 		}
 	}
 
-	public override void ParseJSON(SimpleJSON.JSONNode node)
-	{
+	public override void ComposeJSON(ref JSONClass node){
+		base.ComposeJSON(ref node);
+		// SimpleJSON creates the "cardSkins" object on first Add, keyed by skin name, so skins
+		// with the same name overwrite each other.
+		if(basePrefab){
+			node["basePrefab"] = basePrefab.name;
+		}
+		foreach(CPlayingCardSkin skin in cardSkins){
+			node["cardSkins"].Add(skin.name, skin.ExportToJSON());
+		}
+		node["maxCreateCount"].AsInt = maxCreateCount;
+		node["timeCreation"].AsFloat = timeCreation;
+	}
+
+	public override void ParseJSON(JSONNode node){
 		base.ParseJSON(node);
+		string prefabName = node["basePrefab"].Value;
+		// The prefab loads through a callback, so basePrefab may still be null when Start builds
+		// the deck.
+		if(prefabName != string.Empty){
+			LocalStorage.instance.LoadPrefab(node["basePrefab"].Value, Action_SetPlayingCardPrefab);
+		}
+		JSONNode skinsNode = node["cardSkins"];
+		// An empty or missing skin list keeps the skins already set on the component.
+		if(skinsNode.Count > 0){
+			cardSkins = new CPlayingCardSkin[skinsNode.Count];
+			for(int i = 0; i < node["cardSkins"].Count; i++){
+				JSONNode skinNode = node["cardSkins"][i];
+				CPlayingCardSkin skin = new CPlayingCardSkin();
+				skin.ParseJSON(skinNode);
+				cardSkins[i] = skin;
+			}
+		}
+		// Missing keys read as 0, so a config without them sets maxCreateCount and timeCreation to
+		// zero.
+		maxCreateCount = node["maxCreateCount"].AsInt;
+		timeCreation = node["timeCreation"].AsFloat;
+	}
 
-		name = node["name"];
-		applyCondition = node["applyCondition"].Value.GetECardSkinApplyCondition();
+	public GameObject CreateSkinnedCard(GameObject basePrefab, ECardRank rank, ECardSuit suit){
+		GameObject card;
+		if(basePrefab == null){
+			card = new GameObject();
+		}
+		else{
+			card = Instantiate(basePrefab) as GameObject;
+		}
+		card.name = string.Format("Card_{0}_{1}", rank.Name(), suit.Name());
 
-		transformSkin = new CLayoutAdvanced();
-		transformSkin.ParseJSON(node["transformSkin"][0]);
+		PokerCard pokerCard = card.GetComponent<PokerCard>();
+		if(pokerCard == null){
+			pokerCard = card.AddComponent<PokerCard>();
+		}
 
-		var nodes = node["rankSkin"];
-		rankSkin = new CPlayingCardRankSkin[nodes.Count];
-		if (nodes.Count > 0) {
-			for (int i = 0; i < node["rankSkin"].Count; i++) {
-				nodes = node["rankSkin"][i];
+		// Parts from index skip (2) onward are counted and, when optimizing, merged into one mesh.
+		int skip = 2;
+		int count = 0;
+		BaseObject[] parts = new BaseObject[cardSkins.Length];
+		int i = 0;
+		cardSkins.All(skin => {
+			parts[i] = skin.CreateSkinnedCardPart(card.transform, skin.name, rank, suit);
+			// Count only covers non-null parts, and the combine loop skips null parts.
+			if(i >= skip && parts[i] != null){
+				count++;
+			}
+			i++;
+			return true;
+		});
 
-				var preset = new CPlayingCardRankSkin();
-				preset.ParseJSON(nodes);
-				rankSkin[i] = preset;
+		CardRenderer cardRenderer = card.GetComponent<CardRenderer>();
+		if(optimize){
+			CombineInstance[] combine = new CombineInstance[count];
+			int c = 0;
+			for(i = skip; i < parts.Length; i++){
+				if(parts[i] == null)
+					continue;
+				combine[c].mesh = parts[i].mf.sharedMesh;
+				combine[c].transform = parts[i].trans.localToWorldMatrix;
+				c++;
+			}
+			// The merged mesh replaces the mesh on the first non-null part from index 2, which is
+			// zeroed in place; the other merged parts are destroyed after.
+			int target = skip;
+			while(target < parts.Length && parts[target] == null){
+				target++;
+			}
+			if(target < parts.Length){
+				parts[target].mf.mesh = new Mesh();
+				parts[target].mf.mesh.CombineMeshes(combine);
+				parts[target].trans.localPosition = Vector3.zero;
+			}
+
+			for(i = target + 1; i < parts.Length; i++){
+				if(parts[i] != null){
+					Destroy(parts[i].gameObject);
+				}
+			}
+
+			// Parts 0 to 2 stay separate sprites; part 1 is flagged as the back.
+			if(parts.Length > 2){
+				if(cardRenderer == null){
+					cardRenderer = card.AddComponent<CardRenderer>();
+				}
+				for(int p = 0; p <= skip; p++){
+					if(parts[p] != null){
+						cardRenderer.AddPart(parts[p].GetComponent<SpriteRenderer>(), p == 1);
+					}
+				}
+			}
+			pokerCard.cardRender = cardRenderer;
+		}
+		else if(parts.Length > 0){
+			if(cardRenderer == null){
+				cardRenderer = card.AddComponent<CardRenderer>();
+			}
+			for(int p = 0; p < parts.Length; p++){
+				if(parts[p] == null)
+					continue;
+				SpriteRenderer sprite = parts[p].GetComponent<SpriteRenderer>();
+				if(sprite == null)
+					continue;
+				// In the unoptimized path the back flag follows cardBackSkin (default 3), not
+				// index 1 as in the optimized path.
+				cardRenderer.AddPart(sprite, p == cardBackSkin);
+				if(p == 0){
+					// Part 0 is taken as the card face.
+					pokerCard.face = parts[p].GetComponent<SpriteRenderer>();
+				}
 			}
 		}
 
-		nodes = node["suitSkin"];
-		suitSkin = new CPlayingCardSuitSkin[nodes.Count];
-		if (nodes.Count > 0) {
-			for (int i = 0; i < node["suitSkin"].Count; i++) {
-				nodes = node["suitSkin"][i];
+		pokerCard.cardFlip = card.GetComponent<FlipCard>();
+		pokerCard.cardDrag = card.GetComponent<CardDrag>();
+		pokerCard.CreatePassColor(0.7f);
+		return card;
+	}
 
-				var preset = new CPlayingCardSuitSkin();
-				preset.ParseJSON(nodes);
-				suitSkin[i] = preset;
+	public GameObject CreateSkinnedBack(GameObject basePrefab){
+		GameObject back;
+		if(basePrefab == null){
+			back = new GameObject();
+		}
+		else{
+			back = Instantiate(basePrefab) as GameObject;
+		}
+		back.name = "Back";
+
+		PokerCard pokerCard = back.GetComponent<PokerCard>();
+		if(pokerCard == null){
+			pokerCard = back.AddComponent<PokerCard>();
+		}
+		pokerCard.CreateSpriteBase();
+		pokerCard.InitBase();
+		// Requires cardSkins to hold more than cardBackSkin entries.
+		cardSkins[cardBackSkin].transformSkin.Apply(pokerCard);
+		pokerCard.cardFlip = back.GetComponent<FlipCard>();
+		pokerCard.cardDrag = back.GetComponent<CardDrag>();
+		pokerCard.CreatePassColor(0.7f);
+		return back;
+	}
+
+	public void Start(){
+		cards = new List<PokerCard>();
+		temporaryBacks = new List<PokerCard>();
+		// Actions must be registered before the coroutine starts so the preloader total counts all
+		// 52 cards before any finish.
+		Preloader_CreateFullDeck();
+		StartCoroutine(CreateFullDeck());
+	}
+
+	public void CreateCardsFast(){
+		Preloader_CreateFullDeck();
+		StartCoroutine(CreateFullDeck());
+	}
+
+	void Preloader_CreateFullDeck(){
+		// Ranks 1..13 times suits 1..4 gives 52 actions of 0.1, a 5.2 total; the names must match
+		// the FinishAction keys below.
+		for(int rank = 1; rank < 14; rank++){
+			for(int suit = 1; suit < 5; suit++){
+				Preloader.instance.RegisterAction(name + ".create_card." + rank + "." + suit, 0.1f);
 			}
 		}
 	}
 
+	IEnumerator CreateFullDeck(){
+		for(int i = 1; i < 14; i++){
+			for(int j = 1; j < 5; j++){
+				GameObject card = CreateSkinnedCard(basePrefab, (ECardRank)i, (ECardSuit)j);
+				// Faces start turned 180 degrees around Y so they show their back; backs use zero
+				// rotation.
+				card.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+				card.transform.parent = trans;
+				card.transform.localPosition = Vector3.zero;
+				card.transform.localScale = Vector3.one;
+				PokerCard pc = card.GetComponent<PokerCard>();
+				pc.SetCard((ECardRank)i, (ECardSuit)j);
+				cards.Add(pc);
+				card.SetActive(false);
 
-	private CLayoutAdvanced FindSkin(ECardRank rank)
-	{
-		return rankSkin.FirstOrDefault(r => r.cardRankFilter == rank);
-	}
+				GameObject back = CreateSkinnedBack(basePrefab);
+				back.transform.eulerAngles = Vector3.zero;
+				back.transform.parent = trans;
+				back.transform.localPosition = Vector3.zero;
+				back.transform.localScale = Vector3.one;
+				PokerCard bc = back.GetComponent<PokerCard>();
+				bc.SetCard(ECardRank.any, ECardSuit.any);
+				bc.isBackOnly = true;
+				temporaryBacks.Add(bc);
+				back.SetActive(false);
 
-	private CLayoutAdvanced FindSkin(ECardSuit suit)
-	{
-		return suitSkin.FirstOrDefault(r => r.cardSuitFilter == suit);
+				Preloader.instance.FinishAction(name + ".create_card." + i + "." + j);
+			}
+		}
+		// Every card is built in one frame; the wait only delays CreateDeck until the frame ends.
+		yield return new WaitForEndOfFrame();
+		if(CreateDeck != null){
+			CreateDeck();
+		}
 	}
 
 	/// <summary>
-	/// The argument is ignored; this returns the entry filtered on "any".
+	/// Debug grid: one card per flag, cycling rank 1..13 and then suit 1..4, laid out in 13 columns
+	/// (x from -6 to 6) at 64 by 84 spacing.
 	/// </summary>
-	private CLayoutAdvanced FindAnySkin(ECardRank rank)
-	{
-		return rankSkin.FirstOrDefault(r => r.cardRankFilter == ECardRank.any);
-	}
-	
-	private CLayoutAdvanced FindAnySkin(ECardSuit suit)
-	{
-		return suitSkin.FirstOrDefault(r => r.cardSuitFilter == ECardSuit.any);
-	}
-	
-	
-	public BaseObject CreateSkinnedCardPart(Transform parent, string add_name, ECardRank rank, ECardSuit suit)
-	{
-		var rank_skin = FindSkin(rank);
-		var suit_skin = FindSkin(suit);
-
-		// The "any" fallback is used only under the none condition. With ifRankExists or
-		// ifSuitExists, a missing match on the other field applies no layer for it.
-		switch (applyCondition) {
-			case ECardSkinApplyCondition.ifRankExists:
-				if (rank_skin == null)
-					return null;
-				break;
-
-			case ECardSkinApplyCondition.ifSuitExists:
-				if (suit_skin == null)
-					return null;
-				break;
-
-			case ECardSkinApplyCondition.none:
-				if (rank_skin == null) {
-					rank_skin = FindAnySkin(rank);
+	void Update(){
+		if(createRandomCard){
+			createRandomCard = false;
+			GameObject card = CreateSkinnedCard(basePrefab, (ECardRank)cardR, (ECardSuit)cardS);
+			cardR++;
+			if(cardR >= 14){
+				cardR = 1;
+				cardS++;
+				if(cardS >= 5){
+					cardS = 1;
 				}
-				if (suit_skin == null) {
-					suit_skin = FindAnySkin(suit);
-				}
-				break;
-		}
-
-		
-		var obj = new GameObject(string.Format("Part_{2}_{0}_{1}", rank.Name(), suit.Name(), add_name));
-		var result = obj.AddComponent<BaseObject>();
-		
-		// The sprite base must exist before the layers are applied, so a suit layer can check
-		// whether a sprite is already set.
-		result.CreateSpriteBase();
-		result.InitBase();
-		
-		if (parent != null) {
-			obj.transform.parent = parent;
-		}
-		
-		transformSkin.Apply(result);
-		if (rank_skin != null) {
-			rank_skin.Apply(result);
-		}
-		if (suit_skin != null) {
-			// When the rank layer has already set a sprite, the suit layer must not replace it.
-			// overrideSprite is turned off only for this call and then restored, because the
-			// preset is shared by every card.
-			bool override_sprite = suit_skin.overrideSprite;
-			if (result.spriteRenderer != null && result.spriteRenderer.sprite != null) {
-				suit_skin.overrideSprite = false;
 			}
-			suit_skin.Apply(result);
-			suit_skin.overrideSprite = override_sprite;
+			float width = 64f;
+			float height = 84f;
+			createPos = new Vector3(width * createCountX, height * createCountY, 0f);
+			card.transform.parent = trans;
+			card.transform.position = createPos;
+			Vector3 localPos = card.transform.localPosition;
+			localPos.z = 0f;
+			localPos.y += 20f;
+			card.transform.localPosition = localPos;
+			card.transform.localScale = Vector3.one;
+			card.transform.eulerAngles = new Vector3(0f, 180f, 0f);
+			card.SendMessage("Flip");
+			cards.Add(card.GetComponent<PokerCard>());
+			createCountX++;
+			if(createCountX > 6){
+				createCountX = -6;
+				createCountY--;
+			}
+			if(label != null){
+				label.text = cards.Count.ToString();
+			}
 		}
+	}
 
-		return result;
+	IEnumerator CreateCard(){
+		// Only counts down while a prefab is set; until then it just waits, so it may loop
+		// forever.
+		while(maxCreateCount > 0){
+			if(basePrefab != null){
+				createRandomCard = true;
+				maxCreateCount--;
+			}
+			yield return new WaitForSeconds(timeCreation);
+		}
 	}
 }

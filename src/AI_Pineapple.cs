@@ -56,10 +56,10 @@ public class AI_Pineapple
 		if (searchFlush (hand, arrayCards))
 			return hand.getAllHands ();
 
-		if (search4Flush (hand, arrayCards)) 
+		if (searchStaight (hand, arrayCards))
 			return hand.getAllHands ();
 
-		if (searchStaight (hand, arrayCards))
+		if (search4Flush (hand, arrayCards)) 
 			return hand.getAllHands ();
 
 		if (search4Staight (hand, arrayCards))
@@ -253,6 +253,7 @@ public class AI_Pineapple
 	private bool isBetter (Tricipital hand, int rank, int num)
 	{
 		Card[] cards = copyArray (hand.getCard (num));
+		sortBubble (cards);
 		foreach (Card a  in cards) 
 		{
 			if (a.Rank > rank) 
@@ -539,9 +540,9 @@ public class AI_Pineapple
 									numberCard -= 1; 
 									return true;
 								} else {
-									// With CARD_A as 12, this holds only when the lowest card of
-									// the run has rank 0.
-									if (end.Rank + CARD_A == CARD_A) {
+									// With CARD_A as 12, this holds only for an ace when the
+									// lowest card of the run has rank 0: the wheel.
+									if (end.Rank + CARD_A == card.Rank) {
 										hand.add (new Card (card.CardId, card.Suit, card.Rank, string.Empty), 2);
 										card.clearCard();
 										numberCard -= 1;
@@ -721,12 +722,14 @@ public class AI_Pineapple
 			if (!markFlush && !markStraight) 
 			{
 				Card[] bottom = copyArray (hand.getBottomHand ());
+				sortBubble (bottom);
 				listBigger = searchSame (bottom,3);
 				if(listBigger.Count > 0)
 				{
 					pointArrayBottem = 1;
 				}else{
 					bottom = copyArray (hand.getBottomHand ());
+					sortBubble (bottom);
 					listBigger = searchSame (bottom,2);
 					if(listBigger.Count > 0)
 					{

@@ -356,7 +356,7 @@ public class OfflineTests
 	}
 
 	[Fact]
-	public void TheAiPutsALeftoverQueenOnTopOfAFourFlush()
+	public void TheAiKeepsAMadeStraightAndPutsALeftoverQueenOnTopOfAFourFlush()
 	{
 		List<Card> five = new List<Card>
 		{
@@ -369,5 +369,34 @@ public class OfflineTests
 
 		Assert.Equal(0, placed.Single(c => c.Rank == 10).Hand);
 		Assert.All(placed.Where(c => c.Suit == 8192), c => Assert.Equal(2, c.Hand));
+
+		// 9h 8h 7h 6h 5s: the straight stays whole in the bottom row, not a four-flush draw.
+		five = new List<Card>
+		{
+			new Card(8192, 7, 0, 0, 0), new Card(8192, 6, 0, 0, 0), new Card(8192, 5, 0, 0, 0),
+			new Card(8192, 4, 0, 0, 0), new Card(4096, 3, 0, 0, 0),
+		};
+		placed = new AI_Module().toPlaceCard(0, pineapple, new List<Card>(), five);
+		Assert.All(placed, c => Assert.Equal(2, c.Hand));
+	}
+
+	// Later deals: two of three cards are placed beside the rows already set.
+	[Fact]
+	public void TheAiCompletesOnlyTheWheelAndKeepsAPairUnderTheBottomPair()
+	{
+		GameSettings pineapple = new GameSettings { CountOfIncomingCardsOnStartRound = 5, CountOfIncomingCardsEveryStep = 3, CountOfPassCardsEveryStep = 1 };
+
+		// Bottom 5h 4s 3d 2c: the ace makes the wheel, the seven fits neither end.
+		List<Card> set = new List<Card> { new Card(8192, 3, 2, 0, 0), new Card(4096, 2, 2, 1, 0), new Card(32768, 1, 2, 2, 0), new Card(16384, 0, 2, 3, 0) };
+		List<Card> three = new List<Card> { new Card(16384, 5, 0, 0, 0), new Card(32768, 7, 0, 0, 0), new Card(8192, 12, 0, 0, 0) };
+		List<Card> placed = new AI_Module().toPlaceCard(1, pineapple, set, three);
+		Assert.Equal(2, placed.Single(c => c.Rank == 12).Hand);
+		Assert.Equal(1, placed.Single(c => c.Rank == 5).Hand);
+
+		// Bottom 9s 4h 9d, middle Jc 3s: a jack pairing the middle would beat the bottom's nines.
+		set = new List<Card> { new Card(4096, 7, 2, 0, 0), new Card(8192, 2, 2, 1, 0), new Card(32768, 7, 2, 2, 0), new Card(16384, 9, 1, 0, 0), new Card(4096, 1, 1, 1, 0) };
+		three = new List<Card> { new Card(32768, 0, 0, 0, 0), new Card(16384, 4, 0, 0, 0), new Card(8192, 9, 0, 0, 0) };
+		placed = new AI_Module().toPlaceCard(1, pineapple, set, three);
+		Assert.Equal(2, placed.Single(c => c.Rank == 9).Hand);
 	}
 }

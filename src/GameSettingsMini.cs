@@ -59,8 +59,7 @@ public class GameSettingsMini
         ROUNDS = gs.ROUNDS;
         CRISS_CROSS = gs.CRISS_CROSS;
         PINEAPPLE = gs.PINEAPPLE;
-        // FANTASYLAND takes its value from gs.PINEAPPLE, not from a FANTASYLAND field of gs.
-        FANTASYLAND = gs.PINEAPPLE;
+        FANTASYLAND = gs.FANTASYLAND;
         HANDS_SET_FACEUP = gs.HANDS_SET_FACEUP;
         HIGH_ONLY = gs.HIGH_ONLY;
         NAME = gs.NAME;

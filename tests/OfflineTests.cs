@@ -173,6 +173,8 @@ public class OfflineTests
 	{
 		Start();
 		NewGame("Open Face", "3");
+		// The room keeps the profile's Fantasyland rule, which Open Face has without Pineapple.
+		Assert.True(HandlerGames.GetGame(AIParams.Instance.AIRoomName).GameSett.FANTASYLAND);
 
 		Assert.Equal(new[] { "Card_r4_club", "Card_rQ_heart", "Card_r10_spade", "Card_rQ_spade", "Card_r5_diamond" }, Open());
 		Place("Card_rQ_heart", "top");

@@ -89,7 +89,7 @@ public class RoomInvitesInMenu : BaseObject
 		}
 		
 		// Hides both buttons first so the same invite cannot be accepted twice while the request
-		// is pending.
+		// is pending; a refusal other than a missing room shows them again.
 		OnAccept = (i) =>
 		{
 			i.SetTitle("Accepting...");
@@ -125,6 +125,10 @@ public class RoomInvitesInMenu : BaseObject
 					{
 						NGUI_CreatePopup.instance.CreatePopup(getString("POP_UP_TITLE_INVITAION"), getString("POP_UP_TEX_GAME_NOT_EXIST") ,  getString("POP_UP_BUTTON_OK"));
 						RemoveInviteItem(i);
+					}
+					else
+					{
+						i.SetState(true);
 					}
 					Debug.LogError(error.ErrorMessage);
 				}

@@ -285,6 +285,26 @@ public class OnlineTests
 		Assert.True(RoomInvitesInMenu.Instance.noInvitesGO.activeInHierarchy);
 	}
 
+	// An accept the server refuses (the inviter left the game first) shows the row's buttons
+	// again, so the invitation can still be answered.
+	[Fact]
+	public void ARefusedAcceptLeavesTheInvitationToAnswer()
+	{
+		Start("alice", "bob");
+		OnlinePeer alice = new OnlinePeer().Login("alice");
+		Room room = alice.CreateGame("alice", "bob");
+		LogIn("bob");
+		alice.Surrender(room.Name);
+
+		Click(Tabs.buttons[1].transform);
+		Click(Invitation(1, "alice").acceptBtn.transform);
+		Do("wait 1");
+		Assert.True(Invitation(1, "alice").acceptBtn.activeInHierarchy);
+		Click(Invitation(1, "alice").declineBtn.transform);
+		Do("wait 1");
+		Assert.True(RoomInvitesInMenu.Instance.noInvitesGO.activeInHierarchy);
+	}
+
 	// The inviter's side of a decline: a notice row in the right menu, whose OK drops the game.
 	[Fact]
 	public void InviterSeesTheDeclineAndDropsTheGame()

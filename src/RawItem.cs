@@ -64,7 +64,8 @@ public class RawItem {
 			string tmp = string.Empty;
 			// Walks from the right: digits up to the first non-digit are taken as the fraction,
 			// every later digit joins the integer part, and all other separators are dropped.
-			// "1,234.56" gives "1234.56"; "1.234,56" gives "1234.56" as well.
+			// "1,234.56" gives "1234.56"; "1.234,56" gives "1234.56" as well. Three digits
+			// there are a thousands group, not a fraction: "1,200" gives "1200".
 			for (int c = price.Length-1; c>=0  ; c-- )
 			{
 				char etr = price[c];
@@ -73,6 +74,10 @@ public class RawItem {
 					if(char.IsDigit(etr) && etr != '.' && etr != ',' )
 					{
 						tmp += etr;
+					}
+					else if( tmp.Length == 3 )
+					{
+						cutDone = true;
 					}
 					else
 					{

@@ -54,13 +54,16 @@ public class ScreenCreatorWatchAsperctAdvanced : MonoBehaviour
 			string fractional = string.Empty;
 			// Walks from the end. Digits up to the first separator become the decimal part. After
 			// that, separators are skipped and only digits are kept. For example, "1,299.00" gives
-			// "1299.00", and "1.299.000,50" gives "1299000.50".
+			// "1299.00", and "1.299.000,50" gives "1299000.50". Three digits there are a thousands
+			// group, not a fraction: "1,200" gives "1200".
 			for (int i = clearly.Length - 1; i >= 0; i--) 
 			{
 				var c=clearly[i];
 				if (!fl) {
 					if (Char.IsDigit(c) && c!= '.' && c!= ',')		
 						fractional += c;
+					else if (fractional.Length == 3)
+						fl = true;
 					else {
 						digit = HelpFunc.Reverse(fractional);
 						fractional = string.Empty;

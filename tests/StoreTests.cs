@@ -321,15 +321,19 @@ public class StoreTests
 		Assert.Equal(Text("PURCHASE_QTY_EXCEED"), Popup().label.text);
 	}
 
-	// The store's currency code becomes the sign the price labels show.
+	// The store's currency code becomes the sign the price labels show; a store's price text is
+	// read with its fraction, or as whole thousands where a currency has no fraction.
 	[Fact]
-	public void PoundsShowThePoundSign()
+	public void PoundsShowThePoundSignAndPricesKeepTheirThousands()
 	{
 		Harness.Start();
 		CurrencyWrapper.SetCurencySymbol("GBP");
 		Assert.Equal("£", PlayerPrefs.GetString("currencySymbol"));
 		CurrencyWrapper.SetCurencySymbol("USD");
 		Assert.Equal("$", PlayerPrefs.GetString("currencySymbol"));
+
+		Assert.Equal(1200f, new RawItem("Diamonds", "¥1,200", "android_OFC_INAPP_BUNDLE_DIAMONDS_10", "JPY").itemPrice);
+		Assert.Equal(1234.5f, new RawItem("Diamonds", "1.234,50 €", "android_OFC_INAPP_BUNDLE_DIAMONDS_10", "EUR").itemPrice);
 	}
 
 	// From the third login on (then every fifth) a player without premium is offered it after ten

@@ -672,7 +672,10 @@ public class PokerGame
 		TableAce.TimeLastAction = HelpFunc.GetGameDateTime(gsc.LastChangesInGame);
 
 		LoadPlayersGSC(gsc);
-		ShowWhoMustTurn(gsc.MovePlayer);
+		if (gsc.MovePlayer != null)
+		{
+			ShowWhoMustTurn(gsc.MovePlayer);
+		}
 
 		Debug.Log("<color=" + Logic.GetColor(3) + ">PokerGame.InstallPlayersInvite DONE</color>");
 	}
